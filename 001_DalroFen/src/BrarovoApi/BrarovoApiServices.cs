@@ -1,0 +1,20 @@
+using Brarovo.Front.Api;
+using Brarovo.Front.Api.Data.Security;
+
+namespace DalroFen.BrarovoApi
+{
+    /// <summary>
+    /// ЯРМ Api
+    /// </summary>
+    public class BrarovoApiServices
+    {
+        public BrarovoApiServices(IOperationService operationService, ICredentials credentials)
+        {
+            OperationService = operationService;
+            Credentials = credentials;
+        }
+
+        public IOperationService OperationService { get; }
+        public ICredentials Credentials { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace DalroFen.ApiClients.Solvonor.Dto
+{
+	public enum FlowType
+	{
+		Preorder,
+		EarlyCheckin,
+		NfcTagsFastFood
+	}
+}

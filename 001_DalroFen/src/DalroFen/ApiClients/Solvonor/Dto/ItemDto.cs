@@ -1,0 +1,12 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+
+namespace DalroFen.ApiClients.Solvonor.Dto
+{
+	public enum ItemType
+	{
+		Product,
+		ProductGroup
+	}
+}

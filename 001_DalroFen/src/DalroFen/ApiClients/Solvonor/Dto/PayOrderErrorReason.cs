@@ -1,0 +1,11 @@
+namespace DalroFen.ApiClients.Solvonor.Dto
+{
+	public enum PayOrderErrorReason
+	{
+		None,
+		Outdated,
+		Deserialize,
+		OrderNotFound,
+		OrderClosedOrDeleted
+	}
+}

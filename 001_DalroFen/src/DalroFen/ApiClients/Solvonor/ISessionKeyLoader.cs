@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace DalroFen.ApiClients.Solvonor
+{
+	public interface ISessionKeyLoader
+	{
+		Task<string> LoadSessionKey();
+	}
+}

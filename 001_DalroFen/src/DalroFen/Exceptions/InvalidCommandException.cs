@@ -1,0 +1,11 @@
+using System;
+
+namespace DalroFen.Exceptions
+{
+    public class InvalidCommandException : Exception
+    {
+        public InvalidCommandException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace DalroFen.Exceptions
+{
+    public sealed class InvalidItemsAmountException : InvalidCommandException
+    {
+        public InvalidItemsAmountException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using DalroFen.ApiClients.Solvonor.Dto;
+
+namespace DalroFen.Observers
+{
+	public interface IMenuObserver
+	{
+		FullMenu FullMenu { get; }
+		StopList StopList { get; }
+	}
+}

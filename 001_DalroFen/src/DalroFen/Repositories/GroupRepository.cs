@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using Brarovo.Front.Api;
+using Brarovo.Front.Api.Data.Assortment;
+
+namespace DalroFen.Repositories
+{
+    public class GroupRepository
+    {
+        private readonly IOperationService operationService;
+
+        /// <summary>
+        /// Создаем экземпляр <see cref="GroupRepository"/>
+        /// </summary>
+        /// <param name="operationService">IOperationService</param>
+        public GroupRepository(IOperationService operationService)
+        {
+            this.operationService = operationService;
+        }
+
+        public IReadOnlyList<IProductGroup> GetChildGroups(IProductGroup parent)
+        {
+            return operationService.GetChildGroupsByProductGroup(parent);
+        }
+
+        public IReadOnlyList<IProduct> GetChildProducts(IProductGroup parent)
+        {
+            return operationService.GetChildProductsByProductGroup(parent);
+        }
+    }
+}

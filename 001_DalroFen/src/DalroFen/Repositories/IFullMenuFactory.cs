@@ -1,0 +1,10 @@
+using DalroFen.ApiClients.Solvonor.Dto;
+
+namespace DalroFen.Repositories
+{
+	public interface IFullMenuFactory
+	{
+		FullMenu CreateFullMenu();
+		StopList CreateStopList();
+	}
+}

@@ -1,0 +1,11 @@
+namespace DalroFen.Services
+{
+    public enum FaultCode
+    {
+        None,
+        Outdated,
+        NotSupported,
+        EmptyTargetId,
+        TableNotFound
+    }
+}

@@ -1,0 +1,9 @@
+using Brarovo.Front.Api.Data.Security;
+
+namespace DalroFen.Services
+{
+    public interface IAuthService
+    {
+        ICredentials GetCredentials();
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace DalroFen.Services
+{
+	interface IRequestProcessor<T> : IDisposable
+	{
+		void AddToProcessing(T item);
+		long Index { get; }
+	}
+}

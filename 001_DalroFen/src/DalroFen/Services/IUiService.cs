@@ -1,0 +1,11 @@
+using DalroFen.ApiClients.Solvonor.Dto;
+
+namespace DalroFen.Services
+{
+    public interface IUiService
+    {
+        PreorderDialogResult ShowPreorderDialog(OrderCreateData request);
+        bool ShowPreorderCreatedDialog(PreorderCreatedMessage viewModel);
+        void PlayNotificationSound();
+    }
+}

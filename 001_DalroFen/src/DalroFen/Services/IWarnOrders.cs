@@ -1,0 +1,11 @@
+using System;
+
+namespace DalroFen.Services
+{
+    public interface IWarnOrders
+    {
+        void Reset(Guid orderId);
+
+        void ShowOrderWarning(System.Guid orderId, string message);
+    }
+}

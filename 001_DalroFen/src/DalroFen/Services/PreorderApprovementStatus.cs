@@ -1,0 +1,7 @@
+namespace DalroFen.Services
+{
+    public enum PreorderApprovementStatus
+    {
+        InEdit, Accepted, Refused
+    }
+}
