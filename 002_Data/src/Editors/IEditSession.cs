@@ -432,7 +432,7 @@ namespace Brarovo.Front.Api.V6Preview4.Editors
 		/// </summary>
 		/// <param name="order"> Заказ. </param>
 		/// <param name="guest"> Гость. </param>
-		void DeleteOrderGuest([NotNull] IOrderStub order, [NotNull] IOrderGuestItem guest);
+		void DeleteOrderGuest([NotNull] IOrderStub order, [NotNull] IOrderGuestItemStub guest);
 
 		/// <summary>
 		/// <para>ru: Переименовывает гостя в заказе.</para>
@@ -447,7 +447,7 @@ namespace Brarovo.Front.Api.V6Preview4.Editors
 		/// </summary>
 		/// <param name="orderItem"> Блюдо из заказа. </param>
 		/// <param name="order"> Заказ. </param>
-		void DeleteOrderItem([NotNull] IOrderStub order, [NotNull] IOrderRootItem orderItem);
+		void DeleteOrderItem([NotNull] IOrderStub order, [NotNull] IOrderRootItemStub orderItem);
 
 		/// <summary>
 		/// <para>ru: Удаляет модификатор из блюда в заказе.</para>
@@ -455,7 +455,7 @@ namespace Brarovo.Front.Api.V6Preview4.Editors
 		/// <param name="orderItem"> Блюдо из заказа. </param>
 		/// <param name="modifier"> Модификатор из заказа. </param>
 		/// <param name="order"> Заказ. </param>
-		void DeleteOrderModifierItem([NotNull] IOrderStub order, [NotNull] IOrderProductItemStub orderItem, [NotNull] IOrderModifierItem modifier);
+		void DeleteOrderModifierItem([NotNull] IOrderStub order, [NotNull] IOrderProductItemStub orderItem, [NotNull] IOrderModifierItemStub modifier);
 
 		/// <summary>
 		/// <para>ru: Удаляет модификатор из блюда-набора в заказе.</para>
@@ -463,7 +463,7 @@ namespace Brarovo.Front.Api.V6Preview4.Editors
 		/// <param name="orderItem"> Блюдо-набор из заказа. </param>
 		/// <param name="modifier"> Модификатор из заказа. </param>
 		/// <param name="order"> Заказ. </param>
-		void DeleteOrderModifierItem([NotNull] IOrderStub order, [NotNull] IOrderCompoundItemStub orderItem, [NotNull] IOrderModifierItem modifier);
+		void DeleteOrderModifierItem([NotNull] IOrderStub order, [NotNull] IOrderCompoundItemStub orderItem, [NotNull] IOrderModifierItemStub modifier);
 
 		/// <summary>
 		/// <para>ru: Удаляет модификатор из компонента блюда-набора в заказе.</para>
@@ -471,7 +471,7 @@ namespace Brarovo.Front.Api.V6Preview4.Editors
 		/// <param name="orderItem"> Компонент блюда-набора из заказа. </param>
 		/// <param name="modifier"> Модификатор из заказа. </param>
 		/// <param name="order"> Заказ. </param>
-		void DeleteOrderModifierItem([NotNull] IOrderStub order, [NotNull] IOrderCompoundItemComponentStub orderItem, [NotNull] IOrderModifierItem modifier);
+		void DeleteOrderModifierItem([NotNull] IOrderStub order, [NotNull] IOrderCompoundItemComponentStub orderItem, [NotNull] IOrderModifierItemStub modifier);
 
 		/// <summary>
 		/// <para>ru: Удаляет блюдо из заказа, отмененное в том числе для печати.</para>

@@ -1,0 +1,9 @@
+using Brarovo.Front.Api.V6Preview4.Data.Common;
+
+namespace Brarovo.Front.Api.V6Preview4.Data.Assortment
+{
+  public interface IProductGroup : IEntity
+  {
+    string Name { get; }
+  }
+}

@@ -1,0 +1,11 @@
+using Brarovo.Front.Api.V6Preview4.Data.Common;
+
+namespace Brarovo.Front.Api.V6Preview4.Data.Assortment
+{
+  public interface IProductScale : IEntity
+  {
+    string Name { get; }
+
+    IProductSize DefaultSize { get; }
+  }
+}

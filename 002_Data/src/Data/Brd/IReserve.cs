@@ -1,0 +1,9 @@
+using Brarovo.Front.Api.V6Preview4.Data.Common;
+using Brarovo.Front.Api.V6Preview4.Editors.Stubs;
+
+namespace Brarovo.Front.Api.V6Preview4.Data.Brd
+{
+  public interface IReserve : IReserveStub, IEntity
+  {
+  }
+}

@@ -1,0 +1,9 @@
+namespace Brarovo.Front.Api.V6Preview4.Data.Brd
+{
+  public enum ReserveCancelReason
+  {
+    ClientNotAppeared,
+    ClientRefused,
+    Other
+  }
+}

@@ -1,0 +1,9 @@
+namespace Brarovo.Front.Api.V6Preview4.Data.Common
+{
+  public enum EntityEventType
+  {
+    Inserted,
+    Updated,
+    Removed
+  }
+}

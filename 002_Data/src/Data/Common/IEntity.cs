@@ -1,0 +1,9 @@
+using System;
+
+namespace Brarovo.Front.Api.V6Preview4.Data.Common
+{
+  public interface IEntity
+  {
+    Guid Id { get; }
+  }
+}

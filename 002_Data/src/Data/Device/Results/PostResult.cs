@@ -1,0 +1,6 @@
+namespace Brarovo.Front.Api.V6Preview4.Data.Device.Results
+{
+  public class PostResult
+  {
+  }
+}

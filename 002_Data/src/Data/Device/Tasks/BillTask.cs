@@ -1,0 +1,6 @@
+namespace Brarovo.Front.Api.V6Preview4.Data.Device.Tasks
+{
+  public class BillTask
+  {
+  }
+}

@@ -1,0 +1,9 @@
+namespace Brarovo.Front.Api.V6Preview4.Data.JournalEvents
+{
+  public enum Severity
+  {
+    Info,
+    Warning,
+    Error
+  }
+}

@@ -1,0 +1,13 @@
+namespace Brarovo.Front.Api.V6Preview4.Data.Orders
+{
+  public enum DeliveryStatus
+  {
+    Unconfirmed,
+    New,
+    Waiting,
+    OnWay,
+    Delivered,
+    Closed,
+    Cancelled
+  }
+}

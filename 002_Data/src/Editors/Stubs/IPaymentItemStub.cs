@@ -1,0 +1,6 @@
+namespace Brarovo.Front.Api.V6Preview4.Editors.Stubs
+{
+  public interface IPaymentItemStub
+  {
+  }
+}
