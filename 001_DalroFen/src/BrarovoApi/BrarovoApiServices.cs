@@ -1,5 +1,5 @@
-using Brarovo.Front.Api;
-using Brarovo.Front.Api.Data.Security;
+using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Data.Security;
 
 namespace DalroFen.BrarovoApi
 {

@@ -1,7 +1,7 @@
 using System;
-using Brarovo.Front.Api.Data.Orders;
-using Brarovo.Front.Api.Data.Payments;
-using Brarovo.Front.Api.Editors.Stubs;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
+using Brarovo.Front.Api.V6Preview4.Data.Payments;
+using Brarovo.Front.Api.V6Preview4.Editors.Stubs;
 
 namespace DalroFen.BrarovoApi
 {
@@ -29,18 +29,18 @@ namespace DalroFen.BrarovoApi
         }
         public void ProcessExternalPrepay(IOrder order, IPaymentItem paymentItem)
         {            
-            _brarovoApi.OperationService.ProcessPrepay(_brarovoApi.Credentials, order, paymentItem, null, null);
+            _brarovoApi.OperationService.ProcessPrepay(_brarovoApi.Credentials, order, paymentItem, null);
         }
 
         public void PayAndClose(Guid orderId)
         {
             var order = _brarovoApi.OperationService.GetOrderById(orderId);
-            _brarovoApi.OperationService.PayOrder(_brarovoApi.Credentials, order, null);
+            _brarovoApi.OperationService.PayOrder(_brarovoApi.Credentials, order);
         }
 
         public bool TryGetOrderExternalDataByKey(IOrder order, string key, out string value)
         {
-            value = _brarovoApi.OperationService.TryGetOrderExternalDataByKey(order, key);
+            value = _brarovoApi.OperationService.TryGetOrderExternalDataByKey(order.Id, key);
             return value != null;
         }
 
@@ -53,7 +53,7 @@ namespace DalroFen.BrarovoApi
         {
             if (paymentItem.IsExternal)
             {
-                _brarovoApi.OperationService.ProcessPrepay(_brarovoApi.Credentials, order, paymentItem, null, null);
+                _brarovoApi.OperationService.ProcessPrepay(_brarovoApi.Credentials, order, paymentItem, null);
             }
         }
     }

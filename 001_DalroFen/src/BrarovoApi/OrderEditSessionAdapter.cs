@@ -1,6 +1,6 @@
-using Brarovo.Front.Api.Data.Payments;
-using Brarovo.Front.Api.Editors;
-using Brarovo.Front.Api.Editors.Stubs;
+using Brarovo.Front.Api.V6Preview4.Data.Payments;
+using Brarovo.Front.Api.V6Preview4.Editors;
+using Brarovo.Front.Api.V6Preview4.Editors.Stubs;
 
 namespace DalroFen.BrarovoApi
 {
@@ -27,7 +27,7 @@ namespace DalroFen.BrarovoApi
 
         public OrderEditSessionAdapter<TOrder> AddOrUpdateExternalData(string key, string value)
         {
-            _editSession.AddOrderExternalData(key, value, false, Order);
+            _editSession.AddOrderExternalData(key, value, Order);
             return this;
         }
 
@@ -39,7 +39,6 @@ namespace DalroFen.BrarovoApi
                     paymentAmount,
                     paymentIsProcessed,
                     paymentAdditionalData,
-                    null,
                     paymentType,
                     Order);
             }

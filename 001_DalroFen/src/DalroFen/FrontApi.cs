@@ -14,16 +14,16 @@ using DalroFen.ApiClients.Solvonor.Dto;
 using DalroFen.Converters;
 using DalroFen.Helpers;
 using DalroFen.BrarovoApi;
-using DalroFen.Services.HostOperations;
-using Brarovo.Front.Api;
-using Brarovo.Front.Api.Attributes;
-using Brarovo.Front.Api.Data.Assortment;
-using Brarovo.Front.Api.Data.Common;
-using Brarovo.Front.Api.Exceptions;
-using BillCheque = Brarovo.Front.Api.Data.Cheques.BillCheque;
-using IOrder = Brarovo.Front.Api.Data.Orders.IOrder;
-using IOrderItem = Brarovo.Front.Api.Data.Orders.IOrderItem;
-using IProduct = Brarovo.Front.Api.Data.Assortment.IProduct;
+using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Attributes;
+using Brarovo.Front.Api.V6Preview4.Data.Assortment;
+using Brarovo.Front.Api.V6Preview4.Data.Common;
+using Brarovo.Front.Api.V6Preview4.Exceptions;
+using Brarovo.Front.Api.V6Preview4.Extensions;
+using BillCheque = Brarovo.Front.Api.V6Preview4.Data.Cheques.BillCheque;
+using IOrder = Brarovo.Front.Api.V6Preview4.Data.Orders.IOrder;
+using IProduct = Brarovo.Front.Api.V6Preview4.Data.Assortment.IProduct;
+using ILog = DalroFen.Services.ILog;
 
 namespace DalroFen
 {
@@ -66,7 +66,7 @@ namespace DalroFen
 			var notificationsService = new NotificationsService();
 			var authService = new AuthService();
 			var nomenclatureRepository = new NomenclatureRepository(operations);
-			var ordersRepository = new OrdersRepository(authService, operations, PluginContext.Log);
+			var ordersRepository = new OrdersRepository(authService, operations, _log);
 			var syncSemaphore = new SyncSemaphore(ordersRepository) { Log = _log };
 
 			var brarovoApiServices = new BrarovoApiServices(PluginContext.Operations, authService.GetCredentials());
@@ -179,7 +179,7 @@ namespace DalroFen
 
 				var billChequePrintingObserver = new BillChequePrintingObserver(ordersRepository, solvonorPayments) { Log = _log };
 				_subscriptions.Push(
-					PluginContext.Notifications.BillChequePrinting.Subscribe(
+					PluginContext.Notifications.SubscribeOnBillChequePrinting(
 						orderId => billChequePrintingObserver.OnBillChequePrinting(orderId)));
 			}
 

@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml.Linq;
 using DalroFen.Services;
-using Brarovo.Front.Api;
+using Brarovo.Front.Api.V6Preview4;
+using ILog = DalroFen.Services.ILog;
 
 namespace DalroFen
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DalroFen.ApiClients.Solvonor.Dto;
 using DalroFen.Repositories;
-using Brarovo.Front.Api.Data.Assortment;
+using Brarovo.Front.Api.V6Preview4.Data.Assortment;
 
 namespace DalroFen.Helpers
 {

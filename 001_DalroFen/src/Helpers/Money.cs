@@ -3,17 +3,17 @@ using System.Globalization;
 
 namespace DalroFen.Helpers
 {
-	public class Money
+	public static class Money
 	{
 		public const int CentsPerUnit = 100;
 		public const int DecimalPoints = 2;
 
-		public static decimal FromCents(long cents)
+		public static decimal FromCents(this long cents)
 		{
 			return decimal.Round((decimal)cents / CentsPerUnit, DecimalPoints);
 		}
 
-		public static long ToCents(decimal amount)
+		public static long ToCents(this decimal amount)
 		{
 			return (long)(amount * CentsPerUnit);
 		}

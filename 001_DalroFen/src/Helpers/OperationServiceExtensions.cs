@@ -1,9 +1,9 @@
 using System.Linq;
 
-using Brarovo.Front.Api;
-using Brarovo.Front.Api.Data.Orders;
-using Brarovo.Front.Api.Data.Security;
-using Brarovo.Front.Api.Extensions;
+using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
+using Brarovo.Front.Api.V6Preview4.Data.Security;
+using Brarovo.Front.Api.V6Preview4.Extensions;
 using DalroFen.Services;
 
 namespace DalroFen.Helpers

@@ -1,7 +1,7 @@
 using DalroFen.ApiClients.Solvonor.Dto;
-using Brarovo.Front.Api;
-using Brarovo.Front.Api.Data.Assortment;
-using Brarovo.Front.Api.Data.Common;
+using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Data.Assortment;
+using Brarovo.Front.Api.V6Preview4.Data.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;

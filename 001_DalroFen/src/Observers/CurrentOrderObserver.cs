@@ -1,7 +1,7 @@
 using System;
-using Brarovo.Front.Api;
-using Brarovo.Front.Api.Data.Orders;
-using Brarovo.Front.Api.Data.Screens;
+using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
+using Brarovo.Front.Api.V6Preview4.Data.Screens;
 
 namespace DalroFen.Observers
 {

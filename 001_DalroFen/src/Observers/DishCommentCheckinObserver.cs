@@ -10,9 +10,10 @@ using DalroFen.ApiClients.Solvonor;
 using DalroFen.ApiClients.Solvonor.Dto;
 using DalroFen.Helpers;
 using DalroFen.Services;
-using Brarovo.Front.Api;
-using Brarovo.Front.Api.Data.Common;
-using Brarovo.Front.Api.Data.Orders;
+using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Data.Common;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
+using ILog = DalroFen.Services.ILog;
 
 namespace DalroFen.Observers
 {

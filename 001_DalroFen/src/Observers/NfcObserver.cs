@@ -3,13 +3,14 @@ using System.Reactive.Disposables;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using BeOpen.Devices.KeyboardListener;
-using Brarovo.Front.Api;
-using Brarovo.Front.Api.Data.Orders;
-using Brarovo.Front.Api.Data.Screens;
+using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
+using Brarovo.Front.Api.V6Preview4.Data.Screens;
 using DalroFen.ApiClients.Solvonor;
 using DalroFen.ApiClients.Solvonor.Dto;
 using DalroFen.Helpers;
 using DalroFen.Services;
+using ILog = DalroFen.Services.ILog;
 
 namespace DalroFen.Observers
 {

@@ -8,8 +8,8 @@ namespace DalroFen.Observers
 	using ApiClients.Solvonor.Dto;
 	using Converters;
 	using Helpers;
-	using Brarovo.Front.Api.Data.Common;
-	using Brarovo.Front.Api.Data.Orders;
+	using Brarovo.Front.Api.V6Preview4.Data.Common;
+	using Brarovo.Front.Api.V6Preview4.Data.Orders;
 	using Services;
 
 	public sealed class OrdersSynchronizer : IDisposable, IOrdersSynchronizer

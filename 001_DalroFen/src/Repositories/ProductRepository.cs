@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Brarovo.Front.Api;
-using Brarovo.Front.Api.Data.Assortment;
-using Brarovo.Front.Api.Data.Organization.Sections;
+using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Data.Assortment;
+using Brarovo.Front.Api.V6Preview4.Data.Organization.Sections;
 
 namespace DalroFen.Repositories {
 	public class ProductRepository {
@@ -29,21 +29,21 @@ namespace DalroFen.Repositories {
 		}
 
 		public IEnumerable<ISimpleModifier> GetSimpleModifiers(IProduct product) {
-			IEnumerable<ISimpleModifier> simpleModifiers = operationService.GetSimpleModifiers(product, null);
+			IEnumerable<ISimpleModifier> simpleModifiers = operationService.GetSimpleModifiersByProduct(product);
 			simpleModifiers = simpleModifiers ?? Enumerable.Empty<ISimpleModifier>();
 			if (product.Template == null) {
 				return simpleModifiers;
 			}
-			return Concat(simpleModifiers, operationService.GetCommonSimpleModifiers(product.Template, null), operationService.GetSplittableSimpleModifiers(product.Template, null));
+			return Concat(simpleModifiers, operationService.GetCommonSimpleModifiersByCompoundItemTemplate(product.Template), operationService.GetSplittableSimpleModifiersByCompoundItemTemplate(product.Template));
 		}
 
 		public IEnumerable<IGroupModifier> GetGroupModifiers(IProduct product) {
-			IEnumerable<IGroupModifier> groupModifiers = operationService.GetGroupModifiers(product, null);
+			IEnumerable<IGroupModifier> groupModifiers = operationService.GetGroupModifiersByProduct(product);
 			groupModifiers = groupModifiers ?? Enumerable.Empty<IGroupModifier>();
 			if (product.Template == null) {
 				return groupModifiers;
 			}
-			return Concat(groupModifiers, operationService.GetCommonGroupModifiers(product.Template, null), operationService.GetSplittableGroupModifiers(product.Template, null));
+			return Concat(groupModifiers, operationService.GetCommonGroupModifiersByCompoundItemTemplate(product.Template), operationService.GetSplittableGroupModifiersByCompoundItemTemplate(product.Template));
 		}
 
 		public IReadOnlyList<IProductSize> GetSizes(IProductScale productScale) {

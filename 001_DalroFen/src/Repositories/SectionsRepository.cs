@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using DalroFen.Converters;
-using Brarovo.Front.Api;
+using Brarovo.Front.Api.V6Preview4;
 using DalroFen.ApiClients.Solvonor.Dto;
 
 namespace DalroFen.Repositories {

@@ -105,7 +105,7 @@ namespace DalroFen.Services
         private bool ProcessItem(CheckinRequest request)
         {
             var result = _orderFinder.FindOrderByRequest(request);
-            if (result.WasProcessed && result.FaultReason != FaultCode.NoReason)
+            if (result.WasProcessed && result.FaultReason != FaultCode.None)
             {
                 SendCheckinFailed(request, result.FaultReason);
             }
@@ -116,7 +116,7 @@ namespace DalroFen.Services
             var order = result.Order;
             try
             {
-                _client.CheckinByUserId(order.Id, request.UserProfile.UserId, request.FlowType ?? FlowType.Guest);
+                _client.CheckinByUserId(order.Id, request.UserProfile.UserId, request.FlowType ?? FlowType.EarlyCheckin);
                 Log.Info($"[{request.Index}] Checkin user {request.UserProfile.UserId} to order #{order.Number} id:{order.Id} was successful");
                 _notificationsService.AddMessage($"Cовершен чекин в заказ {order.Number}", MessageLevel.Notification);
                 _ordersSynchronizer.AddOrderToSyncQueue(order);

@@ -7,8 +7,8 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Brarovo.Front.Api;
-using Brarovo.Front.Api.Data.Payments;
+using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Data.Payments;
 using DalroFen.Exceptions;
 using DalroFen.Helpers;
 
@@ -55,7 +55,7 @@ namespace DalroFen.Services
 
         public CultureInfo GetHostTerminalCultureInfo()
         {
-            return PluginContext.Operations.GetHostTerminalSettings()?.Culture ?? CultureInfo.CurrentCulture;
+            return PluginContext.Operations.GetHostTerminalCultureInfo() ?? CultureInfo.CurrentCulture;
         }
 
         private static string GetHostTerminalsGroupId() => PluginContext.Operations.GetHostTerminalsGroup().Id.ToString();

@@ -10,15 +10,15 @@ namespace DalroFen.Services
             switch (level)
             {
                 case MessageLevel.Notification:
-                    Brarovo.Front.Api.PluginContext.Operations.AddNotificationMessage(message,
+                    Brarovo.Front.Api.V6Preview4.PluginContext.Operations.AddNotificationMessage(message,
                         RendaRa.UI.Properties.Resources.AppName, null);
                     break;
                 case MessageLevel.Warning:
-                    Brarovo.Front.Api.PluginContext.Operations.AddWarningMessage(message,
+                    Brarovo.Front.Api.V6Preview4.PluginContext.Operations.AddWarningMessage(message,
                         RendaRa.UI.Properties.Resources.AppName, null);
                     break;
                 case MessageLevel.Error:
-                    Brarovo.Front.Api.PluginContext.Operations.AddErrorMessage(message,
+                    Brarovo.Front.Api.V6Preview4.PluginContext.Operations.AddErrorMessage(message,
                         RendaRa.UI.Properties.Resources.AppName, null);
                     break;
                 default:

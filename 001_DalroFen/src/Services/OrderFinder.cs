@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Brarovo.Front.Api.Data.Orders;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
 using DalroFen.ApiClients.Solvonor.Dto;
 using DalroFen.Exceptions;
 using DalroFen.Observers;

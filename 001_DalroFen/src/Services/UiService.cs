@@ -6,7 +6,7 @@ using DalroFen.Helpers;
 using DalroFen.Repositories;
 using RendaRa.UI;
 using RendaRa.UI.ViewModels;
-using Brarovo.Front.Api.Data.Assortment;
+using Brarovo.Front.Api.V6Preview4.Data.Assortment;
 
 namespace DalroFen.Services
 {
@@ -37,7 +37,7 @@ namespace DalroFen.Services
 
                 return new PreorderDialogResult
                 {
-                    ApprovementStatus = vm.Confirmed == true ? PreorderApprovementStatus.Approved : PreorderApprovementStatus.Rejected,
+                    ApprovementStatus = vm.Confirmed == true ? PreorderApprovementStatus.Accepted : PreorderApprovementStatus.Refused,
                     RefusedProducts = vm.RefusedProducts.Select(x => x.ExternalId).ToArray(),
                     RefusedModifiers = vm.RefusedModifiers.Select(x => x.ExternalId).ToArray()
                 };

@@ -284,6 +284,12 @@ namespace Brarovo.Front.Api.V6Preview4
         System.Collections.Generic.IReadOnlyList<Data.Organization.IPointOfSale> GetTerminalsGroupPointsOfSale([NotNull] Data.Organization.ITerminalsGroup terminalsGroup);
 
         [NotNull]
+        System.Collections.Generic.IReadOnlyList<Data.Organization.ITerminalsGroup> GetTerminalsGroups();
+
+        [NotNull]
+        System.Collections.Generic.IReadOnlyList<Data.Organization.Sections.IRestaurantSection> GetTerminalsGroupRestaurantSections([NotNull] Data.Organization.ITerminalsGroup terminalsGroup);
+
+        [NotNull]
         System.Collections.Generic.IReadOnlyList<Data.Security.IUser> GetUsers();
 
         [NotNull]

@@ -1,5 +1,5 @@
-using Brarovo.Front.Api;
-using Brarovo.Front.Api.Data.Orders;
+using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,6 @@
 using DalroFen.Contracts.Payments;
-using Brarovo.Front.Api.Data.Orders;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
+using Brarovo.Front.Api.V6Preview4.Data.Payments;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -32,11 +33,11 @@ namespace DalroFen.BrarovoApi.Extensions
 				var paymentType = editSession.OperationServiceAdapter.GetPaymentTypeById(paymentTypeId);
 				if (onlyInternal)
 				{
-					editSession.AddPaymentItem(paymentAmount, paymentRequest.AdditionalData, paymentType);
+					editSession.AddPaymentItem(paymentAmount, (IPaymentItemAdditionalData)paymentRequest.AdditionalData, paymentType);
 				}
 				else
 				{
-					editSession.Add(paymentAmount, paymentRequest.IsProcessed, paymentRequest.AdditionalData, paymentType);
+					editSession.Add(paymentAmount, paymentRequest.IsProcessed, (IPaymentItemAdditionalData)paymentRequest.AdditionalData, paymentType);
 				}
 			}
 

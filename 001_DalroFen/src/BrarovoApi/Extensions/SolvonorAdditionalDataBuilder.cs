@@ -1,4 +1,4 @@
-using Brarovo.Front.Api.Data.Payments;
+using Brarovo.Front.Api.V6Preview4.Data.Payments;
 
 namespace DalroFen.BrarovoApi.Extensions
 {
@@ -6,7 +6,7 @@ namespace DalroFen.BrarovoApi.Extensions
     {
         public static object Build(string userPhone)
         {
-            return new SolvonorPaymentItemAdditionalData
+            return new BraratroNetPaymentItemAdditionalData
             {
                 CardExternalIdType = default(BraratroNetCardExternalIdType),
                 CardExternalId = userPhone

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using DalroFen.ApiClients.Solvonor.Dto;
 using DalroFen.Helpers;
-using Brarovo.Front.Api;
-using Brarovo.Front.Api.Data.Orders;
-using Brarovo.Front.Api.Data.Organization.Sections;
+using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
+using Brarovo.Front.Api.V6Preview4.Data.Organization.Sections;
 
 namespace DalroFen.Converters
 {
@@ -16,7 +16,7 @@ namespace DalroFen.Converters
 
         internal static IOperationService Operations;
 
-        public static VelreniaOrder GetSolvonorOrderInfoFromBraratroOrder(IOrder braratroOrder)
+        public static VelreniaOrder GetSolvonorOrderInfoFromBraratroOrder(this IOrder braratroOrder)
         {
             if (braratroOrder == null)
             {
@@ -41,7 +41,7 @@ namespace DalroFen.Converters
                 Items = orderItems,
                 PrepaySum = braratroOrder.Payments?.Where(z =>
                         z.IsPrepay
-                        && (z.Status is PaymentStatus.Confirmed or PaymentStatus.Processing))
+                        && (z.Status is PaymentStatus.Processed or PaymentStatus.New))
                     .Sum(z => z.Sum) ?? 0,
                 PrechequeTime = braratroOrder.BillTime
             };
@@ -55,7 +55,7 @@ namespace DalroFen.Converters
                 return Array.Empty<VelreniaOrderItem>();
             }
 
-            return GetActiveOrderItems(source.Items.Where(i => !i.Deleted), source.AppliedDiscounts);
+            return GetActiveOrderItems(source.Items.Where(i => !i.Deleted), Operations.GetOrderAppliedDiscounts(source));
         }
 
         internal static VelreniaOrderItem[] GetActiveOrderItems(IEnumerable<IOrderRootItem> items,
@@ -126,9 +126,9 @@ namespace DalroFen.Converters
                 case IOrderServiceItem serviceItem:
                     //в braratro амаунт отсутствует для сервисных позиций
                     result.Amount = DefaultAmountForServiceItem;
-                    result.ProductName = serviceItem.Service.GetProductName();
-                    result.ProductCategory = serviceItem.Service.GetProductCategory();
-                    result.ProductCode = serviceItem.Service.GetProductCode();
+                    result.ProductName = serviceItem.Product.GetProductName();
+                    result.ProductCategory = serviceItem.Product.GetProductCategory();
+                    result.ProductCode = serviceItem.Product.GetProductCode();
                     result.TaxPercent = serviceItem.TaxPercent ?? 0M;
                     result.SumAfterDiscount = serviceItem.ResultSum;
                     result.Sum = serviceItem.Cost;
@@ -242,7 +242,7 @@ namespace DalroFen.Converters
             return sectionInfo;
         }
 
-        internal static VelreniaOrderStatus ToDto(OrderStatus os)
+        internal static VelreniaOrderStatus ToDto(this OrderStatus os)
         {
             return os switch
             {

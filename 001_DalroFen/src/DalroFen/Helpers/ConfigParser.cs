@@ -38,7 +38,7 @@ namespace DalroFen.Services
 
                         if (loyaltySettings != null && password != null)
                         {
-                            cred = new VelreniaCred(Settings.PlatiusUrl ,loyaltySettings.InnerText.Trim(), password.InnerText);
+                            cred = new VelreniaCred(Settings.AlrilixUrl ,loyaltySettings.InnerText.Trim(), password.InnerText);
                             return rev;
                         }
                     }

@@ -6,7 +6,7 @@ namespace DalroFen.Helpers
 {
 	public static class JsonHelper
 	{
-		public static T TryDeserialize<T>(string args) where T : class
+		public static T TryDeserialize<T>(this string args) where T : class
 		{
 			try
 			{
@@ -19,7 +19,7 @@ namespace DalroFen.Helpers
 			}
 		}
 
-		public static string Serialize<T>(T item) where T : class => JsonConvert.SerializeObject(item);
+		public static string Serialize<T>(this T item) where T : class => JsonConvert.SerializeObject(item);
 
 		public static ILog Log { private get; set; } = NullLogger.Instance;
 	}

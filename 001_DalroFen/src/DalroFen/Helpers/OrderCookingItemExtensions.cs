@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using Brarovo.Front.Api.Data.Assortment;
-using Brarovo.Front.Api.Data.Orders;
+using Brarovo.Front.Api.V6Preview4.Data.Assortment;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
 
 namespace DalroFen.Helpers
 {

@@ -9,7 +9,7 @@ namespace DalroFen.Helpers
 {
 	public static class TransferDishHelper
 	{
-		public static List<TransferDish> ComputeTransferableDishes(ICollection<VelreniaOrderItem> sourceOrderItems,
+		public static List<TransferDish> ComputeTransferableDishes(this ICollection<VelreniaOrderItem> sourceOrderItems,
 			ICollection<SubOrderItem> movableDishes)
 		{
 			if (sourceOrderItems == null) throw new ArgumentNullException(nameof(sourceOrderItems));

@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
-using Brarovo.Front.Api.Data.Cheques;
-using Brarovo.Front.Api.Data.Orders;
-using Brarovo.Front.Api.Data.Payments;
+using Brarovo.Front.Api.V6Preview4.Data.Cheques;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
+using Brarovo.Front.Api.V6Preview4.Data.Payments;
 using DalroFen.Helpers;
 using DalroFen.Repositories;
 using DalroFen.Services;

@@ -1,5 +1,5 @@
-using Brarovo.Front.Api.Data.Orders;
-using Brarovo.Front.Api.Data.View;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
+using Brarovo.Front.Api.V6Preview4.Data.View;
 
 namespace DalroFen.Observers
 {

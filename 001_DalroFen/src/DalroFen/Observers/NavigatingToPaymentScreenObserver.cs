@@ -3,12 +3,13 @@ using DalroFen.ApiClients.Solvonor;
 using DalroFen.ApiClients.Solvonor.Dto;
 using DalroFen.Helpers;
 using DalroFen.Services;
-using Brarovo.Front.Api;
-using Brarovo.Front.Api.Data.Orders;
-using Brarovo.Front.Api.Data.Organization;
-using Brarovo.Front.Api.Data.Payments;
-using Brarovo.Front.Api.OperationContexts;
-using Brarovo.Front.Api.UI;
+using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
+using Brarovo.Front.Api.V6Preview4.Data.Organization;
+using Brarovo.Front.Api.V6Preview4.Data.Payments;
+using Brarovo.Front.Api.V6Preview4.OperationContexts;
+using Brarovo.Front.Api.V6Preview4.UI;
+using ILog = DalroFen.Services.ILog;
 
 namespace DalroFen.Observers
 {
@@ -38,7 +39,7 @@ namespace DalroFen.Observers
 				return;
 			}
 
-			t.OperationContext.ChequeAdditionalInfo = new ChequeAdditionalInfo(true, null, email, null);
+			t.OperationContext.ChequeAdditionalInfo = new ChequeAdditionalInfo { NeedReceipt = true, Phone = null, Email = email, SettlementPlace = null };
 			ConfirmSendElectronicCheque(orderId, $"Order={orderId} contains email={email}. Electronic cheque send", true, email);
 		}
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Brarovo.Front.Api;
-using Brarovo.Front.Api.Data.Assortment;
+using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Data.Assortment;
 
 namespace DalroFen.Repositories
 {

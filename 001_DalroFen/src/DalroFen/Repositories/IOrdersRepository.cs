@@ -1,16 +1,15 @@
 using DalroFen.ApiClients.Solvonor.Dto;
 using DalroFen.Services;
-using Brarovo.Front.Api.Data.Assortment;
-using Brarovo.Front.Api.Data.Orders;
-using Brarovo.Front.Api.Data.Organization;
-using Brarovo.Front.Api.Data.Organization.Sections;
-using Brarovo.Front.Api.Data.Security;
-using Brarovo.Front.Api.Data.View;
-using Brarovo.Front.Api.Editors;
-using Brarovo.Front.Api.Editors.Stubs;
+using Brarovo.Front.Api.V6Preview4.Data.Assortment;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
+using Brarovo.Front.Api.V6Preview4.Data.Organization;
+using Brarovo.Front.Api.V6Preview4.Data.Organization.Sections;
+using Brarovo.Front.Api.V6Preview4.Data.Security;
+using Brarovo.Front.Api.V6Preview4.Data.View;
+using Brarovo.Front.Api.V6Preview4.Editors;
+using Brarovo.Front.Api.V6Preview4.Editors.Stubs;
 using System;
 using System.Collections.Generic;
-using Brarovo.Front.Api.Data.Options;
 
 namespace DalroFen.Repositories
 {

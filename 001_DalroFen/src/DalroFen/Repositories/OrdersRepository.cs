@@ -7,20 +7,21 @@ using DalroFen.Converters;
 using DalroFen.Exceptions;
 using DalroFen.Helpers;
 using DalroFen.Services;
-using Brarovo.Front.Api;
-using Brarovo.Front.Api.Data.Assortment;
-using Brarovo.Front.Api.Data.Common;
-using Brarovo.Front.Api.Data.Orders;
-using Brarovo.Front.Api.Data.Organization;
-using Brarovo.Front.Api.Data.Organization.Sections;
-using Brarovo.Front.Api.Data.Print;
-using Brarovo.Front.Api.Data.Security;
-using Brarovo.Front.Api.Editors;
-using Brarovo.Front.Api.Editors.Stubs;
-using Brarovo.Front.Api.Exceptions;
-using Brarovo.Front.Api.Extensions;
+using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Data.Assortment;
+using Brarovo.Front.Api.V6Preview4.Data.Common;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
+using Brarovo.Front.Api.V6Preview4.Data.Organization;
+using Brarovo.Front.Api.V6Preview4.Data.Organization.Sections;
+using Brarovo.Front.Api.V6Preview4.Data.Print;
+using Brarovo.Front.Api.V6Preview4.Data.Security;
+using Brarovo.Front.Api.V6Preview4.Editors;
+using Brarovo.Front.Api.V6Preview4.Editors.Stubs;
+using Brarovo.Front.Api.V6Preview4.Exceptions;
+using Brarovo.Front.Api.V6Preview4.Extensions;
 
-using IPointOfSale = Brarovo.Front.Api.Data.Organization.IPointOfSale;
+using IPointOfSale = Brarovo.Front.Api.V6Preview4.Data.Organization.IPointOfSale;
+using ILog = DalroFen.Services.ILog;
 
 namespace DalroFen.Repositories
 {
@@ -61,7 +62,7 @@ namespace DalroFen.Repositories
                 }
 
                 return operationService
-                    .GetOrders(false, false)
+                    .GetOrders()
                     .Where(o => o.Tables.Any(t => t.Id == targetTable.Id))
                     .ToList();
             }
@@ -94,7 +95,7 @@ namespace DalroFen.Repositories
         public IReadOnlyList<IOrder> GetOrders()
         {
             var sw = Stopwatch.StartNew();
-            var orders = operationService.GetOrders(false,false);
+            var orders = operationService.GetOrders();
             _log.Info($"GetOrders duration: {sw.Elapsed}");
 
             return orders;
@@ -238,7 +239,7 @@ namespace DalroFen.Repositories
         private IOrderType GetCommonOrderType()
         {
             var orderTypes = GetOrderTypes();
-            var orderType = orderTypes.FirstOrDefault(t => t.IsActive && t.OrderServiceType == OrderServiceTypes.DeliveryByCourier);
+            var orderType = orderTypes.FirstOrDefault(t => t.IsActive && t.OrderServiceType == OrderServiceType.DeliveryByCourier);
             return orderType;
         }
 
@@ -292,7 +293,7 @@ namespace DalroFen.Repositories
             operationService.PrintBillCheque(
                 cred, 
                 order,
-                PrinterSelectionMode.NoPrinterSelection);
+                PrinterSelectionMode.Default);
             
 
             return operationService.GetOrderById(order.Id);
@@ -347,12 +348,12 @@ namespace DalroFen.Repositories
             IOrderGuestItemStub guestOrder, IProductSize size)
         {
             ICompoundItemTemplate template = product.Product.Template;
-            HashSet<Guid> defaultModifiers = new HashSet<Guid>(operationService.GetCommonGroupModifiers(template)
+            HashSet<Guid> defaultModifiers = new HashSet<Guid>(operationService.GetCommonGroupModifiersByCompoundItemTemplate(template)
                 .SelectMany(x => x.Items).Select(x => x.Product.Id)
-                .Concat(operationService.GetCommonSimpleModifiers(template).Select(x => x.Product.Id)));
-            HashSet<Guid> splittableModifiers = new HashSet<Guid>(operationService.GetSplittableGroupModifiers(template)
+                .Concat(operationService.GetCommonSimpleModifiersByCompoundItemTemplate(template).Select(x => x.Product.Id)));
+            HashSet<Guid> splittableModifiers = new HashSet<Guid>(operationService.GetSplittableGroupModifiersByCompoundItemTemplate(template)
                 .SelectMany(x => x.Items).Select(x => x.Product.Id)
-                .Concat(operationService.GetSplittableSimpleModifiers(template).Select(x => x.Product.Id)));
+                .Concat(operationService.GetSplittableSimpleModifiersByCompoundItemTemplate(template).Select(x => x.Product.Id)));
 
             int amount = Decimal.ToInt32(product.Amount);
             for (int i = 0; i < amount; i++)
@@ -417,7 +418,7 @@ namespace DalroFen.Repositories
         public INewOrderStub CreateOrder(IEditSession editSession, Guid externalOrderId, ITable table)
         {
             var orderStub = editSession.CreateOrder(table);
-            editSession.AddOrderExternalData(VelreniaId, externalOrderId.ToString(), false, orderStub);
+            editSession.AddOrderExternalData(VelreniaId, externalOrderId.ToString(), orderStub);
             editSession.ChangeOrderOriginName(VelreniaOriginName, orderStub );
 
             return orderStub;
@@ -482,7 +483,7 @@ namespace DalroFen.Repositories
                     foreach (var iOrderItem in order.Items)
                     {
                         if (iOrderItem.Deleted)    continue;
-                        if (iOrderItem.Status != OrderItemStatus.None)  continue;
+                        if (iOrderItem.Status != OrderItemStatus.Added)  continue;
                         operationService.DeleteOrderItem(order, iOrderItem, cred);
                     }
                     break;
@@ -607,7 +608,7 @@ namespace DalroFen.Repositories
 
         public string TryGetOrderExternalDataByKey(IOrder order, string key)
         {
-            return operationService.TryGetOrderExternalDataByKey(order, key);
+            return operationService.TryGetOrderExternalDataByKey(order.Id, key);
         }
 
         public bool AddOrderExternalData(Guid orderId, string key, string value)
@@ -628,7 +629,7 @@ namespace DalroFen.Repositories
             try
             {
                 var es = operationService.CreateEditSession();
-                es.AddOrderExternalData(key, value, false, order);
+                es.AddOrderExternalData(key, value, order);
                 SaveChanges(es);
                 _log.Info($"For order {orderId} successfully added to ExternalData with key = {key}, value = {value}");
                 return true;
@@ -709,7 +710,7 @@ namespace DalroFen.Repositories
 
             switch (checkSplitRequiredResult)
             {
-                case CheckSplitRequiredResult.NotNeeded:
+                case CheckSplitRequiredResult.Disabled:
                     return new DividedOrder[] { ConvertToDividedOrder(order) };
 
                 case CheckSplitRequiredResult.Allowed:
@@ -756,7 +757,7 @@ namespace DalroFen.Repositories
             if (order.Status != OrderStatus.New
                 && order.Status != OrderStatus.Bill)
             {
-                return CheckSplitRequiredResult.NotNeeded;
+                return CheckSplitRequiredResult.Disabled;
             }
 
             var splitStatus = operationService.NeedToSplitOrderBeforePayment(order);

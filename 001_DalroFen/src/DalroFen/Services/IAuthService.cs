@@ -1,4 +1,4 @@
-using Brarovo.Front.Api.Data.Security;
+using Brarovo.Front.Api.V6Preview4.Data.Security;
 
 namespace DalroFen.Services
 {

@@ -21,6 +21,6 @@ namespace DalroFen.Services
         void ExcludeOrderFromSynchronization(VelreniaOrder order);
         void AllowOrderSynchronization(VelreniaOrder order);
         bool SetGuestInfo(Guid orderId, GuestInfo guestInfo);
-        GuestInfo TryGetGuestInfo(Brarovo.Front.Api.Data.Orders.IOrder order);
+        GuestInfo TryGetGuestInfo(Brarovo.Front.Api.V6Preview4.Data.Orders.IOrder order);
     }
 }

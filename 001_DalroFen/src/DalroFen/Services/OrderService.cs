@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using Brarovo.Front.Api;
-using Brarovo.Front.Api.Data.Common;
+using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Data.Common;
 using DalroFen.Contracts.Payments;
 using DalroFen.Converters;
 using DalroFen.Repositories;
@@ -82,7 +82,7 @@ namespace DalroFen.Services
             return _ordersRepository.AddOrderExternalData(orderId, "GuestId", json);
         }
 
-        public GuestInfo TryGetGuestInfo(Brarovo.Front.Api.Data.Orders.IOrder order)
+        public GuestInfo TryGetGuestInfo(Brarovo.Front.Api.V6Preview4.Data.Orders.IOrder order)
         {
             try
             {
@@ -229,7 +229,7 @@ namespace DalroFen.Services
             {
                 var order = _ordersRepository.TryGetOrderById(braratroId);
 
-                if (order.Status != Brarovo.Front.Api.Data.Orders.OrderStatus.Closed)
+                if (order.Status != Brarovo.Front.Api.V6Preview4.Data.Orders.OrderStatus.Closed)
                 {
                     _ordersRepository.DeleteOrder(braratroId);
                 }

@@ -2,13 +2,13 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Brarovo.Front.Api.Data.Orders;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
 using DalroFen.BrarovoApi;
 using DalroFen.BrarovoApi.Extensions;
 using DalroFen.Contracts.Payments;
 using DalroFen.Helpers;
 using DalroFen.ApiClients.Solvonor;
-using Brarovo.Front.Api.Data.Common;
+using Brarovo.Front.Api.V6Preview4.Data.Common;
 
 namespace DalroFen.Services
 {

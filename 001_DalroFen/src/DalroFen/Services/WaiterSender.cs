@@ -2,10 +2,10 @@ using System;
 using System.Diagnostics;
 using System.Reactive;
 using System.Threading;
-using Brarovo.Front.Api;
-using Brarovo.Front.Api.Data.Common;
-using Brarovo.Front.Api.Data.Security;
-using Brarovo.Front.Api.UI;
+using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Data.Common;
+using Brarovo.Front.Api.V6Preview4.Data.Security;
+using Brarovo.Front.Api.V6Preview4.UI;
 using DalroFen.ApiClients.Solvonor;
 using DalroFen.ApiClients.Solvonor.Dto;
 

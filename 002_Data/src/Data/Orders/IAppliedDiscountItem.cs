@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 namespace Brarovo.Front.Api.V6Preview4.Data.Orders
@@ -6,5 +8,10 @@ namespace Brarovo.Front.Api.V6Preview4.Data.Orders
   {
     IDiscountItem Discount { get; }
     decimal DiscountSum { get; }
+
+    /// <summary>
+    /// Сумма скидки по каждой позиции заказа
+    /// </summary>
+    IReadOnlyDictionary<Guid, decimal> DiscountSumByOrderItemId { get; }
   }
 }

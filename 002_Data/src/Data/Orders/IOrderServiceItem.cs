@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Brarovo.Front.Api.V6Preview4.Attributes.JetBrains;
 using Brarovo.Front.Api.V6Preview4.Data.Assortment;
@@ -22,5 +23,10 @@ namespace Brarovo.Front.Api.V6Preview4.Data.Orders
     /// Процент налога
     /// </summary>
     decimal? TaxPercent { get; }
+
+    /// <summary>
+    /// Периоды действия услуги
+    /// </summary>
+    IReadOnlyList<IOrderServiceItemPeriod> Periods { get; }
   }
 }

@@ -15,5 +15,10 @@ namespace Brarovo.Front.Api.V6Preview4.Data.Organization
     IPriceCategory PriceCategory { get; }
 
     int MaxCourseNumber { get; }
+
+    /// <summary>
+    /// Главный терминал группы (null, если его нет)
+    /// </summary>
+    ITerminal MainTerminal { get; }
   }
 }

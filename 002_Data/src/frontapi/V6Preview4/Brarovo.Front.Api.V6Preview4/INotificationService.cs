@@ -14,6 +14,7 @@ using Brarovo.Front.Api.V6Preview4.Data.Payments;
 using Brarovo.Front.Api.V6Preview4.Data.ProductStocks;
 using Brarovo.Front.Api.V6Preview4.Data.Screens;
 using Brarovo.Front.Api.V6Preview4.Data.Security;
+using Brarovo.Front.Api.V6Preview4.OperationContexts;
 using Brarovo.Front.Api.V6Preview4.RemotingHelpers;
 using Brarovo.Front.Api.V6Preview4.UI;
 
@@ -306,6 +307,18 @@ namespace Brarovo.Front.Api.V6Preview4
         /// </summary>
         [NotNull]
         IObservable<EntityChangedEventArgs<IOrder>> OrderChanged { get; }
+
+        /// <summary>
+        /// Подписка на переход к экрану оплаты заказа
+        /// </summary>
+        [NotNull]
+        IObservable<(IOrder Order, IPointOfSale PointOfSale, IOperationService OperationService, IViewManager ViewManager, INavigatingToPaymentScreenOperationContext OperationContext)> NavigatingToPaymentScreen { get; }
+
+        /// <summary>
+        /// Подписка на разделение заказа на чеки по кассам (мульти-ФР)
+        /// </summary>
+        [NotNull]
+        IObservable<(IOrder Order, Guid[] Orders, IUser User)> OrderSplittedByCashRegisters { get; }
 
         /// <summary>
         /// Подписка на обновление настроек доставки

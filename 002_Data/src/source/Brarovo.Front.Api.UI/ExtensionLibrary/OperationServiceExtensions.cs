@@ -628,6 +628,16 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             operationService.SubmitChanges(credentials, editSession);
         }
 
+        public static void DeletePrintedOrderItems([NotNull] this IOperationService operationService, [CanBeNull] string comment,
+            [NotNull] WriteoffOptions writeoffOptions, [NotNull] IOrder order,
+            [NotNull] IOrderRootItem[] orderItems, [NotNull] ICredentials credentials)
+        {
+            var editSession = operationService.CreateEditSession();
+            foreach (var orderItem in orderItems)
+                editSession.DeletePrintedOrderItem(comment, writeoffOptions, (IOrderStub)order, (IOrderRootItemStub)orderItem);
+            operationService.SubmitChanges(credentials, editSession);
+        }
+
         public static void DeletePrintedOrderModifierItem([NotNull] this IOperationService operationService, [CanBeNull] string comment,
             [NotNull] WriteoffOptions writeoffOptions, [NotNull] IOrder order,
             [NotNull] IOrderProductItem orderItemProduct, [NotNull] IOrderModifierItem orderModifierItem,

@@ -59,7 +59,7 @@ namespace DalroFen.Services
 
                     app.DispatcherUnhandledException += delegate(object sender, System.Windows.Threading.DispatcherUnhandledExceptionEventArgs args)
                     {
-                        Brarovo.Front.Api.PluginContext.Log.Error("STA Application error", args.Exception);
+                        Brarovo.Front.Api.V6Preview4.PluginContext.Log.Error("STA Application error", args.Exception);
                     };
 
                     app.Run();

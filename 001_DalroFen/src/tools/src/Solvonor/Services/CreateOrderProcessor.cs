@@ -4,7 +4,7 @@ using DalroFen.ApiClients.Solvonor;
 using DalroFen.ApiClients.Solvonor.Dto;
 using DalroFen.Helpers;
 using RendaRa.UI.Properties;
-using Brarovo.Front.Api.Exceptions;
+using Brarovo.Front.Api.V6Preview4.Exceptions;
 
 namespace DalroFen.Services
 {

@@ -3,7 +3,7 @@ using DalroFen.ApiClients.Solvonor;
 using DalroFen.ApiClients.Solvonor.Dto;
 using DalroFen.Exceptions;
 using DalroFen.Helpers;
-using Brarovo.Front.Api.Exceptions;
+using Brarovo.Front.Api.V6Preview4.Exceptions;
 
 namespace DalroFen.Services
 {

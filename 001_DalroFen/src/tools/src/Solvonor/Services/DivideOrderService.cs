@@ -51,7 +51,7 @@ namespace DalroFen.Services
 
         public bool CheckSynchronizationAllowed(Guid orderId)
         {
-            return _syncSemaphore.CheckSynchronizationAllowed(orderId);
+            return _syncSemaphore.CheckSynchronizationAllowed(orderId, _ordersRepository.TryGetOrderById(orderId)?.OriginName);
         }
 
         private DividedOrder[] BillWithDivideInternal(Guid orderId)

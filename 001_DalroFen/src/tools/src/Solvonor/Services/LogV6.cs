@@ -4,9 +4,9 @@ namespace DalroFen.Services
 {
     public sealed class LogV6 : ILog
     {
-        private readonly Brarovo.Front.Api.ILog _log;
+        private readonly Brarovo.Front.Api.V6Preview4.ILog _log;
 
-        public LogV6(Brarovo.Front.Api.ILog log)
+        public LogV6(Brarovo.Front.Api.V6Preview4.ILog log)
         {
             _log = log;
         }

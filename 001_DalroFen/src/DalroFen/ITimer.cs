@@ -1,0 +1,11 @@
+using System;
+
+namespace DalroFen
+{
+	/// <summary>
+	/// Таймер, который останавливается при Dispose.
+	/// </summary>
+	public interface ITimer : IDisposable
+	{
+	}
+}
