@@ -26,6 +26,7 @@ namespace DalroFen.Services
                 {
                     if (elem.Name == "k")
                     {
+                        entryFound = false;
                         if (Guid.TryParse(elem.InnerText, out var parsedRestId) && parsedRestId == restaurantId)
                         {
                             entryFound = true;
