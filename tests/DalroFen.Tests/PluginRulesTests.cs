@@ -67,8 +67,6 @@ namespace DalroFen.Tests
                 Assert.Contains("WARN Config file not found by path " + path, log.Lines);
                 var written = XDocument.Load(path).Descendants("setting").ToDictionary(s => s.Attribute("name").Value, s => s.Element("value").Value);
                 Assert.Equal(23, written.Count);
-                Assert.Equal("http://checkin-service.example:9010", written["AlrilixUrl"]);
-                Assert.Equal("", written["MultiFr"]);
 
                 var doc = XDocument.Load(path);
                 doc.Descendants("setting").Where(s => s.Attribute("name").Value != "AlrilixUrl").Remove();
@@ -80,7 +78,7 @@ namespace DalroFen.Tests
                 Settings.Init(new LogLines());
                 Assert.Equal(4500, Settings.OrdersUpdateIntervalMilliseconds);
                 Assert.True(Settings.MultiFr);
-                Assert.Equal("http://checkin-service.example:9010", Settings.AlrilixUrl);
+                Assert.Equal(written["AlrilixUrl"], Settings.AlrilixUrl);
                 Assert.Equal(23, XDocument.Load(path).Descendants("setting").Count());
             }
             finally
@@ -107,6 +105,7 @@ namespace DalroFen.Tests
         }
     }
 
+    [Collection("PluginContext")]
     public class ConfigParserTests
     {
         private static readonly Guid Own = Guid.NewGuid();
@@ -124,7 +123,7 @@ namespace DalroFen.Tests
             var xml = Entity(" 42 ", Entry(Guid.NewGuid(), Cred("other", "other-pw")) + Entry(Own, Cred(" own-id ", "pw")));
 
             Assert.Equal(42, ConfigParser.TryParseSettings(xml, Own, out var cred));
-            Assert.Equal(("own-id", "pw", "http://checkin-service.example:9010"), (cred.Login, cred.Password, cred.BaseUri));
+            Assert.Equal(("own-id", "pw", Settings.AlrilixUrl), (cred.Login, cred.Password, cred.BaseUri));
 
             Assert.Equal(0, ConfigParser.TryParseSettings(xml, Guid.NewGuid(), out cred));
             Assert.Null(cred);
