@@ -41,6 +41,9 @@ namespace BrarovoFront
 		public readonly Dictionary<IProduct, decimal> Remaining = new Dictionary<IProduct, decimal>();
 		public readonly Dictionary<IProductScale, List<IProductSize>> Scales = new Dictionary<IProductScale, List<IProductSize>>();
 		public readonly List<IOrder> Orders = new List<IOrder>();
+		public readonly List<IOrderType> OrderTypes = new List<IOrderType>();
+		public readonly Operations Operations;
+		public readonly Pos Pos;
 		private readonly Dictionary<Guid, JObject> _json = new Dictionary<Guid, JObject>();
 		private readonly Dictionary<string, object> _services;
 
@@ -72,10 +75,13 @@ namespace BrarovoFront
 				Products.Add(product);
 				Remaining[product] = (decimal?)p["Remaining"] ?? 1000;
 			}
+			OrderTypes.AddRange((data["OrderTypes"] ?? new JArray()).Select(t => Served.Entity<IOrderType>((JObject)t)));
 			WriteHome((string)data["TerminalId"], (JArray)data["Entities"]);
+			Operations = new Operations(this);
+			Pos = new Pos(this);
 			_services = new Dictionary<string, object>
 			{
-				[nameof(IOperationService)] = Served.Service<IOperationService>(new Operations(this)),
+				[nameof(IOperationService)] = Served.Service<IOperationService>(Operations),
 				[nameof(INotificationService)] = Served.Service<INotificationService>(Notifications),
 				[nameof(IPluginIntegrationService)] = Served.Service<IPluginIntegrationService>(new Integration(this)),
 			};
@@ -188,7 +194,7 @@ namespace BrarovoFront
 	}
 
 	/// <summary>Операции кассы (IOperationService), которые вызывает плагин.</summary>
-	public sealed class Operations
+	public sealed partial class Operations
 	{
 		private readonly Front _front;
 		public Operations(Front front) => _front = front;
@@ -208,7 +214,6 @@ namespace BrarovoFront
 		public IReadOnlyList<IUser> GetUsers() => _front.Users;
 		public IReadOnlyList<IPaymentType> GetPaymentTypes() => _front.PaymentTypes;
 		public IPaymentType GetPaymentTypeById(Guid id) => _front.PaymentTypes.Single(p => p.Id == id);
-		public IReadOnlyList<IOrder> GetOrders() { lock (_front.Orders) return _front.Orders.ToList(); }
 		public bool IsMultiCashRegisterConfiguration() => false;
 
 		public HierarchicalMenu GetHierarchicalMenu() => new HierarchicalMenu

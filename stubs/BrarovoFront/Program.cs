@@ -6,13 +6,18 @@ using System.Linq;
 using BeOpen.Devices.KeyboardListener;
 using Brarovo.Front.Api.V6Preview4;
 using Brarovo.Front.Api.V6Preview4.Data.Common;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
+using Brarovo.Front.Api.V6Preview4.Data.Screens;
+using Brarovo.Front.Api.V6Preview4.OperationContexts;
 using DalroFen;
 
 namespace BrarovoFront
 {
 	public static class Program
 	{
-		private const string Commands = "команды: price <блюдо> <цена> | remain <блюдо> <остаток> | user <id|имя> <новое имя> | scan <код> | quit";
+		private const string Commands = "команды: order <стол> <блюдо>... | add <заказ> <блюдо> [комментарий] | open <заказ> | close | bill <заказ> | cancel <заказ> | "
+			+ "pay <заказ> | delete <заказ> | orders | price <блюдо> <цена> | remain <блюдо> <остаток> | user <id|имя> <новое имя> | scan <код> | quit;"
+			+ " блюдо: <номер>[*кол-во][:размер][+модификатор...]";
 
 		public static int Main(string[] args)
 		{
@@ -55,6 +60,30 @@ namespace BrarovoFront
 			PluginContext.Uninitialize();
 		}
 
+		private static IOrder Order(Front front, string number) => front.Operations.GetOrders().Single(o => o.Number == int.Parse(number));
+
+		private static string Show(IOrder o) =>
+			$"заказ №{o.Number} стол {o.Tables.FirstOrDefault()?.Number} {o.Status} {o.ResultSum:0.00} официант {o.Waiter?.Name}: "
+			+ string.Join(", ", o.Items.Where(i => !i.Deleted).OfType<IOrderProductItem>().Select(i =>
+				$"{i.Product.Name}{(i.Size == null ? "" : " " + i.Size.Name)} x{i.Amount:0.###}"
+				+ string.Concat(i.AssignedModifiers.Select(m => " +" + m.Product.Name))
+				+ (i.Comment == null ? "" : $" ({i.Comment.Comment})")));
+
+		// <номер>[*кол-во][:размер][+модификатор...]
+		private static IOrderProductItem AddItem(Front front, EditSession session, IOrder order, IOrderGuestItem guest, string spec)
+		{
+			var parts = spec.Split('+');
+			var head = parts[0].Split(':');
+			var numberAndAmount = head[0].Split('*');
+			var product = front.Product(numberAndAmount[0]);
+			var size = head.Length > 1 ? front.Scales[product.Scale].Single(z => z.Name == head[1]) : null;
+			var item = (IOrderProductItem)session.AddOrderProductItem(numberAndAmount.Length > 1 ? decimal.Parse(numberAndAmount[1]) : 1,
+				product, order, guest, size, OrderItemCourse.First, null);
+			foreach (var modifier in parts.Skip(1).Select(front.Product))
+				session.AddOrderModifierItem(1, modifier, null, order, item, null);
+			return item;
+		}
+
 		public static string Command(Front front, string line)
 		{
 			var w = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -75,6 +104,49 @@ namespace BrarovoFront
 					Served.Of(user)["Name"] = w[2];
 					front.Notifications.Users.OnNext(new EntityChangedEventArgs<Brarovo.Front.Api.V6Preview4.Data.Security.IUser>(user, EntityEventType.Updated));
 					return $"пользователь {user.Id}: {user.Name}";
+				case "order":
+					var session = new EditSession(front);
+					var table = front.Sections.SelectMany(t => t.Tables).Single(t => t.Number == int.Parse(w[1]));
+					var order = (IOrder)session.CreateOrder(new[] { table }, null);
+					var guest = (IOrderGuestItem)session.AddOrderGuest("Гость 1", order);
+					foreach (var spec in w[2].Split(' ')) AddItem(front, session, order, guest, spec);
+					front.Pos.Submit(session);
+					return Show(order);
+				case "add":
+					order = Order(front, w[1]);
+					var rest = w[2].Split(new[] { ' ' }, 2);
+					session = new EditSession(front);
+					var item = AddItem(front, session, order, order.Guests.First(), rest[0]);
+					if (rest.Length > 1) session.ChangeOrderItemComment(rest[1], order, item);
+					front.Pos.Submit(session);
+					return Show(order);
+				case "open":
+					order = Order(front, w[1]);
+					front.Pos.OnScreen = order;
+					front.Notifications.Screens.OnNext(Served.Entity<IScreenWithOrder>(null, ("Order", order)));
+					return $"открыт экран заказа №{order.Number}";
+				case "close":
+					front.Pos.OnScreen = null;
+					front.Notifications.Screens.OnNext(Served.Entity<IScreen>());
+					return "экран заказа закрыт";
+				case "bill":
+					front.Pos.Bill(Order(front, w[1]), false);
+					return Show(Order(front, w[1]));
+				case "cancel":
+					front.Pos.CancelBill(Order(front, w[1]), false);
+					return Show(Order(front, w[1]));
+				case "pay":
+					order = Order(front, w[1]);
+					var context = Served.Entity<INavigatingToPaymentScreenOperationContext>();
+					front.Notifications.Payment.OnNext((order, null, Served.Service<IOperationService>(front.Operations), null, context));
+					var email = context.ChequeAdditionalInfo?.Email;
+					front.Pos.Pay(order, false);
+					return Show(order) + (email == null ? "" : ", чек отправлен на " + email);
+				case "delete":
+					front.Pos.Delete(Order(front, w[1]), false);
+					return Show(Order(front, w[1]));
+				case "orders":
+					return string.Join(Environment.NewLine, front.Operations.GetOrders().Select(Show));
 				case "scan":
 					KeyboardListener.Type(w[1] + "\r");
 					return "считан код " + w[1];

@@ -38,11 +38,15 @@ namespace BrarovoFront
 			return (T)proxy.GetTransparentProxy();
 		}
 
+		public static object Target(object service) => ((Served)RemotingServices.GetRealProxy(service))._target;
+
 		public static Dictionary<string, object> Of(object entity) => ((Served)RemotingServices.GetRealProxy(entity)).Values;
 
 		public string TypeName { get; set; }
 
-		public bool CanCastTo(Type fromType, object o) => fromType.IsAssignableFrom(_type);
+		// сущность кассы служит и своим новым стабом: IOrder - это и INewOrderStub, IOrderProductItem - INewOrderProductItemStub ...
+		public bool CanCastTo(Type fromType, object o) => fromType.IsAssignableFrom(_type)
+			|| fromType.Name.StartsWith("INew") && fromType.GetInterfaces().Length > 0 && fromType.GetInterfaces().All(i => i.IsAssignableFrom(_type));
 
 		public override IMessage Invoke(IMessage msg)
 		{
@@ -79,6 +83,8 @@ namespace BrarovoFront
 					if (value is JValue json) return json.ToObject(method.ReturnType);
 					return value ?? (method.ReturnType.IsValueType ? Activator.CreateInstance(method.ReturnType) : null);
 				}
+				if (method.Name.StartsWith("set_") && args.Length == 1)
+					return Values[method.Name.Substring(4)] = args[0];
 				throw new NotSupportedException(_type.Name + "." + method.Name);
 			}
 			var found = _target.GetType().GetMethods().FirstOrDefault(m => m.Name == method.Name

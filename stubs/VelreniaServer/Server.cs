@@ -82,6 +82,7 @@ namespace VelreniaServer
             _userId = userId;
             _userSecret = userSecret;
             _listener.Prefixes.Add(BaseUrl);
+            _listener.Prefixes.Add($"http://localhost:{_port}/");
         }
 
         public string BaseUrl => $"http://127.0.0.1:{_port}/";

@@ -7,7 +7,7 @@ namespace Brarovo.Front.Api.V6Preview4.Data.Screens
     /// <summary>
     /// Экран, содержащий заказ.
     /// </summary>
-    public interface IScreenWithOrder : ISerializable
+    public interface IScreenWithOrder : IScreen, ISerializable
     {
         /// <summary>
         /// Заказ.
