@@ -62,13 +62,13 @@ namespace DalroFen.Tests
 
         public string Cashier(string command) => BrarovoFront.Program.Command(Front, command);
 
-        /// <summary>Ждёт, пока сервер не получит запрос на путь, содержащий <paramref name="path"/>, после <paramref name="since"/>.</summary>
+        /// <summary>Первый запрос на путь, содержащий <paramref name="path"/>, после <paramref name="since"/>; ждёт его.</summary>
         public ReceivedRecord WaitFor(string path, long since = 0, int seconds = 15)
         {
             var until = DateTime.Now.AddSeconds(seconds);
             while (DateTime.Now < until)
             {
-                var found = Server.Received(path, since).LastOrDefault();
+                var found = Server.Received(path, since).FirstOrDefault();
                 if (found != null) return found;
                 Thread.Sleep(100);
             }
