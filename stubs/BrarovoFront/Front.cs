@@ -42,6 +42,7 @@ namespace BrarovoFront
 		public readonly Dictionary<IProductScale, List<IProductSize>> Scales = new Dictionary<IProductScale, List<IProductSize>>();
 		public readonly List<IOrder> Orders = new List<IOrder>();
 		public readonly List<IOrderType> OrderTypes = new List<IOrderType>();
+		public readonly List<IRemovalType> RemovalTypes = new List<IRemovalType>();
 		public readonly Operations Operations;
 		public readonly Pos Pos;
 		private readonly Dictionary<Guid, JObject> _json = new Dictionary<Guid, JObject>();
@@ -66,16 +67,18 @@ namespace BrarovoFront
 				Scales[scale] = s["Sizes"].Select(z => Keep(Served.Entity<IProductSize>((JObject)z), (JObject)z)).ToList();
 				Served.Of(scale)["DefaultSize"] = Scales[scale].FirstOrDefault();
 			}
+			var templates = (data["Templates"] ?? new JArray()).Select(t => Keep(Served.Entity<ICompoundItemTemplate>((JObject)t), (JObject)t)).ToList();
 			foreach (JObject g in data["ProductGroups"])
 				Groups.Add(Keep(Served.Entity<IProductGroup>(g), g));
 			foreach (JObject p in data["Products"])
 			{
-				var product = Keep(Served.Entity<IProduct>(p, ("IsActive", true),
-					("Scale", Scales.Keys.FirstOrDefault(s => s.Id == (Guid?)p["Scale"]))), p);
+				var product = Keep(Served.Entity<IProduct>(p, ("IsActive", true), ("Scale", Scales.Keys.FirstOrDefault(s => s.Id == (Guid?)p["Scale"])),
+					("Template", templates.FirstOrDefault(t => t.Id == (Guid?)p["Template"]))), p);
 				Products.Add(product);
 				Remaining[product] = (decimal?)p["Remaining"] ?? 1000;
 			}
 			OrderTypes.AddRange((data["OrderTypes"] ?? new JArray()).Select(t => Served.Entity<IOrderType>((JObject)t)));
+			RemovalTypes.AddRange((data["RemovalTypes"] ?? new JArray()).Select(t => Served.Entity<IRemovalType>((JObject)t)));
 			WriteHome((string)data["TerminalId"], (JArray)data["Entities"]);
 			Operations = new Operations(this);
 			Pos = new Pos(this);
@@ -246,8 +249,11 @@ namespace BrarovoFront
 				("ProductGroup", _front.Groups.Single(x => x.Id == (Guid)g["ProductGroup"])),
 				("Items", Modifiers<IChildModifier>(g["Items"])))).ToList();
 
-		public IReadOnlyList<ISimpleModifier> GetCommonSimpleModifiersByCompoundItemTemplate(ICompoundItemTemplate template) => new ISimpleModifier[0];
-		public IReadOnlyList<ISimpleModifier> GetSplittableSimpleModifiersByCompoundItemTemplate(ICompoundItemTemplate template) => new ISimpleModifier[0];
+		// составное блюдо: общие модификаторы шаблона - на всё блюдо, делимые - на каждую половину
+		public IReadOnlyList<ISimpleModifier> GetCommonSimpleModifiersByCompoundItemTemplate(ICompoundItemTemplate template) =>
+			Modifiers<ISimpleModifier>(_front.Json(template)["CommonSimpleModifiers"]);
+		public IReadOnlyList<ISimpleModifier> GetSplittableSimpleModifiersByCompoundItemTemplate(ICompoundItemTemplate template) =>
+			Modifiers<ISimpleModifier>(_front.Json(template)["SplittableSimpleModifiers"]);
 		public IReadOnlyList<IGroupModifier> GetCommonGroupModifiersByCompoundItemTemplate(ICompoundItemTemplate template) => new IGroupModifier[0];
 		public IReadOnlyList<IGroupModifier> GetSplittableGroupModifiersByCompoundItemTemplate(ICompoundItemTemplate template) => new IGroupModifier[0];
 

@@ -31,6 +31,7 @@ namespace BrarovoFront
 		public IProductGroup GetProductGroupById(Guid id) => _front.Groups.Single(g => g.Id == id);
 		public IProductSize GetProductSizeById(Guid id) => _front.Scales.Values.SelectMany(s => s).Single(s => s.Id == id);
 		public IReadOnlyList<IOrderType> GetOrderTypes() => _front.OrderTypes;
+		public IReadOnlyList<IRemovalType> GetActiveRemovalTypes() => _front.RemovalTypes;
 		public IReadOnlyList<IAppliedDiscountItem> GetOrderAppliedDiscounts(IOrder order) => new IAppliedDiscountItem[0];
 		public string TryGetOrderExternalDataByKey(Guid orderId, string key) =>
 			TryGetOrderById(orderId) is IOrder o && Pos.External(o).TryGetValue(key, out var value) ? value : null;
@@ -226,6 +227,7 @@ namespace BrarovoFront
 			lock (_front.Orders)
 			{
 				InUse(session.Orders);
+				foreach (var order in session.Orders) Snapshot(order);
 				foreach (var change in session.Changes) change();
 				foreach (var order in session.Created) _front.Orders.Add(order);
 			}
@@ -240,9 +242,19 @@ namespace BrarovoFront
 			lock (_front.Orders)
 			{
 				if (byPlugin) InUse(new[] { order });
+				Snapshot(order);
 				change();
 			}
 			Changed(order, EntityEventType.Updated);
+		}
+
+		// как на кассе, прочитанный заказ - снимок: правка идёт в новые списки, старые остаются у тех, кто их читает
+		private static void Snapshot(IOrder order)
+		{
+			var values = Served.Of(order);
+			foreach (var key in values.Keys.ToList())
+				if (values[key] is System.Collections.IList list)
+					values[key] = Activator.CreateInstance(list.GetType(), list);
 		}
 
 		private void InUse(IEnumerable<IOrder> orders)
@@ -254,14 +266,26 @@ namespace BrarovoFront
 		private void Changed(IOrder order, EntityEventType type)
 		{
 			var values = Served.Of(order);
-			var items = order.Items.Where(i => !i.Deleted).ToList();
-			foreach (var item in items.OfType<IOrderProductItem>())
-				Sum(item, item.Price * item.Amount + item.AssignedModifiers.Where(m => !m.Deleted).Sum(m => Sum(m, m.Price * m.Amount)));
-			foreach (var item in items.OfType<IOrderCompoundItem>())
-				Sum(item.PrimaryComponent, item.PrimaryComponent.Price + item.PrimaryComponent.Modifiers.Sum(m => Sum(m, m.Price * m.Amount))
-					+ item.CommonModifiers.Sum(m => Sum(m, m.Price * m.Amount)));
-			values["FullSum"] = values["ResultSum"] = items.OfType<IOrderProductItem>().Sum(i => i.ResultSum)
-				+ items.OfType<IOrderCompoundItem>().Sum(i => i.PrimaryComponent.ResultSum);
+			// стоимость позиции - без модификаторов, у каждого модификатора - своя; сумма заказа - всё вместе
+			decimal full = 0;
+			foreach (var item in order.Items.Where(i => !i.Deleted))
+			{
+				object own = item;
+				IEnumerable<IOrderModifierItem> modifiers;
+				decimal amount = 1;
+				if (item is IOrderCompoundItem compound)
+				{
+					own = compound.PrimaryComponent;
+					modifiers = compound.CommonModifiers.Concat(compound.PrimaryComponent.Modifiers);
+				}
+				else
+				{
+					modifiers = ((IOrderProductItem)item).AssignedModifiers;
+					amount = ((IOrderProductItem)item).Amount;
+				}
+				full += Sum(own, (decimal)Served.Of(own)["Price"] * amount) + modifiers.Where(m => !m.Deleted).Sum(m => Sum(m, m.Price * m.Amount));
+			}
+			values["FullSum"] = values["ResultSum"] = full;
 			values["ProcessedPaymentsSum"] = order.Payments.Where(p => p.Status == PaymentStatus.Processed).Sum(p => p.Sum);
 			values["Revision"] = order.Revision + 1;
 			_front.Notifications.Orders.OnNext(new EntityChangedEventArgs<IOrder>(order, type));

@@ -84,7 +84,10 @@ namespace BrarovoFront
 					return value ?? (method.ReturnType.IsValueType ? Activator.CreateInstance(method.ReturnType) : null);
 				}
 				if (method.Name.StartsWith("set_") && args.Length == 1)
-					return Values[method.Name.Substring(4)] = args[0];
+				{
+					Values[method.Name.Substring(4)] = args[0];
+					return null;
+				}
 				throw new NotSupportedException(_type.Name + "." + method.Name);
 			}
 			var found = _target.GetType().GetMethods().FirstOrDefault(m => m.Name == method.Name

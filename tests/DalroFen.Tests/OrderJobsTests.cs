@@ -24,7 +24,7 @@ namespace DalroFen.Tests
                 Assert.Equal(("1", 1, "Анна", 630m), ((string)sent["Number"], (int)sent["TableNumber"], (string)sent["Waiter"], (decimal)sent["Sum"]));
                 Assert.Equal(new[] { "Борщ", "Кофе" }, sent["Items"].Select(i => (string)i["ProductName"]));
                 Assert.Equal("Сметана", (string)sent["Items"][0]["Modifiers"][0]["ProductName"]);
-                Assert.Equal(240m, (decimal)sent["Items"][1]["Sum"]);
+                Assert.Equal((210m, 30m), ((decimal)sent["Items"][1]["Sum"], (decimal)sent["Items"][1]["Modifiers"][0]["Sum"]));
 
                 var since = pos.Last;
                 pos.Cashier("bill 1");

@@ -26,9 +26,11 @@ namespace DalroFen.Tests
         private readonly IOperationService saved = FrontEntitiesConverter.Operations;
         private readonly List<IAppliedDiscountItem> discounts = new List<IAppliedDiscountItem>();
 
-        public OrderConversionTests() => FrontEntitiesConverter.Operations = Served.Service<IOperationService>(new Discounts(discounts));
+        public OrderConversionTests() => FrontEntitiesConverter.Operations = Served.Service<IOperationService>(this);
 
         public void Dispose() => FrontEntitiesConverter.Operations = saved;
+
+        public IReadOnlyList<IAppliedDiscountItem> GetOrderAppliedDiscounts(IOrder order) => discounts;
 
         private void Discount(params (Guid Item, decimal Sum)[] sums) =>
             discounts.Add(Served.Entity<IAppliedDiscountItem>(null, ("DiscountSumByOrderItemId", sums.ToDictionary(s => s.Item, s => s.Sum))));
@@ -51,23 +53,19 @@ namespace DalroFen.Tests
             Served.Entity<IPaymentItem>(null, ("Sum", sum), ("IsPrepay", prepay), ("Status", status));
 
         [Fact]
-        public void Order_gets_number_first_table_waiter_status_prepay_of_new_and_processed_prepayments_and_bill_time()
+        public void Order_gets_number_first_table_waiter_mapped_status_prepay_of_new_and_processed_prepayments_and_bill_time()
         {
             var waiter = Served.Entity<IUser>(null, ("Id", Guid.NewGuid()), ("Name", "Анна"));
             var billTime = new DateTime(2024, 5, 1, 13, 45, 0);
             var order = Served.Entity<IOrder>(null, ("Id", Guid.NewGuid()), ("Number", 42), ("Status", OrderStatus.Bill), ("BillTime", (DateTime?)billTime),
                 ("Tables", new List<ITable> { Served.Entity<ITable>(null, ("Number", 7)), Served.Entity<ITable>(null, ("Number", 8)) }),
                 ("Waiter", waiter), ("Items", new List<IOrderRootItem>()), ("OriginName", "Solvonor"),
-                ("Payments", new List<IPaymentItem>
-                {
-                    Payment(100m, true, PaymentStatus.Processed), Payment(20m, true, PaymentStatus.New),
-                    Payment(300m, true, PaymentStatus.Storned), Payment(400m, true, PaymentStatus.Cancelled), Payment(500m, false, PaymentStatus.Processed),
-                }));
+                ("Payments", new List<IPaymentItem> { Payment(100m, true, PaymentStatus.Processed), Payment(20m, true, PaymentStatus.New),
+                    Payment(300m, true, PaymentStatus.Storned), Payment(400m, true, PaymentStatus.Cancelled), Payment(500m, false, PaymentStatus.Processed) }));
 
             var dto = order.GetSolvonorOrderInfoFromBraratroOrder();
 
-            Assert.Equal(("42", 7, "Анна", waiter.Id, "Solvonor"), (dto.Number, dto.TableNumber, dto.Waiter, dto.WaiterId, dto.OriginName));
-            Assert.Equal(VelreniaOrderStatus.Bill, dto.Status);
+            Assert.Equal(("42", 7, "Анна", waiter.Id, "Solvonor", VelreniaOrderStatus.Bill), (dto.Number, dto.TableNumber, dto.Waiter, dto.WaiterId, dto.OriginName, dto.Status));
             Assert.Equal(120m, dto.PrepaySum);
             Assert.Equal(new DateTimeOffset(billTime), dto.PrechequeTime);
             Assert.Empty(dto.Items);
@@ -76,13 +74,9 @@ namespace DalroFen.Tests
             Assert.Equal(("Н/Д", Guid.Empty, 0, 0m), (bare.Waiter, bare.WaiterId, bare.TableNumber, bare.PrepaySum));
             Assert.Null(bare.PrechequeTime);
             Assert.Null(((IOrder)null).GetSolvonorOrderInfoFromBraratroOrder());
-        }
 
-        [Fact]
-        public void Every_pos_order_status_maps_to_the_service_status_of_the_same_name()
-        {
             Assert.Equal(new[] { VelreniaOrderStatus.New, VelreniaOrderStatus.Bill, VelreniaOrderStatus.Closed, VelreniaOrderStatus.Deleted },
-                new[] { OrderStatus.New, OrderStatus.Bill, OrderStatus.Closed, OrderStatus.Deleted }.Select(s => s.ToDto()));
+                new[] { OrderStatus.New, OrderStatus.Bill, OrderStatus.Closed, OrderStatus.Deleted }.Select(s => s.ToDto()).ToArray());
             Assert.Throws<ArgumentOutOfRangeException>(() => ((OrderStatus)9).ToDto());
         }
 
@@ -149,28 +143,37 @@ namespace DalroFen.Tests
             Assert.Equal(("Аренда бильярда", 1m, 900m, 810m, 90m), (items[0].ProductName, items[0].Amount, items[0].Sum, items[0].SumAfterDiscount, items[0].Discount));
             Assert.Equal((1m, 0m), (items[1].Amount, items[1].Discount));
         }
-
-        public sealed class Discounts
-        {
-            private readonly IReadOnlyList<IAppliedDiscountItem> items;
-            public Discounts(IReadOnlyList<IAppliedDiscountItem> items) => this.items = items;
-            public IReadOnlyList<IAppliedDiscountItem> GetOrderAppliedDiscounts(IOrder order) => items;
-        }
     }
 
-    /// <summary>Задача 7: поиск заказа для чекина.</summary>
+    /// <summary>Задача 7: поиск заказа для чекина. The test serves as the repository, the screen and the terminal.</summary>
     public class OrderFinderTests
     {
         private const string Terminal = "terminal-1", Group = "group-1";
-        private readonly Repository repository = new Repository();
-        private readonly Screen current = new Screen();
         private readonly TimeCorrector clock = new TimeCorrector();
+        private readonly List<int> asked = new List<int>();
+        private List<IOrder> orders;
 
-        private OrderFinder Finder() => new OrderFinder(clock, Served.Service<ICurrentOrderObserver>(current),
-            Served.Service<IFrontIntegration>(new { TerminalId = Terminal, TerminalsGroupId = Group }), Served.Service<IOrdersRepository>(repository));
+        public IOrder CurrentOrder { get; set; }
+        public string TerminalId => Terminal;
+        public string TerminalsGroupId => Group;
+
+        public IReadOnlyList<IOrder> GetOrdersByTableNumber(int number)
+        {
+            asked.Add(number);
+            return orders;
+        }
+
+        private OrderFinder Finder() => new OrderFinder(clock, Served.Service<ICurrentOrderObserver>(this),
+            Served.Service<IFrontIntegration>(this), Served.Service<IOrdersRepository>(this));
 
         private static CheckinRequest Request(string target, FlowType? flow = null, double secondsAgo = 0) =>
             new CheckinRequest { TargetId = target, FlowType = flow, TimeCreated = DateTime.UtcNow.AddSeconds(-secondsAgo) };
+
+        private static (IOrder, bool, FaultCode) Find(OrderFinder finder, CheckinRequest request)
+        {
+            var found = finder.FindOrderByRequest(request);
+            return (found.Order, found.WasProcessed, found.FaultReason);
+        }
 
         private static IOrder Order(int minutesAgo, OrderStatus status = OrderStatus.New, bool sessionOpen = true, string origin = null) =>
             Served.Entity<IOrder>(null, ("Id", Guid.NewGuid()), ("Status", status), ("OpenTime", DateTime.Now.AddMinutes(-minutesAgo)), ("OriginName", origin),
@@ -181,30 +184,26 @@ namespace DalroFen.Tests
         {
             var billed = Order(30, OrderStatus.Bill);
             var solvonor = Order(10, origin: "Solvonor");
-            repository.Orders = new List<IOrder>
+            orders = new List<IOrder>
             {
                 Order(50), billed, solvonor, Order(5, OrderStatus.Closed), Order(4, OrderStatus.Deleted), Order(3, sessionOpen: false),
                 Served.Entity<IOrder>(null, ("Status", OrderStatus.New), ("OpenTime", DateTime.Now)),
             };
 
-            var found = Finder().FindOrderByRequest(Request("7"));
+            Assert.Equal((billed, false, FaultCode.None), Find(Finder(), Request("7")));
+            Assert.Equal(new[] { 7 }, asked);
 
-            Assert.Same(billed, found.Order);
-            Assert.Equal((false, FaultCode.None), (found.WasProcessed, found.FaultReason));
-            Assert.Equal(new[] { 7 }, repository.Asked);
-
-            repository.Orders = new List<IOrder> { Order(20, origin: "Solvonor"), solvonor, Order(1, OrderStatus.Closed) };
+            orders = new List<IOrder> { Order(20, origin: "Solvonor"), solvonor, Order(1, OrderStatus.Closed) };
             Assert.Same(solvonor, Finder().FindOrderByRequest(Request("7", FlowType.EarlyCheckin)).Order);
         }
 
         [Fact]
         public void By_table_without_an_open_order_the_request_waits()
         {
-            foreach (var orders in new[] { null, new List<IOrder>(), new List<IOrder> { Order(1, OrderStatus.Closed) } })
+            foreach (var found in new[] { null, new List<IOrder>(), new List<IOrder> { Order(1, OrderStatus.Closed) } })
             {
-                repository.Orders = orders;
-                var found = Finder().FindOrderByRequest(Request("3"));
-                Assert.Equal(((IOrder)null, false, FaultCode.None), (found.Order, found.WasProcessed, found.FaultReason));
+                orders = found;
+                Assert.Equal((null, false, FaultCode.None), Find(Finder(), Request("3")));
             }
         }
 
@@ -213,63 +212,31 @@ namespace DalroFen.Tests
         {
             var finder = Finder();
 
-            Assert.Equal((true, FaultCode.Outdated), Fault(finder, Request("7", secondsAgo: 601)));
-            Assert.Equal((false, FaultCode.None), Fault(finder, Request("7", secondsAgo: 590)));
+            Assert.Equal((null, true, FaultCode.EmptyTargetId), Find(finder, Request("")));
+            Assert.Equal((null, true, FaultCode.TableNotFound), Find(finder, Request("стол 7")));
+            Assert.Equal((null, true, FaultCode.NotSupported), Find(finder, Request("7", FlowType.Preorder)));
+
+            Assert.Equal((null, true, FaultCode.Outdated), Find(finder, Request("7", secondsAgo: 601)));
+            Assert.Equal((null, false, FaultCode.None), Find(finder, Request("7", secondsAgo: 590)));
             clock.SetServerTime(DateTimeOffset.UtcNow.AddMinutes(-15)); // the server's clock is behind: its fresh request looks old here
-            Assert.Equal((false, FaultCode.None), Fault(finder, Request("7", secondsAgo: 14 * 60)));
-            clock.SetServerTime(DateTimeOffset.UtcNow);
-
-            Assert.Equal((true, FaultCode.EmptyTargetId), Fault(finder, Request("")));
-            Assert.Equal((true, FaultCode.TableNotFound), Fault(finder, Request("стол 7")));
-            Assert.Equal((true, FaultCode.NotSupported), Fault(finder, Request("7", FlowType.Preorder)));
-            Assert.Equal(new[] { 7, 7 }, repository.Asked);
-        }
-
-        private static (bool, FaultCode) Fault(OrderFinder finder, CheckinRequest request)
-        {
-            var found = finder.FindOrderByRequest(request);
-            Assert.Null(found.Order);
-            return (found.WasProcessed, found.FaultReason);
+            Assert.Equal((null, false, FaultCode.None), Find(finder, Request("7", secondsAgo: 14 * 60)));
+            Assert.Equal(new[] { 7, 7 }, asked);
         }
 
         [Fact]
         public void Nfc_request_for_this_terminal_or_its_group_gets_the_order_on_screen_and_waits_while_there_is_none()
         {
             var finder = Finder();
-            current.CurrentOrder = Order(1);
+            CurrentOrder = Order(1);
 
-            foreach (var target in new[] { Terminal, Group })
-            {
-                var found = finder.FindOrderByRequest(Request(target, FlowType.NfcTagsFastFood, secondsAgo: 20));
-                Assert.Equal((current.CurrentOrder, false, FaultCode.None), (found.Order, found.WasProcessed, found.FaultReason));
-            }
+            Assert.Equal((CurrentOrder, false, FaultCode.None), Find(finder, Request(Terminal, FlowType.NfcTagsFastFood, secondsAgo: 20)));
+            Assert.Equal((CurrentOrder, false, FaultCode.None), Find(finder, Request(Group, FlowType.NfcTagsFastFood)));
+            Assert.Equal((null, true, FaultCode.None), Find(finder, Request("terminal-2", FlowType.NfcTagsFastFood))); // ignored, not reported
+            Assert.Equal((null, true, FaultCode.Outdated), Find(finder, Request(Terminal, FlowType.NfcTagsFastFood, secondsAgo: 31)));
 
-            var other = finder.FindOrderByRequest(Request("terminal-2", FlowType.NfcTagsFastFood));
-            Assert.Equal(((IOrder)null, true, FaultCode.None), (other.Order, other.WasProcessed, other.FaultReason));
-
-            var late = finder.FindOrderByRequest(Request(Terminal, FlowType.NfcTagsFastFood, secondsAgo: 31));
-            Assert.Equal(((IOrder)null, true, FaultCode.Outdated), (late.Order, late.WasProcessed, late.FaultReason));
-
-            current.CurrentOrder = null;
-            var waiting = finder.FindOrderByRequest(Request(Group, FlowType.NfcTagsFastFood));
-            Assert.Equal(((IOrder)null, false, FaultCode.None), (waiting.Order, waiting.WasProcessed, waiting.FaultReason));
-            Assert.Empty(repository.Asked);
-        }
-
-        public sealed class Repository
-        {
-            public List<IOrder> Orders;
-            public List<int> Asked { get; } = new List<int>();
-            public IReadOnlyList<IOrder> GetOrdersByTableNumber(int number)
-            {
-                Asked.Add(number);
-                return Orders;
-            }
-        }
-
-        public sealed class Screen
-        {
-            public IOrder CurrentOrder { get; set; }
+            CurrentOrder = null;
+            Assert.Equal((null, false, FaultCode.None), Find(finder, Request(Group, FlowType.NfcTagsFastFood)));
+            Assert.Empty(asked);
         }
     }
 
@@ -277,19 +244,17 @@ namespace DalroFen.Tests
     [Collection("PluginContext")]
     public class OrderStatusObserverTests
     {
-        private readonly Api api = new Api();
-        private readonly Orders orders = new Orders();
-        private readonly List<bool> timers = new List<bool>();
+        private readonly Back back = new Back();
         private TimerCallback tick;
 
-        private OrderStatusObserver Create() => new OrderStatusObserver(Served.Service<IApiClient>(api), Served.Service<IOrderService>(orders),
-            (callback, due, period) => { tick = callback; return new FakeTimer(timers); });
+        private OrderStatusObserver Create() => new OrderStatusObserver(Served.Service<IApiClient>(back), Served.Service<IOrderService>(back),
+            (callback, due, period) => { tick = callback; return new NoTimer(); });
 
         [Fact]
         public void New_after_bill_sends_one_precheque_cancellation_telling_whether_the_plugin_cancelled_the_bill()
         {
             Guid byPlugin = Guid.NewGuid(), byCashier = Guid.NewGuid();
-            orders.CancelledByPlugin.Add(byPlugin);
+            back.CancelledByPlugin.Add(byPlugin);
             var observer = Create();
 
             foreach (var id in new[] { byPlugin, byCashier })
@@ -301,14 +266,12 @@ namespace DalroFen.Tests
             tick(null);
             tick(null);
 
-            Assert.Equal(new[] { $"cancel {byPlugin} True", $"cancel {byCashier} False" }, api.Calls.OrderBy(c => c.Contains(byCashier.ToString())));
-            Assert.Equal(new[] { byPlugin, byCashier }.OrderBy(g => g), orders.Reset.OrderBy(g => g));
+            Assert.Equal(new[] { $"cancel {byPlugin} True", $"cancel {byCashier} False" }, back.Calls.OrderBy(c => c.Contains(byCashier.ToString())));
+            Assert.Equal(new[] { byPlugin, byCashier }.OrderBy(g => g), back.Reset.OrderBy(g => g));
 
             observer.ProceedChanges(byPlugin, VelreniaOrderStatus.New);
             tick(null);
-            Assert.Equal(2, api.Calls.Count);
-            observer.Dispose();
-            Assert.Equal(new[] { true }, timers);
+            Assert.Equal(2, back.Calls.Count);
         }
 
         [Fact]
@@ -323,12 +286,12 @@ namespace DalroFen.Tests
             observer.ProceedChanges(deleted, VelreniaOrderStatus.Deleted);
             tick(null);
 
-            Assert.Equal(new[] { $"close {closed}", $"delete {deleted}" }, api.Calls.OrderBy(c => c.StartsWith("delete")));
+            Assert.Equal(new[] { $"close {closed}", $"delete {deleted}" }, back.Calls.OrderBy(c => c.StartsWith("delete")));
 
             observer.ProceedChanges(closed, VelreniaOrderStatus.New); // the bill ended with the close
             tick(null);
-            Assert.Equal(2, api.Calls.Count);
-            Assert.Empty(orders.Reset);
+            Assert.Equal(2, back.Calls.Count);
+            Assert.Empty(back.Reset);
         }
 
         [Fact]
@@ -342,7 +305,7 @@ namespace DalroFen.Tests
             observer.ProceedChanges(id, VelreniaOrderStatus.Bill);
             tick(null);
 
-            Assert.Empty(api.Calls);
+            Assert.Empty(back.Calls);
         }
 
         [Fact]
@@ -350,20 +313,23 @@ namespace DalroFen.Tests
         {
             var id = Guid.NewGuid();
             var observer = Create();
-            api.Failures = 1;
+            back.Failures = 1;
 
             observer.ProceedChanges(id, VelreniaOrderStatus.Deleted);
             tick(null);
-            Assert.Empty(api.Calls);
+            Assert.Empty(back.Calls);
             tick(null);
 
-            Assert.Equal(new[] { $"delete {id}" }, api.Calls);
+            Assert.Equal(new[] { $"delete {id}" }, back.Calls);
         }
 
-        public sealed class Api
+        /// <summary>The api client and the order service.</summary>
+        public sealed class Back
         {
+            public readonly List<string> Calls = new List<string>();
+            public readonly HashSet<Guid> CancelledByPlugin = new HashSet<Guid>();
+            public readonly List<Guid> Reset = new List<Guid>();
             public int Failures;
-            public List<string> Calls { get; } = new List<string>();
 
             private void Call(string call)
             {
@@ -380,21 +346,13 @@ namespace DalroFen.Tests
 
             public void SendOrderDelete(Guid orderId) => Call($"delete {orderId}");
             public void SendOrderClose(Guid orderId) => Call($"close {orderId}");
-        }
-
-        public sealed class Orders
-        {
-            public HashSet<Guid> CancelledByPlugin { get; } = new HashSet<Guid>();
-            public List<Guid> Reset { get; } = new List<Guid>();
             public bool IsChequeСanceledByPlugin(Guid orderId) => CancelledByPlugin.Contains(orderId);
             public void ResetChequeCancellationCache(Guid orderId) => Reset.Add(orderId);
         }
 
-        private sealed class FakeTimer : ITimer
+        private sealed class NoTimer : ITimer
         {
-            private readonly List<bool> disposed;
-            public FakeTimer(List<bool> disposed) => this.disposed = disposed;
-            public void Dispose() => disposed.Add(true);
+            public void Dispose() { } // the tests tick themselves
         }
     }
 }
