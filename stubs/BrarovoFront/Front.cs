@@ -43,6 +43,7 @@ namespace BrarovoFront
 		public readonly List<IOrder> Orders = new List<IOrder>();
 		public readonly List<IOrderType> OrderTypes = new List<IOrderType>();
 		public readonly List<IRemovalType> RemovalTypes = new List<IRemovalType>();
+		public readonly List<IPointOfSale> PointsOfSale = new List<IPointOfSale>();
 		public readonly Operations Operations;
 		public readonly Pos Pos;
 		private readonly Dictionary<Guid, JObject> _json = new Dictionary<Guid, JObject>();
@@ -78,6 +79,7 @@ namespace BrarovoFront
 				Remaining[product] = (decimal?)p["Remaining"] ?? 1000;
 			}
 			OrderTypes.AddRange((data["OrderTypes"] ?? new JArray()).Select(t => Served.Entity<IOrderType>((JObject)t)));
+			PointsOfSale.AddRange((data["PointsOfSale"] ?? new JArray()).Select(p => Served.Entity<IPointOfSale>((JObject)p)));
 			RemovalTypes.AddRange((data["RemovalTypes"] ?? new JArray()).Select(t => Served.Entity<IRemovalType>((JObject)t)));
 			WriteHome((string)data["TerminalId"], (JArray)data["Entities"]);
 			Operations = new Operations(this);
@@ -97,6 +99,10 @@ namespace BrarovoFront
 		public object GetService(Type serviceType) => _services.TryGetValue(serviceType.Name, out var service) ? service : null;
 
 		public JObject Json(IEntity entity) => _json.TryGetValue(entity.Id, out var json) ? json : new JObject();
+
+		/// <summary>Касса, которая продаёт блюдо ("PointOfSale" блюда, иначе главная).</summary>
+		public IPointOfSale PointOfSale(IProduct product) =>
+			PointsOfSale.FirstOrDefault(p => p.Id == (Guid?)Json(product)["PointOfSale"]) ?? PointsOfSale.FirstOrDefault(p => p.IsMain);
 
 		public IProduct Product(string idOrNumber) =>
 			Products.FirstOrDefault(p => p.Id.ToString() == idOrNumber || p.Number == idOrNumber)
@@ -217,7 +223,7 @@ namespace BrarovoFront
 		public IReadOnlyList<IUser> GetUsers() => _front.Users;
 		public IReadOnlyList<IPaymentType> GetPaymentTypes() => _front.PaymentTypes;
 		public IPaymentType GetPaymentTypeById(Guid id) => _front.PaymentTypes.Single(p => p.Id == id);
-		public bool IsMultiCashRegisterConfiguration() => false;
+		public bool IsMultiCashRegisterConfiguration() => _front.PointsOfSale.Count > 1;
 
 		public HierarchicalMenu GetHierarchicalMenu() => new HierarchicalMenu
 		{

@@ -8,6 +8,7 @@ using System.Xml.Linq;
 using Brarovo.Front.Api.V6Preview4;
 using Brarovo.Front.Api.V6Preview4.Data.Assortment;
 using Brarovo.Front.Api.V6Preview4.Data.Common;
+using Brarovo.Front.Api.V6Preview4.Data.DataTransferObjects;
 using Brarovo.Front.Api.V6Preview4.Data.Orders;
 using Brarovo.Front.Api.V6Preview4.Data.Organization;
 using Brarovo.Front.Api.V6Preview4.Data.Organization.Sections;
@@ -43,6 +44,19 @@ namespace BrarovoFront
 
 		public void PrintOrderItems(ICredentials credentials, IOrder order, IReadOnlyList<IOrderRootItem> items) =>
 			_front.Pos.Change(order, true, () => _front.Pos.PrintItems(order, items));
+
+		// несколько касс: заказ с блюдами разных касс делится перед оплатой
+		public CheckSplitResultDto NeedToSplitOrderBeforePayment(IOrder order)
+		{
+			var points = _front.Pos.PointsOfSale(order);
+			return new CheckSplitResultDto
+			{
+				CheckSplitRequiredResult = points.Count > 1 ? CheckSplitRequiredResult.Required : CheckSplitRequiredResult.Disabled,
+				PointOfSale = points.Count == 1 ? points[0] : null
+			};
+		}
+
+		public IReadOnlyList<IOrder> SplitOrderBetweenCashRegisters(ICredentials credentials, IOrder order) => _front.Pos.Split(order);
 
 		public void PrintBillCheque(ICredentials credentials, IOrder order, PrinterSelectionMode mode) => _front.Pos.Bill(order, true);
 		public void CancelBill(ICredentials credentials, IOrder order) => _front.Pos.CancelBill(order, true);
@@ -335,8 +349,34 @@ namespace BrarovoFront
 			Served.Of(order)["BillTime"] = null;
 		});
 
+		public List<IPointOfSale> PointsOfSale(IOrder order) =>
+			order.Items.Where(i => !i.Deleted).Select(i => _front.PointOfSale(Product(i))).Where(p => p != null).Distinct().ToList();
+
+		private static IProduct Product(IOrderRootItem item) => item is IOrderCompoundItem c ? c.PrimaryComponent.Product : ((IOrderProductItem)item).Product;
+
+		/// <summary>Делит заказ по кассам: блюда других касс уходят в новые заказы за тем же столом.</summary>
+		public IReadOnlyList<IOrder> Split(IOrder order)
+		{
+			var parts = new List<IOrder> { order };
+			foreach (var point in PointsOfSale(order).Skip(1))
+			{
+				var session = new EditSession(_front);
+				var part = (IOrder)session.CreateOrder(order.Tables, order.Waiter);
+				if (order.OrderType != null) session.SetOrderType(order.OrderType, part);
+				var guest = session.AddOrderGuest(order.Guests.FirstOrDefault()?.Name ?? "Гость 1", part);
+				foreach (var item in order.Items.Where(i => !i.Deleted && _front.PointOfSale(Product(i)) == point))
+					session.MoveOrderItemToAnotherOrder(item, order, guest, part);
+				session.Changes.Add(() => Served.Of(part)["Status"] = order.Status);
+				Submit(session);
+				parts.Add(part);
+			}
+			_front.Notifications.Split.OnNext((order, parts.Select(p => p.Id).ToArray(), order.Cashier));
+			return parts;
+		}
+
 		public void Pay(IOrder order, bool byPlugin) => Change(order, byPlugin, () =>
 		{
+			foreach (var payment in order.Payments) Served.Of(payment)["PointOfSale"] = PointsOfSale(order).FirstOrDefault();
 			Served.Of(order)["Status"] = OrderStatus.Closed;
 			Served.Of(order)["CloseTime"] = DateTime.Now;
 		});

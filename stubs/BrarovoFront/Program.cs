@@ -142,8 +142,10 @@ namespace BrarovoFront
 					var context = Served.Entity<INavigatingToPaymentScreenOperationContext>();
 					front.Notifications.Payment.OnNext((order, null, Served.Service<IOperationService>(front.Operations), null, context));
 					var email = context.ChequeAdditionalInfo?.Email;
-					front.Pos.Pay(order, false);
-					return Show(order) + (email == null ? "" : ", чек отправлен на " + email);
+					// блюда разных касс: касса делит заказ и оплачивает каждую часть
+					var parts = front.Pos.PointsOfSale(order).Count > 1 ? front.Pos.Split(order) : new[] { order };
+					foreach (var part in parts) front.Pos.Pay(part, false);
+					return string.Join(Environment.NewLine, parts.Select(Show)) + (email == null ? "" : ", чек отправлен на " + email);
 				case "delete":
 					front.Pos.Delete(Order(front, w[1]), false);
 					return Show(Order(front, w[1]));
