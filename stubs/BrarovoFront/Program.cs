@@ -16,7 +16,7 @@ namespace BrarovoFront
 	public static class Program
 	{
 		private const string Commands = "команды: order <стол> <блюдо>... | add <заказ> <блюдо> [комментарий] | open <заказ> | close | bill <заказ> | cancel <заказ> | "
-			+ "pay <заказ> | delete <заказ> | orders | price <блюдо> <цена> | remain <блюдо> <остаток> | user <id|имя> <новое имя> | scan <код> | quit;"
+			+ "pay <заказ> | delete <заказ> | orders | price <блюдо> <цена> | remain <блюдо> <остаток> | user <id|имя> <новое имя> | scan <код> | error [текст] | quit;"
 			+ " блюдо: <номер>[*кол-во][:размер][+модификатор...]";
 
 		public static int Main(string[] args)
@@ -86,6 +86,10 @@ namespace BrarovoFront
 			return item;
 		}
 
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private static void Fail(string message) =>
+			System.Threading.Tasks.Task.Run(() => throw new InvalidOperationException(message)).ContinueWith(_ => { }).Wait();
+
 		public static string Command(Front front, string line)
 		{
 			var w = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -151,6 +155,12 @@ namespace BrarovoFront
 					return Show(Order(front, w[1]));
 				case "orders":
 					return string.Join(Environment.NewLine, front.Operations.GetOrders().Select(Show));
+				case "error":
+					// необработанная ошибка в фоновой задаче процесса кассы: её увидит TaskScheduler.UnobservedTaskException
+					Fail(w.Length > 1 ? line.Substring(6) : "ошибка кассы");
+					GC.Collect();
+					GC.WaitForPendingFinalizers();
+					return "ошибка в фоновой задаче";
 				case "scan":
 					KeyboardListener.Type(w[1] + "\r");
 					return "считан код " + w[1];

@@ -35,13 +35,18 @@ namespace DalroFen.Services
                 });
                 window.ShowDialog();
 
-                return new PreorderDialogResult
-                {
-                    ApprovementStatus = vm.Confirmed == true ? PreorderApprovementStatus.Accepted : PreorderApprovementStatus.Refused,
-                    RefusedProducts = vm.RefusedProducts.Select(x => x.ExternalId).ToArray(),
-                    RefusedModifiers = vm.RefusedModifiers.Select(x => x.ExternalId).ToArray()
-                };
+                return ToDialogResult(vm);
             });
+        }
+
+        internal static PreorderDialogResult ToDialogResult(PreorderConfirmationViewModel vm)
+        {
+            return new PreorderDialogResult
+            {
+                ApprovementStatus = vm.Confirmed == true ? PreorderApprovementStatus.Accepted : PreorderApprovementStatus.Refused,
+                RefusedProducts = vm.RefusedProducts.Select(x => x.ExternalId).ToArray(),
+                RefusedModifiers = vm.RefusedModifiers.Select(x => x.ExternalId).ToArray()
+            };
         }
 
         public bool ShowPreorderCreatedDialog(PreorderCreatedMessage message)
