@@ -19,7 +19,7 @@ namespace DalroFen.BrarovoApi.Extensions
 			var order = operationService.GetOrderById(orderId);
 			foreach (Guid paymentId in paymentIds)
 			{
-				var payment = order.Payments.FirstOrDefault(x => x.Id == paymentId);
+				var payment = order.Payments.FirstOrDefault(x => x.Type.Id == paymentId);
 				if (payment != null && payment.IsExternal)
 				{
 					operationService.ProcessExternalPrepay(order, payment);

@@ -461,7 +461,7 @@ namespace DalroFen.Repositories
 
         public void DeleteOrder(Guid orderId)
         {
-            var order = operationService.GetOrderById(orderId);
+            var order = operationService.TryGetOrderById(orderId);
             if (order == null)
             {
                 _log.Warn($"Can not delete order '{orderId}': no order found");
