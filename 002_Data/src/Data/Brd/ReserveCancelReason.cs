@@ -2,8 +2,5 @@ namespace Brarovo.Front.Api.V6Preview4.Data.Brd
 {
   public enum ReserveCancelReason
   {
-    ClientNotAppeared,
-    ClientRefused,
-    Other
   }
 }

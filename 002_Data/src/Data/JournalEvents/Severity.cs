@@ -2,8 +2,5 @@ namespace Brarovo.Front.Api.V6Preview4.Data.JournalEvents
 {
   public enum Severity
   {
-    Info,
-    Warning,
-    Error
   }
 }

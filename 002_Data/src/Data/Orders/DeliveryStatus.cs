@@ -2,12 +2,5 @@ namespace Brarovo.Front.Api.V6Preview4.Data.Orders
 {
   public enum DeliveryStatus
   {
-    Unconfirmed,
-    New,
-    Waiting,
-    OnWay,
-    Delivered,
-    Closed,
-    Cancelled
   }
 }

@@ -2,10 +2,5 @@ namespace Brarovo.Front.Api.V6Preview4.Data.Device.Results
 {
   public enum State
   {
-    Stopped,
-    Starting,
-    Running,
-    Stopping,
-    NotConfigured
   }
 }

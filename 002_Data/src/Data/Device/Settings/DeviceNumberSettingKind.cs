@@ -2,7 +2,5 @@ namespace Brarovo.Front.Api.V6Preview4.Data.Device.Settings
 {
   public enum DeviceNumberSettingKind
   {
-    Integer,
-    Double
   }
 }
