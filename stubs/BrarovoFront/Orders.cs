@@ -282,23 +282,9 @@ namespace BrarovoFront
 			var values = Served.Of(order);
 			// стоимость позиции - без модификаторов, у каждого модификатора - своя; сумма заказа - всё вместе
 			decimal full = 0;
-			foreach (var item in order.Items.Where(i => !i.Deleted))
-			{
-				object own = item;
-				IEnumerable<IOrderModifierItem> modifiers;
-				decimal amount = 1;
-				if (item is IOrderCompoundItem compound)
-				{
-					own = compound.PrimaryComponent;
-					modifiers = compound.CommonModifiers.Concat(compound.PrimaryComponent.Modifiers);
-				}
-				else
-				{
-					modifiers = ((IOrderProductItem)item).AssignedModifiers;
-					amount = ((IOrderProductItem)item).Amount;
-				}
-				full += Sum(own, (decimal)Served.Of(own)["Price"] * amount) + modifiers.Where(m => !m.Deleted).Sum(m => Sum(m, m.Price * m.Amount));
-			}
+			foreach (var part in order.Items.Where(i => !i.Deleted).Select(Parts))
+				full += Sum(part.Own, (decimal)Served.Of(part.Own)["Price"] * part.Amount)
+					+ part.Modifiers.Where(m => !m.Deleted).Sum(m => Sum(m, m.Price * m.Amount));
 			values["FullSum"] = values["ResultSum"] = full;
 			values["ProcessedPaymentsSum"] = order.Payments.Where(p => p.Status == PaymentStatus.Processed).Sum(p => p.Sum);
 			values["Revision"] = order.Revision + 1;
@@ -330,7 +316,7 @@ namespace BrarovoFront
 				Served.Of(order)["BillTime"] = DateTime.Now;
 			});
 			var lines = new List<string> { $"===== СЧЁТ, заказ №{order.Number} =====" };
-			lines.AddRange(order.Items.Where(i => !i.Deleted).OfType<IOrderProductItem>().Select(i => $"{i.Product.Name} x{i.Amount:0.###}  {i.ResultSum:0.00}"));
+			lines.AddRange(order.Items.Where(i => !i.Deleted).Select(Parts).Select(p => $"{p.Product.Name} x{p.Amount:0.###}  {Served.Of(p.Own)["ResultSum"]:0.00}"));
 			lines.Add($"ИТОГО: {order.ResultSum:0.00}");
 			lock (_front.Notifications.BillChequePrinting)
 				foreach (var cheque in _front.Notifications.BillChequePrinting.Select(c => c.Invoke(order.Id)).ToList())
@@ -350,9 +336,13 @@ namespace BrarovoFront
 		});
 
 		public List<IPointOfSale> PointsOfSale(IOrder order) =>
-			order.Items.Where(i => !i.Deleted).Select(i => _front.PointOfSale(Product(i))).Where(p => p != null).Distinct().ToList();
+			order.Items.Where(i => !i.Deleted).Select(i => _front.PointOfSale(Parts(i).Product)).Where(p => p != null).Distinct().ToList();
 
-		private static IProduct Product(IOrderRootItem item) => item is IOrderCompoundItem c ? c.PrimaryComponent.Product : ((IOrderProductItem)item).Product;
+		/// <summary>Позиция заказа: что несёт цену (блюдо или основной компонент составного блюда), блюдо, модификаторы, количество.</summary>
+		public static (object Own, IProduct Product, IEnumerable<IOrderModifierItem> Modifiers, decimal Amount) Parts(IOrderRootItem item) =>
+			item is IOrderCompoundItem c
+				? (c.PrimaryComponent, c.PrimaryComponent.Product, c.CommonModifiers.Concat(c.PrimaryComponent.Modifiers), 1m)
+				: (item, ((IOrderProductItem)item).Product, ((IOrderProductItem)item).AssignedModifiers, ((IOrderProductItem)item).Amount);
 
 		/// <summary>Делит заказ по кассам: блюда других касс уходят в новые заказы за тем же столом.</summary>
 		public IReadOnlyList<IOrder> Split(IOrder order)
@@ -364,7 +354,7 @@ namespace BrarovoFront
 				var part = (IOrder)session.CreateOrder(order.Tables, order.Waiter);
 				if (order.OrderType != null) session.SetOrderType(order.OrderType, part);
 				var guest = session.AddOrderGuest(order.Guests.FirstOrDefault()?.Name ?? "Гость 1", part);
-				foreach (var item in order.Items.Where(i => !i.Deleted && _front.PointOfSale(Product(i)) == point))
+				foreach (var item in order.Items.Where(i => !i.Deleted && _front.PointOfSale(Parts(i).Product) == point))
 					session.MoveOrderItemToAnotherOrder(item, order, guest, part);
 				session.Changes.Add(() => Served.Of(part)["Status"] = order.Status);
 				Submit(session);
@@ -376,7 +366,8 @@ namespace BrarovoFront
 
 		public void Pay(IOrder order, bool byPlugin) => Change(order, byPlugin, () =>
 		{
-			foreach (var payment in order.Payments) Served.Of(payment)["PointOfSale"] = PointsOfSale(order).FirstOrDefault();
+			var point = PointsOfSale(order).FirstOrDefault();
+			foreach (var payment in order.Payments) Served.Of(payment)["PointOfSale"] = point;
 			Served.Of(order)["Status"] = OrderStatus.Closed;
 			Served.Of(order)["CloseTime"] = DateTime.Now;
 		});

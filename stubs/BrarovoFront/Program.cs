@@ -64,12 +64,10 @@ namespace BrarovoFront
 
 		private static string Show(IOrder o) =>
 			$"заказ №{o.Number} ({o.Id}) стол {o.Tables.FirstOrDefault()?.Number} {o.Status} {o.ResultSum:0.00} официант {o.Waiter?.Name}: "
-			+ string.Join(", ", o.Items.Where(i => !i.Deleted).OfType<IOrderProductItem>().Select(i =>
-				$"{i.Product.Name}{(i.Size == null ? "" : " " + i.Size.Name)} x{i.Amount:0.###}"
-				+ string.Concat(i.AssignedModifiers.Select(m => " +" + m.Product.Name))
-				+ (i.Comment == null ? "" : $" ({i.Comment.Comment})"))
-				.Concat(o.Items.Where(i => !i.Deleted).OfType<IOrderCompoundItem>().Select(c => $"{c.PrimaryComponent.Product.Name} x1"
-					+ string.Concat(c.CommonModifiers.Concat(c.PrimaryComponent.Modifiers).Select(m => " +" + m.Product.Name)))));
+			+ string.Join(", ", o.Items.Where(i => !i.Deleted).OfType<IOrderCookingItem>().Select(i => (Item: i, Part: Pos.Parts(i))).Select(x =>
+				$"{x.Part.Product.Name}{(x.Item.Size == null ? "" : " " + x.Item.Size.Name)} x{x.Part.Amount:0.###}"
+				+ string.Concat(x.Part.Modifiers.Select(m => " +" + m.Product.Name))
+				+ (x.Item.Comment == null ? "" : $" ({x.Item.Comment.Comment})")));
 
 		// <номер>[*кол-во][:размер][+модификатор...]
 		private static IOrderProductItem AddItem(Front front, EditSession session, IOrder order, IOrderGuestItem guest, string spec)
