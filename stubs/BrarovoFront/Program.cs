@@ -155,7 +155,10 @@ namespace BrarovoFront
 					return string.Join(Environment.NewLine, front.Operations.GetOrders().Select(Show));
 				case "error":
 					// необработанная ошибка в фоновой задаче процесса кассы: её увидит TaskScheduler.UnobservedTaskException
-					Fail(w.Length > 1 ? line.Substring(6) : "ошибка кассы");
+					// задача создаётся в своём потоке: после его конца на неё не ссылается ничей стек, и сборщик её соберёт
+					var thread = new System.Threading.Thread(() => Fail(w.Length > 1 ? line.Substring(6) : "ошибка кассы"));
+					thread.Start();
+					thread.Join();
 					GC.Collect();
 					GC.WaitForPendingFinalizers();
 					return "ошибка в фоновой задаче";

@@ -286,6 +286,8 @@ namespace DalroFen
 
 		public void Dispose()
 		{
+			AppDomain.CurrentDomain.UnhandledException -= CurrentDomain_UnhandledException;
+			TaskScheduler.UnobservedTaskException -= TaskSchedulerOnUnobservedTaskException;
 			while (_subscriptions.Any())
 			{
 				var subscription = _subscriptions.Pop();
