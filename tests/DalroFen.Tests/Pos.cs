@@ -21,7 +21,7 @@ namespace DalroFen.Tests
     {
         public readonly string Home = Path.Combine(Path.GetTempPath(), "dalrofen-" + Guid.NewGuid().ToString("N"));
         public readonly Server Server;
-        public readonly List<string> Lines = new List<string>();
+        private readonly List<string> lines = new List<string>();
         public Front Front;
         private IFrontPlugin plugin;
 
@@ -56,7 +56,7 @@ namespace DalroFen.Tests
         public Pos Start()
         {
             PluginContext.Uninitialize();
-            Front = BrarovoFront.Program.Start(Home, l => { lock (Lines) Lines.Add(l); }, out plugin);
+            Front = BrarovoFront.Program.Start(Home, l => { lock (lines) lines.Add(l); }, out plugin);
             return this;
         }
 
@@ -75,11 +75,17 @@ namespace DalroFen.Tests
             throw new TimeoutException("nothing received on " + path + "; log:\n" + string.Join("\n", Lines));
         }
 
+        /// <summary>Что касса вывела в консоль (журнал плагина и сообщения кассиру) к этому моменту.</summary>
+        public string[] Lines
+        {
+            get { lock (lines) return lines.ToArray(); }
+        }
+
         public long Last => Server.Received().Select(r => r.Seq).DefaultIfEmpty(0).Max();
 
         public bool Logged(string text)
         {
-            lock (Lines) return Lines.Any(l => l.Contains(text));
+            return Lines.Any(l => l.Contains(text));
         }
 
         public void Dispose()
