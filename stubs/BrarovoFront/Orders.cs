@@ -367,6 +367,11 @@ namespace BrarovoFront
 		public void Pay(IOrder order, bool byPlugin) => Change(order, byPlugin, () =>
 		{
 			var point = PointsOfSale(order).FirstOrDefault();
+			// кассир берёт остаток наличными
+			var rest = order.ResultSum - order.Payments.Sum(p => p.Sum);
+			if (!byPlugin && rest > 0)
+				List<IPaymentItem>(order, "Payments").Add(Served.Entity<IPaymentItem>(null, ("Id", Guid.NewGuid()), ("Sum", rest),
+					("Type", _front.PaymentTypes.First(t => t.Kind == PaymentTypeKind.Cash)), ("Status", PaymentStatus.Processed)));
 			foreach (var payment in order.Payments) Served.Of(payment)["PointOfSale"] = point;
 			Served.Of(order)["Status"] = OrderStatus.Closed;
 			Served.Of(order)["CloseTime"] = DateTime.Now;

@@ -116,6 +116,8 @@ namespace DalroFen.Tests
                 pos.Cashier("pay 3");
                 var divide = JObject.Parse(pos.WaitFor($"orders/{Order(pos, 3).Id}/divide").Body);
                 Assert.Equal(new[] { Order(pos, 3).Id, Order(pos, 4).Id }, divide["Orders"].Select(o => (Guid)o["Order"]["Id"]));
+                Assert.Equal(new[] { "7e1a0000-0000-0000-0000-000000000a01", "7e1a0000-0000-0000-0000-000000000a02" },
+                    divide["Orders"].Select(o => (string)o["LegalEntityCode"]));
             }
         }
 
