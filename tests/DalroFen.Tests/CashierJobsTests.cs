@@ -57,8 +57,6 @@ namespace DalroFen.Tests
     [Collection("PluginContext")]
     public class CashierJobsTests
     {
-        private static IOrder Order(Pos pos, int number) => pos.Front.Operations.GetOrders().Single(o => o.Number == number);
-
         [Fact]
         public void Bill_of_an_order_paid_by_card_and_bonus_gets_their_lines_and_the_sum_to_pay_before_the_footer()
         {
@@ -68,9 +66,9 @@ namespace DalroFen.Tests
                 pos.Cashier("order 2 102");
                 pos.Server.AddRequest("order", JObject.FromObject(new
                 {
-                    OrderId = Order(pos, 1).Id,
+                    OrderId = pos.Order(1).Id,
                     CommandType = "PayOrder",
-                    CommandData = new { ExternalId = Order(pos, 1).Id, Guest = new { Id = Guid.NewGuid(), Phone = "+79990002233" },
+                    CommandData = new { ExternalId = pos.Order(1).Id, Guest = new { Id = Guid.NewGuid(), Phone = "+79990002233" },
                         PaymentItems = new[] { new { Sum = 10000, Code = "card" }, new { Sum = 5050, Code = "bonus" } } }
                 }));
                 pos.WaitFor("/orderPay");
@@ -95,7 +93,7 @@ namespace DalroFen.Tests
             using (var pos = new Pos(TwoCashRegisters).Start())
             {
                 pos.Cashier("order 1 101 201:L");
-                var id = Order(pos, 1).Id;
+                var id = pos.Order(1).Id;
                 var since = 0L;
                 JObject sent;
                 do
@@ -114,8 +112,8 @@ namespace DalroFen.Tests
 
                 pos.Cashier("order 2 102 201:S");
                 pos.Cashier("pay 3");
-                var divide = JObject.Parse(pos.WaitFor($"orders/{Order(pos, 3).Id}/divide").Body);
-                Assert.Equal(new[] { Order(pos, 3).Id, Order(pos, 4).Id }, divide["Orders"].Select(o => (Guid)o["Order"]["Id"]));
+                var divide = JObject.Parse(pos.WaitFor($"orders/{pos.Order(3).Id}/divide").Body);
+                Assert.Equal(new[] { pos.Order(3).Id, pos.Order(4).Id }, divide["Orders"].Select(o => (Guid)o["Order"]["Id"]));
                 Assert.Equal(new[] { "7e1a0000-0000-0000-0000-000000000a01", "7e1a0000-0000-0000-0000-000000000a02" },
                     divide["Orders"].Select(o => (string)o["LegalEntityCode"]));
             }

@@ -16,8 +16,6 @@ namespace DalroFen.Tests
 
         private static string Id(int tail) => $"7e1a0000-0000-0000-0000-{tail:D12}";
 
-        private static IOrder Order(Pos pos, int number) => pos.Front.Operations.GetOrders().Single(o => o.Number == number);
-
         private static IOrder ByVelreniaId(Pos pos, Guid id) =>
             pos.Front.Operations.GetOrders().Single(o => pos.Front.Operations.TryGetOrderExternalDataByKey(o.Id, "VelreniaId") == id.ToString());
 
@@ -117,7 +115,7 @@ namespace DalroFen.Tests
             using (var pos = new Pos().Start())
             {
                 pos.Cashier("order 2 101*2 201:L");
-                var source = Order(pos, 1);
+                var source = pos.Order(1);
                 BrarovoFront.Served.Of(source)["Waiter"] = pos.Front.Users[1];
                 BrarovoFront.Served.Of(source)["OrderType"] = pos.Front.OrderTypes[0];
                 var items = source.Items.OfType<IOrderProductItem>().ToList();
@@ -135,7 +133,7 @@ namespace DalroFen.Tests
                 Assert.Equal((guest, "Ольга"), (created.Guests.Single().Id, created.Guests.Single().Name));
                 Assert.Equal(new[] { "Борщ x1", "Кофе L x1" }, created.Items.OfType<IOrderProductItem>().Select(i => $"{i.Product.Name}{(i.Size == null ? "" : " " + i.Size.Name)} x{i.Amount:0}"));
                 Assert.All(created.Items, i => Assert.Equal(guest, i.Guest.Id));
-                Assert.Equal(new[] { (items[0].Id, 1m) }, Order(pos, 1).Items.OfType<IOrderProductItem>().Select(i => (i.Id, i.Amount)));
+                Assert.Equal(new[] { (items[0].Id, 1m) }, pos.Order(1).Items.OfType<IOrderProductItem>().Select(i => (i.Id, i.Amount)));
                 Assert.Equal(new[] { "Борщ:1" }, result["SourceOrder"]["Items"].Select(i => $"{i["ProductName"]}:{(decimal)i["Amount"]:0}"));
                 Assert.Contains(guest.ToString(), pos.Front.Operations.TryGetOrderExternalDataByKey(created.Id, "GuestId"));
             }
@@ -149,19 +147,19 @@ namespace DalroFen.Tests
                 pos.Cashier("order 1 101+301");
                 pos.Cashier("bill 1");
                 pos.Cashier("order 2 201");
-                var (billed, fresh, late) = (Order(pos, 1).Id, Order(pos, 2).Id, Guid.NewGuid());
+                var (billed, fresh, late) = (pos.Order(1).Id, pos.Order(2).Id, Guid.NewGuid());
                 Request(pos, billed, "DeleteOrder");
                 Request(pos, fresh, "DeleteOrder");
                 Request(pos, late, "DeleteOrder", created: DateTime.UtcNow.AddMinutes(-1));
 
                 var deletion = Body(pos.WaitFor($"orderRequests/{billed}/deletion"));
                 Assert.Equal((0, billed), ((int)deletion["Status"], (Guid)deletion["OrderId"]));
-                Assert.Equal(OrderStatus.Deleted, Order(pos, 1).Status);
+                Assert.Equal(OrderStatus.Deleted, pos.Order(1).Status);
                 Assert.True(pos.Logged($"Cancelling bill for order {billed}"));
                 Assert.Equal("DELETE", pos.WaitFor($"orders/{billed}/delete").Method);
                 Assert.Equal(0, (int)Body(pos.WaitFor($"orderRequests/{fresh}/deletion"))["Status"]);
-                Assert.Equal(OrderStatus.Deleted, Order(pos, 2).Status);
-                Assert.Empty(Order(pos, 2).Items);
+                Assert.Equal(OrderStatus.Deleted, pos.Order(2).Status);
+                Assert.Empty(pos.Order(2).Items);
                 var expired = Body(pos.WaitFor($"orderRequests/{late}/deletion"));
                 Assert.Equal(1, (int)expired["Status"]);
                 Assert.Contains("expired", (string)expired["Message"]);
@@ -175,7 +173,7 @@ namespace DalroFen.Tests
             {
                 pos.Cashier("order 1 101");
                 pos.Cashier("open 1");
-                var (id, unknown, guest) = (Order(pos, 1).Id, Guid.NewGuid(), Guid.NewGuid());
+                var (id, unknown, guest) = (pos.Order(1).Id, Guid.NewGuid(), Guid.NewGuid());
                 object Payment(Guid order) => new
                 {
                     orderId = Guid.NewGuid(), externalId = order, guest = new { Id = guest, Phone = "+79991112233" },
@@ -189,12 +187,12 @@ namespace DalroFen.Tests
                 Thread.Sleep(1500);
                 Assert.Empty(pos.Server.Received($"orderRequests/{id}/orderPay"));
                 Assert.Single(pos.Lines, l => l.Contains("Закройте экран заказа 1"));
-                Assert.Empty(Order(pos, 1).Payments);
+                Assert.Empty(pos.Order(1).Payments);
 
                 pos.Cashier("close");
                 var paid = Body(pos.WaitFor($"orderRequests/{id}/orderPay"));
                 Assert.Equal((true, guest, 0), ((bool)paid["Success"], (Guid)paid["GuestId"], (int)paid["ErrorReason"]));
-                var order = Order(pos, 1);
+                var order = pos.Order(1);
                 Assert.Equal(OrderStatus.Bill, order.Status);
                 Assert.Equal(new[] { (Id(202), 200m), (Id(203), 150m) }, order.Payments.Select(p => (p.Type.Id.ToString(), p.Sum)));
                 Assert.Single(pos.Lines, l => l.Contains("Закройте экран заказа 1"));
@@ -208,7 +206,7 @@ namespace DalroFen.Tests
             {
                 pos.Cashier("order 1 101");
                 pos.Cashier("order 2 201");
-                var (first, second) = (Order(pos, 1).Id, Order(pos, 2).Id);
+                var (first, second) = (pos.Order(1).Id, pos.Order(2).Id);
                 Request(pos, first, "SetGuestContactsForOrder", new { OrderId = first, Phone = "+79991112233", Email = "olga@example.com" });
 
                 Assert.True((bool)Body(pos.WaitFor($"orderRequests/{first}/setGuestContactsForOrder"))["Success"]);
@@ -220,7 +218,7 @@ namespace DalroFen.Tests
                 Assert.DoesNotContain("чек отправлен", pos.Cashier("pay 2"));
                 var none = Body(pos.WaitFor($"orderRequests/{second}/sendElectronicCheque"));
                 Assert.Equal((false, null), ((bool)none["Success"], (string)none["Email"]));
-                Assert.Equal(OrderStatus.Closed, Order(pos, 2).Status);
+                Assert.Equal(OrderStatus.Closed, pos.Order(2).Status);
             }
         }
     }

@@ -11,15 +11,13 @@ namespace DalroFen.Tests
     [Collection("PluginContext")]
     public class OrderJobsTests
     {
-        private static IOrder Order(Pos pos, int number) => pos.Front.Operations.GetOrders().Single(o => o.Number == number);
-
         [Fact]
         public void Orders_reach_the_server_converted_and_their_bill_cancel_pay_and_delete_follow()
         {
             using (var pos = new Pos().Start())
             {
                 pos.Cashier("order 1 101+301 201:L+302");
-                var id = Order(pos, 1).Id;
+                var id = pos.Order(1).Id;
                 var sent = JObject.Parse(pos.WaitFor("orders/" + id).Body);
                 Assert.Equal(("1", 1, "Анна", 630m), ((string)sent["Number"], (int)sent["TableNumber"], (string)sent["Waiter"], (decimal)sent["Sum"]));
                 Assert.Equal(new[] { "Борщ", "Кофе" }, sent["Items"].Select(i => (string)i["ProductName"]));
@@ -36,7 +34,7 @@ namespace DalroFen.Tests
 
                 pos.Cashier("order 2 102");
                 pos.Cashier("delete 2");
-                pos.WaitFor("orders/" + Order(pos, 2).Id + "/delete");
+                pos.WaitFor("orders/" + pos.Order(2).Id + "/delete");
             }
         }
 
@@ -56,7 +54,7 @@ namespace DalroFen.Tests
 
                 pos.Cashier("order 2 101");
                 var user = pos.WaitFor("/user");
-                Assert.Equal($"/api/waiterapi/v1/orders/{Order(pos, 1).Id}/user", user.Path);
+                Assert.Equal($"/api/waiterapi/v1/orders/{pos.Order(1).Id}/user", user.Path);
                 Assert.Equal(("EarlyCheckin", guest), (user.FlowType, (Guid)JObject.Parse(user.Body)["UserId"]));
                 Assert.True(pos.Logged("Cовершен чекин в заказ 1"));
                 Assert.Equal(2, pos.Server.Received("checkinRequests/").Count);
@@ -82,7 +80,7 @@ namespace DalroFen.Tests
             {
                 pos.Cashier("order 1 101");
                 pos.Cashier("open 1");
-                var id = Order(pos, 1).Id;
+                var id = pos.Order(1).Id;
                 pos.Server.AddRequest("precheque", JObject.FromObject(new { OrderId = Guid.NewGuid() }));
                 pos.Server.AddRequest("precheque", JObject.FromObject(new { OrderId = id }));
                 Assert.Contains("not printed. Order not found.", pos.WaitFor("/precheque").Body);
@@ -92,7 +90,7 @@ namespace DalroFen.Tests
 
                 pos.Cashier("close");
                 var status = JObject.Parse(pos.WaitFor($"orderRequests/{id}/precheque").Body);
-                Assert.Equal((VelreniaOrderStatus.Bill, OrderStatus.Bill), ((VelreniaOrderStatus)(int)status["Order"]["Status"], Order(pos, 1).Status));
+                Assert.Equal((VelreniaOrderStatus.Bill, OrderStatus.Bill), ((VelreniaOrderStatus)(int)status["Order"]["Status"], pos.Order(1).Status));
                 Assert.Contains(pos.Lines, l => l.Contains("===== СЧЁТ, заказ №1"));
             }
         }

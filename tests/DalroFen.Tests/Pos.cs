@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Xml.Linq;
 using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Data.Orders;
 using BrarovoFront;
 using Newtonsoft.Json.Linq;
 using VelreniaServer;
@@ -61,6 +62,8 @@ namespace DalroFen.Tests
         }
 
         public string Cashier(string command) => BrarovoFront.Program.Command(Front, command);
+
+        public IOrder Order(int number) => Front.Operations.GetOrders().Single(o => o.Number == number);
 
         /// <summary>Первый запрос на путь, содержащий <paramref name="path"/>, после <paramref name="since"/>; ждёт его.</summary>
         public ReceivedRecord WaitFor(string path, long since = 0, int seconds = 15)
