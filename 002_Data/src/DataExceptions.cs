@@ -179,6 +179,16 @@ namespace Brarovo.Front.Api.V6Preview4.Exceptions {
         private PaymentTypeConfigurationException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
+            paymentTypeId = (Guid)info.GetValue("PaymentTypeId", typeof(Guid));
+        }
+
+        /// <summary>
+        /// Сохраняет идентификатор типа оплаты вместе с данными исключения.
+        /// </summary>
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("PaymentTypeId", paymentTypeId);
         }
 
         #endregion

@@ -1,6 +1,15 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Xml.Linq;
 using Brarovo.Front.Api.V6Preview4;
+using Brarovo.Front.Api.V6Preview4.Data.Cheques;
+using Brarovo.Front.Api.V6Preview4.Exceptions;
 using Brarovo.Front.Api.V6Preview4.Extensions;
+using Brarovo.Front.Api.V6Preview4.RemotingHelpers;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using Xunit;
@@ -54,6 +63,83 @@ namespace DalroFen.Tests
             Assert.Equal("карта 42", context.GetRollbackData<Data>().Text);
             Assert.Null(context.GetCustomData<Data>());
             Assert.Throws<ArgumentException>(() => context.SetCustomData(new Data { Text = new string('x', 5000) }));
+        }
+    }
+
+    public class SdkTests
+    {
+        [Serializable]
+        public class Line
+        {
+            public string Text { get; set; }
+        }
+
+        [Serializable]
+        public class Kitchen
+        {
+            public List<Line> Lines { get; set; }
+        }
+
+        /// <summary>IOperationService, который вызывает зарегистрированную внешнюю операцию в этом же процессе.</summary>
+        private sealed class ExternalOperations : RealProxy
+        {
+            private RemotableFunc<byte[], byte[]> operation;
+            private ExternalOperations() : base(typeof(IOperationService)) { }
+            public static IOperationService Create() => (IOperationService)new ExternalOperations().GetTransparentProxy();
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                try
+                {
+                    if (call.MethodName == nameof(IOperationService.RegisterExternalOperation))
+                        operation = (RemotableFunc<byte[], byte[]>)call.Args[2];
+                    var result = call.MethodName == nameof(IOperationService.RegisterExternalOperation) ? new MemoryStream() : (object)operation.Invoke((byte[])call.Args[2]);
+                    return new ReturnMessage(result, null, 0, null, call);
+                }
+                catch (Exception e)
+                {
+                    return new ReturnMessage(e, call);
+                }
+            }
+        }
+
+        [Fact]
+        public void External_operation_deserializes_only_the_types_of_its_request_and_response()
+        {
+            var operations = ExternalOperations.Create();
+            operations.RegisterExternalOperation<Kitchen, List<string>>("kitchen", "texts", kitchen => kitchen.Lines.Select(l => l.Text).ToList());
+            var request = new Kitchen { Lines = new List<Line> { new Line { Text = "борщ" } } };
+
+            Assert.Equal(new[] { "борщ" }, operations.CallExternalOperation<Kitchen, List<string>>("kitchen", "texts", request));
+            Assert.Throws<SerializationException>(() => operations.CallExternalOperation<Version, List<string>>("kitchen", "texts", new Version(1, 0)));
+            Assert.Throws<SerializationException>(() => operations.CallExternalOperation<Kitchen, Version>("kitchen", "texts", request));
+        }
+
+        [Fact]
+        public void Cheque_alignment_is_an_attribute_of_the_cell()
+        {
+            var cell = new XElement("c", Attributes.AlignRight, "итого");
+            Assert.Equal("<c align=\"right\">итого</c>", cell.ToString());
+        }
+
+        [Fact]
+        public void Exceptions_keep_their_ids_across_serialization()
+        {
+            Guid paymentType = Guid.NewGuid(), entity = Guid.NewGuid();
+            T RoundTrip<T>(T exception)
+            {
+                var formatter = new BinaryFormatter();
+                using (var stream = new MemoryStream())
+                {
+                    formatter.Serialize(stream, exception);
+                    stream.Position = 0;
+                    return (T)formatter.Deserialize(stream);
+                }
+            }
+
+            Assert.Equal(paymentType, RoundTrip(new PaymentTypeConfigurationException(paymentType, "нет настройки")).PaymentTypeId);
+            Assert.Equal(entity, RoundTrip(new EntityUsingException(entity)).EntityId);
         }
     }
 

@@ -49,6 +49,16 @@ namespace Brarovo.Front.Api.V6Preview4.Exceptions
         /// </summary>
         protected EntityUsingException(SerializationInfo info, StreamingContext context) : base(info, context)
         {
+            entityId = (Guid)info.GetValue("EntityId", typeof(Guid));
+        }
+
+        /// <summary>
+        /// Сохраняет идентификатор сущности вместе с данными исключения.
+        /// </summary>
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("EntityId", entityId);
         }
 
         /// <summary>

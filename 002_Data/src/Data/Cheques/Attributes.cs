@@ -109,36 +109,36 @@ namespace Brarovo.Front.Api.V6Preview4.Data.Cheques
 		/// Атрибут выравнивания по левому краю, значение.
 		/// </summary>
 		[PublicAPI, NotNull]
-		public static XElement AlignLeft
+		public static XAttribute AlignLeft
 		{
-			get { return new XElement(Align, "left"); }
+			get { return new XAttribute(Align, "left"); }
 		}
 
 		/// <summary>
 		/// Атрибут выравнивания по правому краю, значение.
 		/// </summary>
 		[PublicAPI, NotNull]
-		public static XElement AlignRight
+		public static XAttribute AlignRight
 		{
-			get { return new XElement(Align, "right"); }
+			get { return new XAttribute(Align, "right"); }
 		}
 
 		/// <summary>
 		/// Атрибут выравнивания по центру, значение.
 		/// </summary>
 		[PublicAPI, NotNull]
-		public static XElement AlignCenter
+		public static XAttribute AlignCenter
 		{
-			get { return new XElement(Align, "center"); }
+			get { return new XAttribute(Align, "center"); }
 		}
 
 		/// <summary>
 		/// Атрибут выравнивания по ширине, значение.
 		/// </summary>
 		[PublicAPI, NotNull]
-		public static XElement AlignJustify
+		public static XAttribute AlignJustify
 		{
-			get { return new XElement(Align, "justify"); }
+			get { return new XAttribute(Align, "justify"); }
 		}
 	}
 }

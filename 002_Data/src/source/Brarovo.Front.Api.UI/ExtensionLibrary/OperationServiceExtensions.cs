@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Brarovo.Front.Api.V6Preview4.Attributes.JetBrains;
@@ -90,7 +91,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             {
                 BinaryFormatter binaryFormatter = new BinaryFormatter(surrogateSelector, new StreamingContext(StreamingContextStates.CrossProcess))
                 {
-                    Binder = binder
+                    Binder = binder ?? new ExpectedTypesBinder(typeof(TRequest))
                 };
                 TRequest request;
                 using (MemoryStream memoryStream = new MemoryStream(rawRequest))
@@ -125,7 +126,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
 
             BinaryFormatter binaryFormatter = new BinaryFormatter(surrogateSelector, new StreamingContext(StreamingContextStates.CrossProcess))
             {
-                Binder = binder
+                Binder = binder ?? new ExpectedTypesBinder(typeof(TResponse))
             };
 
             byte[] rawRequest;
@@ -139,6 +140,38 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             using (MemoryStream memoryStream = new MemoryStream(rawResponse))
             {
                 return (TResponse)binaryFormatter.Deserialize(memoryStream);
+            }
+        }
+
+        /// <summary>
+        /// Допускает при десериализации только ожидаемый тип и типы его полей (элементов массивов, аргументов обобщений).
+        /// </summary>
+        private sealed class ExpectedTypesBinder : SerializationBinder
+        {
+            private readonly HashSet<Type> types = new HashSet<Type>();
+
+            public ExpectedTypesBinder(Type expectedType)
+            {
+                Add(expectedType);
+            }
+
+            private void Add(Type type)
+            {
+                if (type == null || !types.Add(type))
+                    return;
+                Add(type.GetElementType());
+                foreach (var argument in type.GetGenericArguments())
+                    Add(argument);
+                for (var declaring = type; declaring != null; declaring = declaring.BaseType)
+                    foreach (var field in declaring.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!field.IsNotSerialized)
+                            Add(field.FieldType);
+            }
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                return types.FirstOrDefault(type => type.FullName == typeName)
+                    ?? throw new SerializationException($"Type {typeName} from {assemblyName} is not expected.");
             }
         }
 
