@@ -4,6 +4,7 @@ using Brarovo.Front.Api.V6Preview4;
 using Brarovo.Front.Api.V6Preview4.Data.Orders;
 using BrarovoFront;
 using DalroFen.ApiClients.Solvonor.Dto;
+using DalroFen.Observers;
 using DalroFen.Repositories;
 using DalroFen.Services;
 using Newtonsoft.Json.Linq;
@@ -50,6 +51,37 @@ namespace DalroFen.Tests
             var velrenia = new VelreniaOrder { Id = part, Items = new VelreniaOrderItem[0] };
             binding.FillParentId(velrenia);
             Assert.Equal(parent, velrenia.ParentId);
+        }
+    }
+
+    public class MultiFrObserverTests
+    {
+        private sealed class Binding
+        {
+            public readonly System.Collections.Generic.List<Guid> Tried = new System.Collections.Generic.List<Guid>();
+
+            public bool TryAddParentId(Guid orderId)
+            {
+                Tried.Add(orderId);
+                return Tried.Count(t => t == orderId) > 1 ? true : throw new InvalidOperationException("заказ занят");
+            }
+        }
+
+        [Fact]
+        public void An_order_that_fails_keeps_no_other_from_its_parent_id_and_is_tried_again()
+        {
+            var binding = new Binding();
+            System.Threading.TimerCallback tick = null;
+            var observer = new MultiFrObserver(null, null, Served.Service<IMultiFrOrderItemsBinding>(binding),
+                (callback, due, period) => { tick = callback; return Served.Service<ITimer>(binding); });
+            var orders = Enumerable.Range(0, 5).Select(_ => Guid.NewGuid()).ToList();
+            orders.ForEach(observer.AddNewOrderToProcessing);
+
+            tick(null);
+            Assert.Equal(orders.OrderBy(o => o), binding.Tried.OrderBy(o => o));
+            tick(null);
+            tick(null);
+            Assert.Equal(10, binding.Tried.Count);
         }
     }
 

@@ -151,6 +151,7 @@ namespace DalroFen.Tests
             {
                 Assert.Equal(new[] { (Big, 2m) }, Transfer(Dish("101", 2)));
                 Assert.Equal(new[] { (Big, 3m), (Small, 0.5m) }, Transfer(Dish("101", 3.5m)));
+                Assert.Equal(new[] { (Big, 3m), (Small, 1m) }, Transfer(Dish("101", 3), Dish("101", 1)));
                 Assert.Equal(new[] { (Small, 1m), (Tea, 1m) }, Transfer(Dish("101", 1, Small), Dish("другой код", 1, Tea)));
             }
 
@@ -222,7 +223,7 @@ namespace DalroFen.Tests
             {
                 var order = Order(("Наличные", 50m), ("Карта Velrenia", 100m));
                 var request = new OrderPayment { OrderId = Guid.NewGuid(), ExternalId = order.Id, Guest = new GuestInfo { Phone = "+79991112233" },
-                    PaymentItems = new[] { ("CARD", 25050), ("bonus", 2000), ("discount", 1000), ("cash", 0) }.Select(p => new PaymentItem { Code = p.Item1, Sum = p.Item2 }).ToList() };
+                    PaymentItems = new[] { ("CARD", 20050), ("card", 5000), ("bonus", 2000), ("discount", 1000), ("cash", 0) }.Select(p => new PaymentItem { Code = p.Item1, Sum = p.Item2 }).ToList() };
                 var service = new SolvonorPaymentService(null, types, adapter, NullLogger.Instance);
 
                 service.UpdatePayments(request);
@@ -244,6 +245,12 @@ namespace DalroFen.Tests
                 adapter.CreateEditSession(order).AddOrReplacePayments(new[] { new BraratroPayment(types.BonusPaymentTypeId, 15m, false, null) }).Commit();
                 adapter.CreateEditSession(order).AddOrReplacePayments(new[] { new BraratroPayment(types.CardPaymentTypeId, 70m, true, null) }, onlyInternal: true).Commit();
                 Assert.Equal(new[] { ("Бонусы Velrenia", 15m, true, PaymentStatus.New), ("Карта Velrenia", 70m, false, PaymentStatus.New) }, Payments(order).Skip(1));
+
+                adapter.CreateEditSession(order).AddOrReplacePayments(new[] { new BraratroPayment(types.CardPaymentTypeId, 30m, true, null),
+                    new BraratroPayment(types.CardPaymentTypeId, 20m, true, null) }).Commit();
+                new SolvonorPaymentService(null, types, adapter, NullLogger.Instance).UpdatePayments(
+                    new OrderPayment { ExternalId = order.Id, Guest = new GuestInfo(), Discounts = new OrderDiscount() }); // no payment items
+                Assert.Equal(new[] { ("Бонусы Velrenia", 15m), ("Карта Velrenia", 50m) }, Payments(order).Skip(1).Select(p => (p.Item1, p.Item2)));
             }
         }
 

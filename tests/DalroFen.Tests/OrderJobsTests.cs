@@ -48,6 +48,7 @@ namespace DalroFen.Tests
                 pos.Server.AddRequest("checkin", JObject.FromObject(new { TargetId = "", UserProfile = new { UserId = Guid.NewGuid() } }));
                 pos.Server.AddRequest("checkin", JObject.FromObject(new { TargetId = "9", UserProfile = new { UserId = Guid.NewGuid() } }));
                 pos.Server.AddRequest("checkin", JObject.FromObject(new { TargetId = "2", FlowType = "Preorder", UserProfile = new { UserId = Guid.NewGuid() } }));
+                pos.Server.AddRequest("checkin", JObject.FromObject(new { TargetId = "" })); // no guest to tell: only logged
                 var faults = pos.WaitFor("checkinRequests/").Body + pos.WaitFor("checkinRequests/", pos.WaitFor("checkinRequests/").Seq).Body;
                 Assert.Contains("Error: EmptyTargetId", faults);
                 Assert.Contains("Error: NotSupported", faults);
@@ -58,6 +59,7 @@ namespace DalroFen.Tests
                 Assert.Equal(("EarlyCheckin", guest), (user.FlowType, (Guid)JObject.Parse(user.Body)["UserId"]));
                 Assert.True(pos.Logged("Cовершен чекин в заказ 1"));
                 Assert.Equal(2, pos.Server.Received("checkinRequests/").Count);
+                Assert.False(pos.Logged("CheckinRequestProcessor error"));
             }
         }
 

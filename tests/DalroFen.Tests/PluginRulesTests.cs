@@ -50,6 +50,10 @@ namespace DalroFen.Tests
             Assert.Contains("WARN Attribute name must not be empty!", log.Lines);
             Assert.Contains("INFO Setting=ApiKey read from config. Value=***", log.Lines);
             Assert.DoesNotContain(log.Lines, l => l.Contains("secret"));
+
+            var bare = XDocument.Parse("<configuration><appSettings /></configuration>");
+            ConfigSync.Sync(bare, values);
+            Assert.Equal(3, bare.Root.Element("applicationSettings").Element("DalroFen.Properties.Settings").Elements("setting").Count());
         }
 
         [Fact]
@@ -80,6 +84,13 @@ namespace DalroFen.Tests
                 Assert.True(Settings.MultiFr);
                 Assert.Equal(written["AlrilixUrl"], Settings.AlrilixUrl);
                 Assert.Equal(23, XDocument.Load(path).Descendants("setting").Count());
+
+                File.WriteAllText(path, "<configuration><applicationSettings>");
+                log = new LogLines();
+                Settings.Init(log);
+                Assert.Equal(4500, Settings.OrdersUpdateIntervalMilliseconds);
+                Assert.Contains(log.Lines, l => l.StartsWith("ERROR"));
+                Assert.Equal("<configuration><applicationSettings>", File.ReadAllText(path)); // the cashier's file is left to be mended
             }
             finally
             {
@@ -261,7 +272,7 @@ namespace DalroFen.Tests
         }
 
         [Fact]
-        public void A_pending_request_is_not_replaced_by_another_one_for_the_same_order_or_sub_order_guest()
+        public void Every_request_for_an_order_or_sub_order_guest_is_kept_and_they_go_in_index_order_a_repeated_one_once()
         {
             Guid order = Guid.NewGuid(), parent = Guid.NewGuid();
             var pay = new FakeProcessor("PayOrder", r => true);
@@ -270,18 +281,19 @@ namespace DalroFen.Tests
 
             processor.AddToProcessing(Request(order, "PayOrder", 1));
             processor.AddToProcessing(Request(order, "PayOrder", 2));
+            processor.AddToProcessing(Request(order, "PayOrder", 2));
             processor.AddToProcessing(Request(parent, "CreateSubOrder", 3, "{\"guestInfo\":{\"id\":\"g1\"}}"));
             processor.AddToProcessing(Request(parent, "CreateSubOrder", 4, "{\"GuestInfo\":{\"Id\":\"g2\"}}"));
             processor.AddToProcessing(Request(parent, "CreateSubOrder", 5, "{\"guestInfo\":{\"id\":\"g1\",\"name\":\"again\"}}"));
             Assert.Equal(5, processor.Index);
             tick(null);
 
-            Assert.Equal(new long[] { 1 }, pay.Seen.Select(r => r.Index));
-            Assert.Equal(new long[] { 3, 4 }, sub.Seen.Select(r => r.Index).OrderBy(i => i));
+            Assert.Equal(new long[] { 1, 2 }, pay.Seen.Select(r => r.Index));
+            Assert.Equal(new long[] { 3, 4, 5 }, sub.Seen.Select(r => r.Index));
 
             processor.AddToProcessing(Request(order, "PayOrder", 6));
             tick(null);
-            Assert.Equal(new long[] { 1, 6 }, pay.Seen.Select(r => r.Index));
+            Assert.Equal(new long[] { 1, 2, 6 }, pay.Seen.Select(r => r.Index));
         }
 
         private sealed class FakeTimer : ITimer

@@ -17,7 +17,14 @@ namespace DalroFen
 			{
 				Log.Info("Config file not exists");
 				settings = new XElement("DalroFen.Properties.Settings");
-				configDocument.Add(new XElement("configuration", new XElement("applicationSettings", settings)));
+				var configuration = configDocument.Element("configuration");
+				var applicationSettings = configuration?.Element("applicationSettings");
+				if (applicationSettings != null)
+					applicationSettings.Add(settings);
+				else if (configuration != null)
+					configuration.Add(new XElement("applicationSettings", settings));
+				else
+					configDocument.Add(new XElement("configuration", new XElement("applicationSettings", settings)));
 			}
 			UpdateDefaultFromConfig(settings, defaultValues);
 			UpdateConfigFromDefault(settings, defaultValues);

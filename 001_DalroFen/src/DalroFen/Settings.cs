@@ -57,9 +57,9 @@ namespace DalroFen
 			}
 
 			ConfigSync.Log = log;
-			ConfigSync.Sync(doc, Default);
+			ConfigSync.Sync(doc ?? new XDocument(), Default);
 			log.Info($"Config file: {newConfigFilePath}");
-			doc.Save(newConfigFilePath);
+			doc?.Save(newConfigFilePath);
 		}
 
 		private static XDocument TryReadFromExistingConfigFile(ILog log, string newConfigFilePath)

@@ -94,7 +94,7 @@ namespace DalroFen.Services
         private void SendCheckinFailed(CheckinRequest request, FaultCode faultCode)
         {
             Log.Warn($"Request {request}. Reason {faultCode}");
-            if (faultCode != FaultCode.TableNotFound)
+            if (faultCode != FaultCode.TableNotFound && request.UserProfile != null)
                 _client.SendCheckinStatus(request.UserProfile.UserId,
                     new CheckinResult {
                         Status = RequestStatus.Failure,

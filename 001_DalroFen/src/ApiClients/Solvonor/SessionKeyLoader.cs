@@ -13,7 +13,7 @@ namespace DalroFen.ApiClients.Solvonor
 
         public SessionKeyLoader(VelreniaCred velreniaCred)
         {
-            requestUri = new Uri("api/session?userId=" + velreniaCred.Login + "&userSecret=" + velreniaCred.Password, UriKind.Relative);
+            requestUri = new Uri("api/session?userId=" + Uri.EscapeDataString(velreniaCred.Login) + "&userSecret=" + Uri.EscapeDataString(velreniaCred.Password), UriKind.Relative);
 
 
             client = new HttpClient(new HttpClientHandler(), false)

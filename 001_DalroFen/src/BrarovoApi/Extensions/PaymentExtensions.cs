@@ -23,7 +23,7 @@ namespace DalroFen.BrarovoApi.Extensions
 					editSession.Delete(currentPayment);
 				}
 
-				var paymentRequest = paymentGroup.Single();
+				var paymentRequest = paymentGroup.First();
 				var paymentAmount = paymentGroup.Sum(x => x.Amount);
 				if (paymentAmount <= 0)
 				{

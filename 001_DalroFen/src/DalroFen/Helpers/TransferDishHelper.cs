@@ -23,14 +23,18 @@ namespace DalroFen.Helpers
 					.OrderByDescending(x => x.Amount); // 30+70, 31+69, etc
 				foreach (var suitableDish in suitableDishes)
 				{
-					if (suitableDish.Amount >= amount)
+					// позиция могла уже отдать часть количества предыдущим блюдам
+					var left = suitableDish.Amount - result.Where(x => x.ItemId == suitableDish.Id).Sum(x => x.Amount);
+					if (left <= 0)
+						continue;
+					if (left >= amount)
 					{
 						result.Add(new TransferDish(suitableDish.Id, amount));
 						amount = default;
 						break;
 					}
-					result.Add(new TransferDish(suitableDish.Id, suitableDish.Amount));
-					amount -= suitableDish.Amount;
+					result.Add(new TransferDish(suitableDish.Id, left));
+					amount -= left;
 				}
 				if (amount != 0)
 				{

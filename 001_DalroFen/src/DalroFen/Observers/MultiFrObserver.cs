@@ -107,6 +107,10 @@ namespace DalroFen.Observers
 								Log.Info($"ProcessNewOrders completed for order {orderId}");
 							}
 						}
+						catch (Exception e)
+						{
+							Log.Error($"TryProcessNewOrders error for order {orderId}", e);
+						}
 						finally
 						{
 							if (success)

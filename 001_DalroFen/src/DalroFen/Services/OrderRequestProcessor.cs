@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 using DalroFen.ApiClients.Solvonor.Dto;
@@ -37,7 +38,7 @@ namespace DalroFen.Services
             if (!Monitor.TryEnter(_lockObj)) return;
             try
             {
-                foreach (var key in _requests.Keys)
+                foreach (var key in _requests.OrderBy(x => x.Value.Index).Select(x => x.Key).ToList())
                 {
                     if (!_requests.TryRemove(key, out var request)) return;
 
@@ -88,8 +89,8 @@ namespace DalroFen.Services
         private static string GetRequestKey(OrderRequest request)
         {
             return request.CommandType != OrderCommandType.CreateSubOrder.ToString()
-                ? request.OrderId.ToString()
-                : $"{request.OrderId}_{TryParseUserId(request.CommandData)}";
+                ? $"{request.OrderId}_{request.Index}"
+                : $"{request.OrderId}_{TryParseUserId(request.CommandData)}_{request.Index}";
         }
 
         private static string TryParseUserId(string commandData)

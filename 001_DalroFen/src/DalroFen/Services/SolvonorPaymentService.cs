@@ -192,12 +192,13 @@ namespace DalroFen.Services
         private IReadOnlyCollection<BraratroPayment> ToPayments(OrderPayment request)
         {
             object additionalData = SolvonorAdditionalDataBuilder.Build(request.Guest.Phone);
-            var paymentItems = request.PaymentItems
+            var paymentItems = (request.PaymentItems ?? new List<PaymentItem>())
                 .Where(x=>x.Sum>0 && !x.IsDiscount())
                 .Select(x =>ToPayment(x, additionalData))
-                .ToDictionary(x => x.PaymentTypeId);
+                .GroupBy(x => x.PaymentTypeId)
+                .ToDictionary(x => x.Key, x => new BraratroPayment(x.Key, x.Sum(p => p.Amount), true, additionalData));
             
-            AddLoyalty(paymentItems,request.PaymentItems.FirstOrDefault(x => x.IsDiscount()), additionalData);
+            AddLoyalty(paymentItems,request.PaymentItems?.FirstOrDefault(x => x.IsDiscount()), additionalData);
             
             return paymentItems.Values;
         }
