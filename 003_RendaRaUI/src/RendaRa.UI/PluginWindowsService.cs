@@ -62,12 +62,13 @@ namespace RendaRa.UI
 			{
 				this.childWindow.Left=10;
 				this.childWindow.Top=10;
-				this.childWindow.Width=parentRect.Width-20;
-				this.childWindow.Height=parentRect.Height-20;
+				// GetWindowRect пишет в Int32Rect правый и нижний края (RECT), а не ширину и высоту
+				this.childWindow.Width=parentRect.Width-parentRect.X-20;
+				this.childWindow.Height=parentRect.Height-parentRect.Y-20;
 				User32Native.SetWindowPos(this.childPtr, 
 					new IntPtr(-1), 
 					10, 10,
-					parentRect.Width - 20, parentRect.Height - 20);
+					parentRect.Width - parentRect.X - 20, parentRect.Height - parentRect.Y - 20, 0);
 
 				User32Native.DefWindowProc(this.childPtr, 0x0128, new IntPtr(0x04), IntPtr.Zero);
 				User32Native.DefWindowProc(this.parentPtr, 0x0128, new IntPtr(0x04), IntPtr.Zero);
