@@ -18,13 +18,12 @@ namespace DalroFen
 				Log.Info("Config file not exists");
 				settings = new XElement("DalroFen.Properties.Settings");
 				var configuration = configDocument.Element("configuration");
-				var applicationSettings = configuration?.Element("applicationSettings");
-				if (applicationSettings != null)
-					applicationSettings.Add(settings);
-				else if (configuration != null)
-					configuration.Add(new XElement("applicationSettings", settings));
-				else
-					configDocument.Add(new XElement("configuration", new XElement("applicationSettings", settings)));
+				if (configuration == null)
+					configDocument.Add(configuration = new XElement("configuration"));
+				var applicationSettings = configuration.Element("applicationSettings");
+				if (applicationSettings == null)
+					configuration.Add(applicationSettings = new XElement("applicationSettings"));
+				applicationSettings.Add(settings);
 			}
 			UpdateDefaultFromConfig(settings, defaultValues);
 			UpdateConfigFromDefault(settings, defaultValues);
