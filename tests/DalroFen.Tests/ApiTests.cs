@@ -92,10 +92,10 @@ namespace DalroFen.Tests
                 var call = (IMethodCallMessage)msg;
                 try
                 {
-                    if (call.MethodName == nameof(IOperationService.RegisterExternalOperation))
-                        operation = (RemotableFunc<byte[], byte[]>)call.Args[2];
-                    var result = call.MethodName == nameof(IOperationService.RegisterExternalOperation) ? new MemoryStream() : (object)operation.Invoke((byte[])call.Args[2]);
-                    return new ReturnMessage(result, null, 0, null, call);
+                    if (call.MethodName != nameof(IOperationService.RegisterExternalOperation))
+                        return new ReturnMessage(operation.Invoke((byte[])call.Args[2]), null, 0, null, call);
+                    operation = (RemotableFunc<byte[], byte[]>)call.Args[2];
+                    return new ReturnMessage(new MemoryStream(), null, 0, null, call);
                 }
                 catch (Exception e)
                 {

@@ -34,11 +34,7 @@ namespace DalroFen.Tests
             changeData?.Invoke(data);
             File.WriteAllText(dataPath, data.ToString());
 
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            Server = new Server(port, "cafe-user", "cafe-secret") { Log = null };
+            Server = new Server(FreePort(), "cafe-user", "cafe-secret") { Log = null };
             Server.Start();
 
             var config = Path.Combine(Home, "CashServer", "Plugins", "DalroFen", "DalroFen.dll.config");
@@ -96,6 +92,15 @@ namespace DalroFen.Tests
             if (plugin != null) BrarovoFront.Program.Stop(plugin);
             Server.Stop();
             try { Directory.Delete(Home, true); } catch (IOException) { }
+        }
+
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         private static string Repo()

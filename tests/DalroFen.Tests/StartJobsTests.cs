@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Xml.Linq;
 using BrarovoFront;
 using DalroFen.ApiClients.Solvonor;
@@ -137,11 +135,7 @@ namespace DalroFen.Tests
                 Assert.NotEqual(key, holder.GetSessionKey());
             }
 
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            using (var server = new VelreniaServer.Server(port, "cafe user", "s&cret+1#") { Log = null })
+            using (var server = new VelreniaServer.Server(Pos.FreePort(), "cafe user", "s&cret+1#") { Log = null })
             {
                 server.Start();
                 Assert.NotEmpty(new SessionKeyLoader(new VelreniaCred(server.BaseUrl, "cafe user", "s&cret+1#")).LoadSessionKey().Result);
