@@ -59,7 +59,7 @@ namespace DalroFen.Tests
                 Assert.Equal(("EarlyCheckin", guest), (user.FlowType, (Guid)JObject.Parse(user.Body)["UserId"]));
                 Assert.True(pos.Logged("Cовершен чекин в заказ 1"));
                 Assert.Equal(2, pos.Server.Received("checkinRequests/").Count);
-                Assert.False(pos.Logged("CheckinRequestProcessor error"));
+                Assert.Single(pos.Lines, l => l.Contains("UserId: . Reason EmptyTargetId")); // the request without a guest is not retried
             }
         }
 
