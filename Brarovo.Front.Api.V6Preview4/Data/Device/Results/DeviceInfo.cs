@@ -8,7 +8,7 @@ namespace Brarovo.Front.Api.V6Preview4.Data.Device.Results
 	{
 		State state;
 		string comment;
-		Settings.DeviceSettings settings;
+		DeviceSettings settings;
 
 		public State State
 		{
@@ -22,7 +22,7 @@ namespace Brarovo.Front.Api.V6Preview4.Data.Device.Results
 			set { comment = value; }
 		}
 
-		public Settings.DeviceSettings Settings
+		public DeviceSettings Settings
 		{
 			get { return settings; }
 			set { settings = value; }
