@@ -40,10 +40,10 @@ namespace Brarovo.Front.Api.V6Preview4.Data.Settings {
         /// <typeparam name="TValue">Тип значения параметра.</typeparam>
         /// <returns>Параметр, соответствующий запрошенному ключу и типу. В случае ошибки класса, реализующего интерфейс, или несоответствия параметров будет возвращено значение default(TSetting).</returns>
         public TValue TryGetValue<TSetting, TValue>(string key) where TSetting : BaseSetting<TValue> {
-            var s = settings.SingleOrDefault(m => m.Key == key) as TSetting;
-            if (s == null) return default(TValue);
+            var setting = settings.SingleOrDefault(m => m.Key == key) as TSetting;
+            if (setting == null) return default(TValue);
 
-            return s.Value;
+            return setting.Value;
         }
 
         /// <summary>Попытаться получить параметр по ключу.</summary>
@@ -51,10 +51,10 @@ namespace Brarovo.Front.Api.V6Preview4.Data.Settings {
         /// <typeparam name="TValue">Тип значения параметра.</typeparam>
         /// <returns>Параметр, соответствующий запрошенному ключу и типу. В случае ошибки класса, реализующего интерфейс, или несоответствия параметров будет возвращено значение default(TValue).</returns>
         public TValue TryGetValue<TValue>(string key) {
-            var s = settings.SingleOrDefault(m => m.Key == key) as BaseSetting<TValue>;
-            if (s == null) return default(TValue);
+            var setting = settings.SingleOrDefault(m => m.Key == key) as BaseSetting<TValue>;
+            if (setting == null) return default(TValue);
 
-            return s.Value;
+            return setting.Value;
         }
 
         /// <summary>Попытаться получить параметр по ключу.</summary>
@@ -62,10 +62,10 @@ namespace Brarovo.Front.Api.V6Preview4.Data.Settings {
         /// <typeparam name="TSetting">Тип параметра.</typeparam>
         /// <returns>Параметр, соответствующий запрошенному ключу и типу. В случае несоответствия параметров будет возвращено значение default(TSetting).</returns>
         public TSetting TryGetSetting<TSetting>(string key) where TSetting : class, ISetting {
-            var s = settings.SingleOrDefault(m => m.Key == key) as TSetting;
-            if (s == null) return null;
+            var setting = settings.SingleOrDefault(m => m.Key == key) as TSetting;
+            if (setting == null) return null;
 
-            return s;
+            return setting;
         }
 
         /// <summary>Получить список параметров.</summary>
