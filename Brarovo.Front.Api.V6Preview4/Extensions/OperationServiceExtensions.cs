@@ -260,7 +260,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
              [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            var orderGuestItemStub = editSession.AddOrderGuest(name, (IOrderStub)order);
+            var orderGuestItemStub = editSession.AddOrderGuest(name, order);
             return operationService.SubmitChanges(credentials, editSession).Get(orderGuestItemStub);
         }
 
@@ -272,7 +272,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
              [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            var orderGuestItemStub = editSession.AddOrderGuest(id, name, (IOrderStub)order);
+            var orderGuestItemStub = editSession.AddOrderGuest(id, name, order);
             return operationService.SubmitChanges(credentials, editSession).Get(orderGuestItemStub);
         }
         
@@ -283,7 +283,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeEstimatedOrderGuestsCount(estimatedGuestsCount, (IOrderStub)order);
+            editSession.ChangeEstimatedOrderGuestsCount(estimatedGuestsCount, order);
             operationService.SubmitChanges(credentials, editSession);
         }
         #endregion
@@ -302,7 +302,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             decimal? predefinedPrice = default(decimal?))
         {
             var editSession = operationService.CreateEditSession();
-            var orderProductItemStub = editSession.AddOrderProductItem(amount, product, (IOrderStub)order, (IOrderGuestItemStub)guest, size, course, predefinedPrice);
+            var orderProductItemStub = editSession.AddOrderProductItem(amount, product, order, guest, size, course, predefinedPrice);
             return operationService.SubmitChanges(credentials, editSession).Get(orderProductItemStub);            
         }
 
@@ -320,7 +320,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             decimal? predefinedPrice = default(decimal?))
         {
             var editSession = operationService.CreateEditSession();
-            var orderProductItemStub = editSession.AddOrderProductItem(id, amount, product, (IOrderStub)order, (IOrderGuestItemStub)guest, size, course, predefinedPrice);
+            var orderProductItemStub = editSession.AddOrderProductItem(id, amount, product, order, guest, size, course, predefinedPrice);
             return operationService.SubmitChanges(credentials, editSession).Get(orderProductItemStub);            
         }
         #endregion
@@ -337,7 +337,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             decimal? predefinedPrice = default(decimal?))
         {
             var editSession = operationService.CreateEditSession();
-            var orderModifierItemStub = editSession.AddOrderModifierItem(amount, modifier, parentGroup, (IOrderStub)order, (IOrderProductItemStub)productItem, 
+            var orderModifierItemStub = editSession.AddOrderModifierItem(amount, modifier, parentGroup, order, productItem, 
                 predefinedPrice);
             return operationService.SubmitChanges(credentials, editSession).Get(orderModifierItemStub);
         }
@@ -353,7 +353,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             decimal? predefinedPrice = default(decimal?))
         {
             var editSession = operationService.CreateEditSession();
-            var orderModifierItemStub = editSession.AddOrderModifierItem(amount, modifier, parentGroup, (IOrderStub)order, (IOrderCompoundItemStub)compoundItem,
+            var orderModifierItemStub = editSession.AddOrderModifierItem(amount, modifier, parentGroup, order, compoundItem,
                 predefinedPrice);
             return operationService.SubmitChanges(credentials, editSession).Get(orderModifierItemStub);
         }
@@ -369,7 +369,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             decimal? predefinedPrice = default(decimal?))
         {
             var editSession = operationService.CreateEditSession();
-            var orderModifierItemStub = editSession.AddOrderModifierItem(amount, modifier, parentGroup, (IOrderStub)order, (IOrderCompoundItemComponentStub)component,
+            var orderModifierItemStub = editSession.AddOrderModifierItem(amount, modifier, parentGroup, order, component,
                 predefinedPrice);
             return operationService.SubmitChanges(credentials, editSession).Get(orderModifierItemStub);
         }
@@ -386,7 +386,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             decimal? predefinedPrice = default(decimal?))
         {
             var editSession = operationService.CreateEditSession();
-            var orderModifierItemStub = editSession.AddOrderModifierItem(id, amount, modifier, parentGroup, (IOrderStub)order, (IOrderProductItemStub)productItem,
+            var orderModifierItemStub = editSession.AddOrderModifierItem(id, amount, modifier, parentGroup, order, productItem,
                 predefinedPrice);
             return operationService.SubmitChanges(credentials, editSession).Get(orderModifierItemStub);
         }
@@ -403,7 +403,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             decimal? predefinedPrice = default(decimal?))
         {
             var editSession = operationService.CreateEditSession();
-            var orderModifierItemStub = editSession.AddOrderModifierItem(id, amount, modifier, parentGroup, (IOrderStub)order, (IOrderCompoundItemStub)compoundItem,
+            var orderModifierItemStub = editSession.AddOrderModifierItem(id, amount, modifier, parentGroup, order, compoundItem,
                 predefinedPrice);
             return operationService.SubmitChanges(credentials, editSession).Get(orderModifierItemStub);
         }
@@ -420,7 +420,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             decimal? predefinedPrice = default(decimal?))
         {
             var editSession = operationService.CreateEditSession();
-            var orderModifierItemStub = editSession.AddOrderModifierItem(id, amount, modifier, parentGroup, (IOrderStub)order, (IOrderCompoundItemComponentStub)component,
+            var orderModifierItemStub = editSession.AddOrderModifierItem(id, amount, modifier, parentGroup, order, component,
                 predefinedPrice);
             return operationService.SubmitChanges(credentials, editSession).Get(orderModifierItemStub);
         }
@@ -448,7 +448,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.AddOrderExternalData(key, value, (IOrderStub)order);
+            editSession.AddOrderExternalData(key, value, order);
             operationService.SubmitChanges(credentials, editSession);
         }
         #endregion
@@ -465,7 +465,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials )
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeOrderCookingItemAmount(amount, cookingItem,(IOrderStub) order);            
+            editSession.ChangeOrderCookingItemAmount(amount, cookingItem,order);            
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -477,7 +477,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            var orderCookingItemStub = editSession.SplitOrderCookingItem(amount, (IOrderStub)order, cookingItem);
+            var orderCookingItemStub = editSession.SplitOrderCookingItem(amount, order, cookingItem);
             return operationService.SubmitChanges(credentials, editSession).Get(orderCookingItemStub);
         }
 
@@ -488,7 +488,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeOrderCookingItemCourse(course, cookingItem, (IOrderStub)order);            
+            editSession.ChangeOrderCookingItemCourse(course, cookingItem, order);            
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -499,7 +499,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeOrderCookingItemSize(size, cookingItem, (IOrderStub)order);            
+            editSession.ChangeOrderCookingItemSize(size, cookingItem, order);            
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -522,7 +522,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeOrderModifierItemAmount(amount, (IOrderStub)order, (IOrderProductItemStub)orderItem, (IOrderModifierItemStub)modifier);
+            editSession.ChangeOrderModifierItemAmount(amount, order, orderItem, modifier);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -534,7 +534,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeOrderModifierItemAmount(amount, (IOrderStub)order, (IOrderCompoundItemStub)orderItem, (IOrderModifierItemStub)modifier);
+            editSession.ChangeOrderModifierItemAmount(amount, order, orderItem, modifier);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -546,7 +546,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeOrderModifierItemAmount(amount, (IOrderStub)order, (IOrderCompoundItemComponentStub)compoundComponent, (IOrderModifierItemStub)modifier);
+            editSession.ChangeOrderModifierItemAmount(amount, order, compoundComponent, modifier);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -556,7 +556,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials )
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ServeOrderCookingItem(cookingItem, (IOrderStub)order);
+            editSession.ServeOrderCookingItem(cookingItem, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -566,7 +566,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials )
         {
             var editSession = operationService.CreateEditSession();
-            editSession.UnserveOrderCookingItem(cookingItem, (IOrderStub)order);
+            editSession.UnserveOrderCookingItem(cookingItem, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -576,7 +576,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.GroupOrderCookingItems(cookingItems?.ToList<IOrderCookingItemStub>(), (IOrderStub)order);
+            editSession.GroupOrderCookingItems(cookingItems?.ToList<IOrderCookingItemStub>(), order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -586,7 +586,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.UngroupOrderCookingItems(cookingItems?.ToList<IOrderCookingItemStub>(), (IOrderStub)order);
+            editSession.UngroupOrderCookingItems(cookingItems?.ToList<IOrderCookingItemStub>(), order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -600,7 +600,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.DeleteOrderGuest((IOrderStub)order, (IOrderGuestItemStub)guest);
+            editSession.DeleteOrderGuest(order, guest);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -609,7 +609,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.RenameOrderGuest(id, newName, (IOrderStub)order);
+            editSession.RenameOrderGuest(id, newName, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -618,7 +618,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.DeleteOrderItem((IOrderStub)order, (IOrderRootItemStub)orderItem);
+            editSession.DeleteOrderItem(order, orderItem);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -628,7 +628,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.DeleteOrderModifierItem((IOrderStub)order, (IOrderProductItemStub)orderItem, (IOrderModifierItemStub)modifier);
+            editSession.DeleteOrderModifierItem(order, orderItem, modifier);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -638,7 +638,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.DeleteOrderModifierItem((IOrderStub)order, (IOrderCompoundItemStub)orderItem, (IOrderModifierItemStub)modifier);
+            editSession.DeleteOrderModifierItem(order, orderItem, modifier);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -648,7 +648,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.DeleteOrderModifierItem((IOrderStub)order, (IOrderCompoundItemComponentStub)orderItem, (IOrderModifierItemStub)modifier);
+            editSession.DeleteOrderModifierItem(order, orderItem, modifier);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -657,7 +657,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IOrderRootItem orderItem, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.DeletePrintedOrderItem(comment, writeoffOptions, (IOrderStub)order, (IOrderRootItemStub)orderItem);
+            editSession.DeletePrintedOrderItem(comment, writeoffOptions, order, orderItem);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -667,7 +667,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
         {
             var editSession = operationService.CreateEditSession();
             foreach (var orderItem in orderItems)
-                editSession.DeletePrintedOrderItem(comment, writeoffOptions, (IOrderStub)order, (IOrderRootItemStub)orderItem);
+                editSession.DeletePrintedOrderItem(comment, writeoffOptions, order, orderItem);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -677,7 +677,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.DeletePrintedOrderModifierItem(comment, writeoffOptions, (IOrderStub)order, (IOrderProductItemStub)orderItemProduct, (IOrderModifierItemStub)orderModifierItem);
+            editSession.DeletePrintedOrderModifierItem(comment, writeoffOptions, order, orderItemProduct, orderModifierItem);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -686,7 +686,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IOrderCookingItem cookingItem, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeOrderItemComment(comment, (IOrderStub)order, (IOrderCookingItemStub)cookingItem);
+            editSession.ChangeOrderItemComment(comment, order, cookingItem);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -695,7 +695,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IOrderCookingItem cookingItem, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.DeleteOrderItemComment((IOrderStub)order, (IOrderCookingItemStub)cookingItem);
+            editSession.DeleteOrderItemComment(order, cookingItem);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -704,7 +704,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeOrderItemWaiter((IOrderStub)order, (IOrderRootItemStub)orderItem, waiter);
+            editSession.ChangeOrderItemWaiter(order, orderItem, waiter);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -712,7 +712,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IUser waiter, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeOrderWaiter((IOrderStub)order, waiter);
+            editSession.ChangeOrderWaiter(order, waiter);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -721,7 +721,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.AddDiscount(discount, (IOrderStub)order);
+            editSession.AddDiscount(discount, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -730,7 +730,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.AddFlexibleSumDiscount(sum, discount, (IOrderStub)order);
+            editSession.AddFlexibleSumDiscount(sum, discount, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -738,7 +738,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IOrder order, [NotNull] IDiscountCard discountCard, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.AddDiscountByCardNumber(cardNumber, (IOrderStub)order, discountCard);
+            editSession.AddDiscountByCardNumber(cardNumber, order, discountCard);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -746,7 +746,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             decimal sum, [NotNull] IOrder order, [NotNull] IDiscountCard discountCard, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.AddFlexibleSumDiscountByCardNumber(cardNumber, sum, (IOrderStub)order, discountCard);
+            editSession.AddFlexibleSumDiscountByCardNumber(cardNumber, sum, order, discountCard);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -770,7 +770,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.DeleteDiscount(discountItem, (IOrderStub)order);
+            editSession.DeleteDiscount(discountItem, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -780,7 +780,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            var paymentItemStub = editSession.AddPaymentItem(paymentSum, additionalData, paymentType, (IOrderStub)order);
+            var paymentItemStub = editSession.AddPaymentItem(paymentSum, additionalData, paymentType, order);
             return operationService.SubmitChanges(credentials, editSession).Get(paymentItemStub);
         }
 
@@ -790,7 +790,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            var paymentItemStub = editSession.AddPaymentItem(id, paymentSum, additionalData, paymentType, (IOrderStub)order);
+            var paymentItemStub = editSession.AddPaymentItem(id, paymentSum, additionalData, paymentType, order);
             return operationService.SubmitChanges(credentials, editSession).Get(paymentItemStub);
         }
 
@@ -800,7 +800,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            var paymentItemStub = editSession.AddPreliminaryPaymentItem(paymentSum, additionalData, paymentType, (IDeliveryOrderStub)order);
+            var paymentItemStub = editSession.AddPreliminaryPaymentItem(paymentSum, additionalData, paymentType, order);
             return operationService.SubmitChanges(credentials, editSession).Get(paymentItemStub);
         }
 
@@ -810,7 +810,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            var paymentItemStub = editSession.AddPreliminaryPaymentItem(id, paymentSum, additionalData, paymentType, (IDeliveryOrderStub)order);
+            var paymentItemStub = editSession.AddPreliminaryPaymentItem(id, paymentSum, additionalData, paymentType, order);
             return operationService.SubmitChanges(credentials, editSession).Get(paymentItemStub);
         }
 
@@ -820,7 +820,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            var paymentItemStub = editSession.AddExternalPaymentItem(paymentSum, isProcessed, additionalData, paymentType, (IOrderStub)order);
+            var paymentItemStub = editSession.AddExternalPaymentItem(paymentSum, isProcessed, additionalData, paymentType, order);
             return operationService.SubmitChanges(credentials, editSession).Get(paymentItemStub);
         }
 
@@ -830,7 +830,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            var paymentItemStub = editSession.AddExternalPaymentItem(id, paymentSum, isProcessed, additionalData, paymentType, (IOrderStub)order);
+            var paymentItemStub = editSession.AddExternalPaymentItem(id, paymentSum, isProcessed, additionalData, paymentType, order);
             return operationService.SubmitChanges(credentials, editSession).Get(paymentItemStub);
         }
 
@@ -841,7 +841,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangePaymentItemSum(paymentSum, minPaymentSum, maxPaymentSum, paymentItem, (IOrderStub)order);
+            editSession.ChangePaymentItemSum(paymentSum, minPaymentSum, maxPaymentSum, paymentItem, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -857,7 +857,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IPaymentItem paymentItem, [NotNull] IOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangePaymentItemCustomData(customData, paymentItem, (IOrderStub)order);
+            editSession.ChangePaymentItemCustomData(customData, paymentItem, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -873,7 +873,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IPaymentItem paymentItem, [NotNull] IOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeExternalPaymentItemCustomData(customData, paymentItem, (IOrderStub)order);
+            editSession.ChangeExternalPaymentItemCustomData(customData, paymentItem, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -881,7 +881,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IPaymentItem paymentItem, [NotNull] IOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.DeletePaymentItem(paymentItem, (IOrderStub)order);
+            editSession.DeletePaymentItem(paymentItem, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -889,7 +889,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IPaymentItem paymentItem, [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.DeletePreliminaryPaymentItem(paymentItem, (IDeliveryOrderStub)order);
+            editSession.DeletePreliminaryPaymentItem(paymentItem, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -897,7 +897,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IPaymentItem paymentItem, [NotNull] IOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.DeleteExternalPaymentItem(paymentItem, (IOrderStub)order);
+            editSession.DeleteExternalPaymentItem(paymentItem, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -952,7 +952,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
                     [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientLinkedCounteragent((IClientStub)client, linkedCounteragent);
+            editSession.ChangeClientLinkedCounteragent(client, linkedCounteragent);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -961,7 +961,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientName(name, (IClientStub)client);
+            editSession.ChangeClientName(name, client);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -970,7 +970,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientSurname(surname, (IClientStub)client);
+            editSession.ChangeClientSurname(surname, client);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -979,7 +979,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientNick(nick, (IClientStub)client);
+            editSession.ChangeClientNick(nick, client);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -988,7 +988,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientCardNumber(cardNumber, (IClientStub) client, priceCategory, cardDiscountType);
+            editSession.ChangeClientCardNumber(cardNumber, client, priceCategory, cardDiscountType);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -997,7 +997,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientComment(comment, (IClientStub)client);
+            editSession.ChangeClientComment(comment, client);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1007,7 +1007,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientPhones(phones, (IClientStub) client);
+            editSession.ChangeClientPhones(phones, client);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1017,7 +1017,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientEmails(emails, (IClientStub)client);
+            editSession.ChangeClientEmails(emails, client);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1028,7 +1028,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientAddresses(addresses, mainAddressIndex, (IClientStub)client);
+            editSession.ChangeClientAddresses(addresses, mainAddressIndex, client);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1038,7 +1038,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientMainAddressIndex(mainAddressIndex, (IClientStub)client);
+            editSession.ChangeClientMainAddressIndex(mainAddressIndex, client);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1047,7 +1047,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientBlacklistInfo(isInBlacklist, reason, (IClientStub)client);
+            editSession.ChangeClientBlacklistInfo(isInBlacklist, reason, client);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1056,7 +1056,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientBraratroNetId(braratroNetId, (IClientStub)client);
+            editSession.ChangeClientBraratroNetId(braratroNetId, client);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1065,7 +1065,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientBraratroBizId(braratroBizId, (IClientStub)client);
+            editSession.ChangeClientBraratroBizId(braratroBizId, client);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1075,7 +1075,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientMarketingSource(marketingSource, (IClientStub)client);
+            editSession.ChangeClientMarketingSource(marketingSource, client);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1085,7 +1085,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientBirthDate(birthDate, (IClientStub) client);
+            editSession.ChangeClientBirthDate(birthDate, client);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1095,7 +1095,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientLastOrderDate(lastOrderDate, (IClientStub) client);
+            editSession.ChangeClientLastOrderDate(lastOrderDate, client);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1105,7 +1105,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientReceivesNotifications(receivesNotifications, (IClientStub) client);
+            editSession.ChangeClientReceivesNotifications(receivesNotifications, client);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1115,7 +1115,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientGender(gender, (IClientStub)client);
+            editSession.ChangeClientGender(gender, client);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1125,7 +1125,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeClientPersonalDataConsent(consent, (IClientStub)client);
+            editSession.ChangeClientPersonalDataConsent(consent, client);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1133,7 +1133,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeDeliveryProblemStatus(hasProblem, (IDeliveryOrderStub) order);
+            editSession.ChangeDeliveryProblemStatus(hasProblem, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1141,7 +1141,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeDeliveryProblemComment(comment, (IDeliveryOrderStub)order);
+            editSession.ChangeDeliveryProblemComment(comment, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1149,7 +1149,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeDeliveryPhone(phone, (IDeliveryOrderStub)order);
+            editSession.ChangeDeliveryPhone(phone, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1157,7 +1157,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeDeliveryEmail(email, (IDeliveryOrderStub) order);
+            editSession.ChangeDeliveryEmail(email, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1165,7 +1165,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeDeliveryComment(comment, (IDeliveryOrderStub)order);
+            editSession.ChangeDeliveryComment(comment, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1173,7 +1173,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeDeliveryExpectedDeliverTime(expectedDeliverTime, (IDeliveryOrderStub) order);
+            editSession.ChangeDeliveryExpectedDeliverTime(expectedDeliverTime, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1181,7 +1181,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials )
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeDeliveryOrderPredictedCookingCompleteTime(predictedCookingCompleteTime, (IDeliveryOrderStub)order);
+            editSession.ChangeDeliveryOrderPredictedCookingCompleteTime(predictedCookingCompleteTime, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1189,7 +1189,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials )
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeDeliveryPredictedDeliveryTime(predictedDeliveryTime, (IDeliveryOrderStub)order);
+            editSession.ChangeDeliveryPredictedDeliveryTime(predictedDeliveryTime, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1205,7 +1205,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [CanBeNull] IUser courier, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeDeliveryCourier(isCourierSelectedManually, (IDeliveryOrderStub) order, courier);
+            editSession.ChangeDeliveryCourier(isCourierSelectedManually, order, courier);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1219,7 +1219,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
         public static void ChangeDeliveryConfirmTime([NotNull] this IOperationService operationService, DateTime? confirmTime, [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeDeliveryConfirmTime(confirmTime, (IDeliveryOrderStub) order);
+            editSession.ChangeDeliveryConfirmTime(confirmTime, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1248,7 +1248,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeDeliveryActualDeliverTime(actualDeliverTime, (IDeliveryOrderStub) order);
+            editSession.ChangeDeliveryActualDeliverTime(actualDeliverTime, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1256,7 +1256,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeDeliveryDuration(duration, (IDeliveryOrderStub) order);
+            editSession.ChangeDeliveryDuration(duration, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1264,7 +1264,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IUser deliveryOperator, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeDeliveryOperator((IDeliveryOrderStub)order, deliveryOperator);
+            editSession.ChangeDeliveryOperator(order, deliveryOperator);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1272,7 +1272,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeDeliverySplitBetweenPersons(splitBetweenPersons, (IDeliveryOrderStub)order);
+            editSession.ChangeDeliverySplitBetweenPersons(splitBetweenPersons, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1280,7 +1280,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] this IOperationService operationService, [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.SetDeliveryCustomerAuthorizedInBraratroNet((IDeliveryOrderStub)order);
+            editSession.SetDeliveryCustomerAuthorizedInBraratroNet(order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1288,7 +1288,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] this IOperationService operationService, [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.SetDeliveryCustomerAuthorizedInBraratroBiz((IDeliveryOrderStub)order);
+            editSession.SetDeliveryCustomerAuthorizedInBraratroBiz(order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1297,7 +1297,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeDeliveryMarketingSource((IDeliveryOrderStub)order, marketingSource);
+            editSession.ChangeDeliveryMarketingSource(order, marketingSource);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1305,7 +1305,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] this IOperationService operationService, double? latitude, double? longitude, [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeDeliveryLocation(latitude, longitude, (IDeliveryOrderStub)order);
+            editSession.ChangeDeliveryLocation(latitude, longitude, order);
             operationService.SubmitChanges(credentials, editSession);
         }
         #endregion
@@ -1326,7 +1326,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
         {
             IEditSession editSession = operationService.CreateEditSession();
 
-            INewReserveStub reserve = editSession.CreateBanquet(estimatedStartTime, (IClientStub) client, tables);
+            INewReserveStub reserve = editSession.CreateBanquet(estimatedStartTime, client, tables);
             return operationService.SubmitChanges(credentials, editSession).Get(reserve);
         }
 
@@ -1336,7 +1336,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
         {
             IEditSession editSession = operationService.CreateEditSession();
 
-            INewReserveStub reserve = editSession.CreateBanquet(estimatedStartTime, (IClientStub) client, (IOrderStub) order);
+            INewReserveStub reserve = editSession.CreateBanquet(estimatedStartTime, client, order);
             return operationService.SubmitChanges(credentials, editSession).Get(reserve);
         }
 
@@ -1391,7 +1391,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IOrder order, [NotNull] ICredentials credentials)
         {
             IEditSession editSession = operationService.CreateEditSession();
-            editSession.BindReserveToOrder(reserve, (IOrderStub)order);
+            editSession.BindReserveToOrder(reserve, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1414,7 +1414,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IOrder order, [NotNull] ICredentials credentials)
         {
             IEditSession editSession = operationService.CreateEditSession();
-            editSession.ChangeOrderOriginName(originName, (IOrderStub)order);
+            editSession.ChangeOrderOriginName(originName, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1424,7 +1424,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             IEditSession editSession = operationService.CreateEditSession();
-            editSession.MoveOrderItemToAnotherOrder((IOrderRootItemStub)orderItem, (IOrderStub)sourceOrder, destinationGuest, (IOrderStub)destinationOrder);
+            editSession.MoveOrderItemToAnotherOrder(orderItem, sourceOrder, destinationGuest, destinationOrder);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1432,7 +1432,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IDeliveryOrder order, [NotNull] ICredentials credentials)
         {
             IEditSession editSession = operationService.CreateEditSession();
-            editSession.ResetIsPrintedDeliveryBillActual((IDeliveryOrderStub)order);
+            editSession.ResetIsPrintedDeliveryBillActual(order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1452,7 +1452,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
         {
             var editSession = operationService.CreateEditSession();
             var orderComboStub = editSession.AddOrderCombo(id, name, amount, price, sourceActionId,
-                comboItems?.ToDictionary(p => p.Key, p => (IOrderCookingItemStub)p.Value), (IOrderStub)order, (IOrderGuestItemStub)guest);
+                comboItems?.ToDictionary(p => p.Key, p => (IOrderCookingItemStub)p.Value), order, guest);
             return operationService.SubmitChanges(credentials, editSession).Get(orderComboStub);
         }
 
@@ -1464,7 +1464,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            var orderComboStub = editSession.UpdateOrderComboItems(id, comboItems?.ToDictionary(p => p.Key, p => (IOrderCookingItemStub)p.Value), (IOrderStub)order);
+            var orderComboStub = editSession.UpdateOrderComboItems(id, comboItems?.ToDictionary(p => p.Key, p => (IOrderCookingItemStub)p.Value), order);
             return operationService.SubmitChanges(credentials, editSession).Get(orderComboStub);
         }
 
@@ -1474,7 +1474,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.DeleteOrderCombo(combo, (IOrderStub)order);
+            editSession.DeleteOrderCombo(combo, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1486,7 +1486,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeComboAmount(amount, combo, (IOrderStub)order);
+            editSession.ChangeComboAmount(amount, combo, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1499,7 +1499,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
         )
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeComboPrice(price, combo, (IOrderStub)order);
+            editSession.ChangeComboPrice(price, combo, order);
             operationService.SubmitChanges(credentials, editSession);
         }
 
@@ -1512,7 +1512,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
            [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeOrderAppliedBraratroCard5ManualConditions(appliedManualConditions, (IOrderStub)order);
+            editSession.ChangeOrderAppliedBraratroCard5ManualConditions(appliedManualConditions, order);
             operationService.SubmitChanges(credentials, editSession);
         }
         #endregion braratroCard app
@@ -1521,7 +1521,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             [NotNull] IOrder order, [NotNull] ICredentials credentials)
         {
             var editSession = operationService.CreateEditSession();
-            editSession.ChangeCookingPriority(customPriority, isTopPriority, (IOrderStub)order);
+            editSession.ChangeCookingPriority(customPriority, isTopPriority, order);
             operationService.SubmitChanges(credentials, editSession);
         }
     }
