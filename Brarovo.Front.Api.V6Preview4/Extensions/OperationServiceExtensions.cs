@@ -179,7 +179,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
 
         #region Continuous operation
 
-        public static void ExecuteContinuousOperation([NotNull] this IOperationService operationService, [NotNull] System.Action<IOperationService> continuousOperation)
+        public static void ExecuteContinuousOperation([NotNull] this IOperationService operationService, [NotNull] Action<IOperationService> continuousOperation)
         {
             if (operationService == null)
                 throw new ArgumentNullException(nameof(operationService));
