@@ -61,7 +61,7 @@ namespace Brarovo.Front.Api.V6Preview4.Extensions
             if(table == null)
                 throw new ArgumentNullException("table");
             
-            return editSession.CreateBanquet(estimatedStartTime, client, (IReadOnlyList<ITable>)new List<ITable>{table});
+            return editSession.CreateBanquet(estimatedStartTime, client, new List<ITable>{table});
         }
         
         /// <summary>
