@@ -28,7 +28,7 @@ namespace DalroFen.ApiClients.Solvonor
         private HttpRequestMessage AddSessionHeader(HttpRequestMessage httpRequestMessage)
         {
             var key = _holder.GetSessionKey();
-            httpRequestMessage.Headers.Add("Session", key);
+            httpRequestMessage.Headers.Add(VelreniaHttpHeaders.SessionKey, key);
             return httpRequestMessage;
         }
     }

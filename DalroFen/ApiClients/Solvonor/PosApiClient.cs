@@ -124,7 +124,7 @@ namespace DalroFen.ApiClients.Solvonor
         {
             using (var message = new HttpRequestMessage(HttpMethod.Put, WaiterV1Prefix + $"/orders/{orderId}/user"))
             {
-                message.Headers.Add("FlowType", request.FlowType.ToString());
+                message.Headers.Add(VelreniaHttpHeaders.FlowType, request.FlowType.ToString());
                 using (var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, JsonMediaType))
                 {
                     message.Content = content;
@@ -202,7 +202,7 @@ namespace DalroFen.ApiClients.Solvonor
                 {
                     content
                 })
-                using (var response = await _menuHttpClient.PostAsync("api/waiterapi/v1/menu/fullmenu/gzip", multipartContent))
+                using (var response = await _menuHttpClient.PostAsync(WaiterV1Prefix + "/menu/fullmenu/gzip", multipartContent))
                 {
                     response.CustomEnsureSuccessStatusCode();
                     return;
@@ -211,7 +211,7 @@ namespace DalroFen.ApiClients.Solvonor
 
             var json = JsonConvert.SerializeObject(request);
             using (var content = new StringContent(json, Encoding.UTF8, JsonMediaType))
-            using (var response = await _menuHttpClient.PostAsync("api/waiterapi/v1/menu/fullmenu", content))
+            using (var response = await _menuHttpClient.PostAsync(WaiterV1Prefix + "/menu/fullmenu", content))
             {
                 response.CustomEnsureSuccessStatusCode();
             }
