@@ -9,7 +9,7 @@ namespace DalroFen.ApiClients.Solvonor
 	{
 		Task<BatchRequests> GetAllRequests(EventOffsets offsets);
 		void ConfirmCheckinRequest(Guid userId, CheckinResult request);
-		void ConfirmPrechequeRequest(Guid userId, PrechequeResult request);
+		void ConfirmPrechequeRequest(Guid orderId, PrechequeResult request);
 		void ConfirmOrderRequest(CreateResult request);
 		void ConfirmSubOrderRequest(Guid orderId, SubCreateResult request);
 		void ConfirmDividingRequest(Guid orderId, DivideResult result);
