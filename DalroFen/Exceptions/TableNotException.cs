@@ -2,13 +2,13 @@ using System;
 
 namespace DalroFen.Exceptions
 {
-    public class TableNotException : Exception
+    public class TableNotFoundException : Exception
     {
-        public int TableId { get; }
+        public int TableNumber { get; }
 
-        public TableNotException(int tableId)
+        public TableNotFoundException(int tableNumber)
         {
-            TableId = tableId;
+            TableNumber = tableNumber;
         }
     }
 }

@@ -58,7 +58,7 @@ namespace DalroFen.Repositories
                 var targetTable = FindTable(tableNumber);
                 if (targetTable == null)
                 {
-                    throw new TableNotException(tableNumber);
+                    throw new TableNotFoundException(tableNumber);
                 }
 
                 return operationService

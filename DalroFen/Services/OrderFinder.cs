@@ -77,7 +77,7 @@ namespace DalroFen.Services
                     Log.Warn($"[{request.Index}] Checkin for table {request.TargetId} waiting for order creation...");
                 return new FindResult { Order = order, WasProcessed = false };
             }
-            catch (TableNotException)
+            catch (TableNotFoundException)
             {
                 return new FindResult { WasProcessed = true, FaultReason = FaultCode.TableNotFound };
             }
