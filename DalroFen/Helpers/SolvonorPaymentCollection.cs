@@ -21,7 +21,7 @@ namespace DalroFen.Helpers
 
 		public Guid GetPaymentId(PaymentItem walletPayment)
 		{
-			if (walletPayment.IsMoney())
+			if (walletPayment.IsPaymentCard())
 			{
 				return CardPaymentTypeId;
 			}

@@ -9,7 +9,7 @@ namespace DalroFen.Contracts.Payments
 		public const string Discount = "discount";
 		public const string Cash = "cash";
 
-		public static bool IsMoney(this PaymentItem payment)
+		public static bool IsPaymentCard(this PaymentItem payment)
 		{
 			return payment.CodeEquals(PaymentCard);
 		}
