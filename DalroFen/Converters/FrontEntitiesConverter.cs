@@ -24,7 +24,7 @@ namespace DalroFen.Converters
             }
 
             var orderItems = GetActiveOrderItems(braratroOrder);
-            var velreniaOrder = new VelreniaOrder
+            return new VelreniaOrder
             {
                 Id = braratroOrder.Id,
                 Revision = braratroOrder.Revision,
@@ -45,7 +45,6 @@ namespace DalroFen.Converters
                     .Sum(z => z.Sum) ?? 0,
                 PrechequeTime = braratroOrder.BillTime
             };
-            return velreniaOrder;
         }
 
         internal static VelreniaOrderItem[] GetActiveOrderItems(this IOrder source)

@@ -137,8 +137,7 @@ namespace DalroFen.ApiClients.Solvonor
 
         public void SendMenuUpdate(MenuUpdate menuUpdate)
         {
-            var sync = _client.UpdateFullMenu(menuUpdate);
-            sync.Wait();
+            _client.UpdateFullMenu(menuUpdate).Wait();
             Log.Info("UpdateFullMenu completed");
         }
 

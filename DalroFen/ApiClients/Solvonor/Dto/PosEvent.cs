@@ -144,11 +144,9 @@ namespace DalroFen.ApiClients.Solvonor.Dto
 
         public override string ToString()
         {
-            var text = $"{nameof(TimeStamp)}: {TimeStamp}, " +
+            return $"{nameof(TimeStamp)}: {TimeStamp}, " +
                 $"{nameof(EventType)}: {EventType}, " +
                 $"{nameof(EventScope)}: {EventScope}";
-
-            return text;
         }
     }
 
