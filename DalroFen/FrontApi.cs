@@ -140,7 +140,7 @@ namespace DalroFen
 						menuObserver.ScheduleUpdateMenu();
 					}));
 				_subscriptions.Push(
-					PluginContext.Notifications.ProductsRemainingAmountsChanged.Subscribe(obj =>
+					PluginContext.Notifications.ProductsRemainingAmountsChanged.Subscribe(_ =>
 					{
 						menuObserver.ScheduleUpdateStopList();
 					}));

@@ -39,10 +39,10 @@ namespace DalroFen.Converters
                 CashierName = braratroOrder.Cashier?.Name,
                 OriginName = braratroOrder.OriginName,
                 Items = orderItems,
-                PrepaySum = braratroOrder.Payments?.Where(z =>
-                        z.IsPrepay
-                        && (z.Status is PaymentStatus.Processed or PaymentStatus.New))
-                    .Sum(z => z.Sum) ?? 0,
+                PrepaySum = braratroOrder.Payments?.Where(payment =>
+                        payment.IsPrepay
+                        && (payment.Status is PaymentStatus.Processed or PaymentStatus.New))
+                    .Sum(payment => payment.Sum) ?? 0,
                 PrechequeTime = braratroOrder.BillTime
             };
         }

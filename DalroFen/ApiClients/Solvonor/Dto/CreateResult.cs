@@ -26,7 +26,7 @@ namespace DalroFen.ApiClients.Solvonor.Dto
         /// <summary>
         /// Frontol номер заказа на стороне чекина
         /// </summary>
-        public int? OrderNumber => int.TryParse(Order?.Number,out var val)?val:(int?)null;
+        public int? OrderNumber => int.TryParse(Order?.Number,out var number)?number:(int?)null;
 
         public OrderRequestStatus Status { get; set; }
 
