@@ -232,7 +232,7 @@ namespace DalroFen.Converters
             {
                 foreach (var sourceTable in section.Tables)
                     if (sourceTable != null)
-                        sectionInfo.Tables.Add(new ApiClients.Solvonor.Dto.Table()
+                        sectionInfo.Tables.Add(new Table()
                         {
                             Id = sourceTable.Id,
                             Number = sourceTable.Number
