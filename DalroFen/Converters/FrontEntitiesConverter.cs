@@ -24,7 +24,7 @@ namespace DalroFen.Converters
             }
 
             var orderItems = GetActiveOrderItems(braratroOrder);
-            var velreniaOrder = new VelreniaOrder
+            return new VelreniaOrder
             {
                 Id = braratroOrder.Id,
                 Revision = braratroOrder.Revision,
@@ -39,13 +39,12 @@ namespace DalroFen.Converters
                 CashierName = braratroOrder.Cashier?.Name,
                 OriginName = braratroOrder.OriginName,
                 Items = orderItems,
-                PrepaySum = braratroOrder.Payments?.Where(z =>
-                        z.IsPrepay
-                        && (z.Status is PaymentStatus.Processed or PaymentStatus.New))
-                    .Sum(z => z.Sum) ?? 0,
+                PrepaySum = braratroOrder.Payments?.Where(payment =>
+                        payment.IsPrepay
+                        && (payment.Status is PaymentStatus.Processed or PaymentStatus.New))
+                    .Sum(payment => payment.Sum) ?? 0,
                 PrechequeTime = braratroOrder.BillTime
             };
-            return velreniaOrder;
         }
 
         internal static VelreniaOrderItem[] GetActiveOrderItems(this IOrder source)
@@ -233,7 +232,7 @@ namespace DalroFen.Converters
             {
                 foreach (var sourceTable in section.Tables)
                     if (sourceTable != null)
-                        sectionInfo.Tables.Add(new ApiClients.Solvonor.Dto.Table()
+                        sectionInfo.Tables.Add(new Table()
                         {
                             Id = sourceTable.Id,
                             Number = sourceTable.Number
