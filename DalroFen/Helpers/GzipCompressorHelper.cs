@@ -28,7 +28,7 @@ namespace DalroFen.Helpers
 			var clearString = JsonConvert.SerializeObject(o);
 			var clearBytes = Encoding.UTF8.GetBytes(clearString);
 			var gzStream = new MemoryStream();
-			using (var gzCompressionStream = new GZipStream(gzStream, System.IO.Compression.CompressionMode.Compress, true))
+			using (var gzCompressionStream = new GZipStream(gzStream, CompressionMode.Compress, true))
 			{
 				gzCompressionStream.Write(clearBytes, 0, clearBytes.Length);
 			}

@@ -30,7 +30,7 @@ namespace DalroFen.Repositories
     /// </summary>
     public sealed class OrdersRepository : IOrdersRepository
     {
-        private readonly DalroFen.Services.IAuthService _authService;
+        private readonly IAuthService _authService;
         private readonly IOperationService operationService;
 
         internal const string VelreniaOriginName = "Solvonor";
@@ -41,7 +41,7 @@ namespace DalroFen.Repositories
         private readonly ILog _log;
 
         public OrdersRepository(
-            DalroFen.Services.IAuthService authService,
+            IAuthService authService,
             IOperationService operationService,
             ILog log)
         {
