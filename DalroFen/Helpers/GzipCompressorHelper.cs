@@ -53,8 +53,7 @@ namespace DalroFen.Helpers
 
 		private static Stream DecompressFromStream(Stream encodedStream)
 		{
-			var dstream = new GZipStream(encodedStream, CompressionMode.Decompress);
-			return dstream;
+			return new GZipStream(encodedStream, CompressionMode.Decompress);
 		}
 	}
 }

@@ -43,8 +43,7 @@ namespace DalroFen.Helpers
 		/// </summary>
 		public static bool NeedRetry(this CustomHttpException httpEx)
 		{
-			var retryResult = (httpEx.IsClientSessionExpired() || httpEx.IsServerError());
-			return retryResult;
+			return httpEx.IsClientSessionExpired() || httpEx.IsServerError();
 		}
 
 		public static bool IsClientSessionExpired(this CustomHttpException exception)

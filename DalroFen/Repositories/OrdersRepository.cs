@@ -239,8 +239,7 @@ namespace DalroFen.Repositories
         private IOrderType GetCommonOrderType()
         {
             var orderTypes = GetOrderTypes();
-            var orderType = orderTypes.FirstOrDefault(t => t.IsActive && t.OrderServiceType == OrderServiceType.DeliveryByCourier);
-            return orderType;
+            return orderTypes.FirstOrDefault(t => t.IsActive && t.OrderServiceType == OrderServiceType.DeliveryByCourier);
         }
 
         public void SetWaiter(IEditSession editSession, IOrderStub orderStub, IUser waiter)
@@ -385,8 +384,7 @@ namespace DalroFen.Repositories
         public INewOrderCookingItemStub SplitItemInOrder(IEditSession editSession, IOrderStub order,
             IOrderCookingItem orderItem, Decimal amount)
         {
-            var newOrderCookingItemStub = editSession.SplitOrderCookingItem(amount, order, orderItem);
-            return newOrderCookingItemStub;
+            return editSession.SplitOrderCookingItem(amount, order, orderItem);
         }
 
         public INewOrderGuestItemStub AddGuestToOrder(IEditSession editSession, GuestInfo guest, IOrderStub orderStub)
@@ -410,9 +408,7 @@ namespace DalroFen.Repositories
         public ISubmittedEntities SaveChanges(IEditSession editSession)
         {
             var cred = _authService.GetCredentials();
-            var submittedEntities = operationService.SubmitChanges(cred, editSession);
-
-            return submittedEntities;
+            return operationService.SubmitChanges(cred, editSession);
         }
 
         public INewOrderStub CreateOrder(IEditSession editSession, Guid externalOrderId, ITable table)
@@ -577,11 +573,7 @@ namespace DalroFen.Repositories
         {
             foreach (TransferDish transferDish in transferableDishes)
             {
-                var sourceItem = sourceOrder.Items.First(i =>
-                {
-                    var id = i.Id;
-                    return id.Equals(transferDish.ItemId);
-                });
+                var sourceItem = sourceOrder.Items.First(i => i.Id.Equals(transferDish.ItemId));
 
                 if ((sourceItem is IOrderCookingItem orderCookingItem) && orderCookingItem.Amount > transferDish.Amount)
                 {
