@@ -22,7 +22,7 @@ namespace DalroFen.Observers
 		{
 			_apiClient = apiClient;
 			_orderService = orderService;
-			_timer = timerFactory(new TimerCallback(TrySendEvents), Settings.OrdersUpdateIntervalMilliseconds, Settings.OrdersUpdateIntervalMilliseconds);
+			_timer = timerFactory(TrySendEvents, Settings.OrdersUpdateIntervalMilliseconds, Settings.OrdersUpdateIntervalMilliseconds);
 		}
 
 		public void Dispose()

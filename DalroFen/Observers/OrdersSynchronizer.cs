@@ -37,7 +37,7 @@ namespace DalroFen.Observers
 			_apiClient = apiClient;
 			_orderService = orderService;
 			_orderStatusObserver = new OrderStatusObserver(_apiClient, orderService, timerFactory);
-			_timer = timerFactory(new TimerCallback(SendOrders), Settings.OrdersUpdateIntervalMilliseconds, Settings.OrdersUpdateIntervalMilliseconds);
+			_timer = timerFactory(SendOrders, Settings.OrdersUpdateIntervalMilliseconds, Settings.OrdersUpdateIntervalMilliseconds);
 		}
 
 		public void Dispose()
