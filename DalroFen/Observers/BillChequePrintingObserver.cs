@@ -43,15 +43,15 @@ namespace DalroFen.Observers
 			cheque.AddLine("f2");
 			if (payments.CardPayment > 0)
 			{
-				cheque.AddPair("f0", Resources.CardPayment, Money.Print(-payments.CardPayment, 2), false);
+				cheque.AddPair("f0", Resources.CardPayment, Money.Print(-payments.CardPayment, Money.DecimalPoints), false);
 			}
 
 			if (payments.BonusPayment > 0)
 			{
-				cheque.AddPair("f0", Resources.BonusPayment, Money.Print(-payments.BonusPayment, 2), false);
+				cheque.AddPair("f0", Resources.BonusPayment, Money.Print(-payments.BonusPayment, Money.DecimalPoints), false);
 			}
 
-			cheque.AddPair("f1", Resources.SumToPay, Money.Print(payments.SumToPay, 2), false);
+			cheque.AddPair("f1", Resources.SumToPay, Money.Print(payments.SumToPay, Money.DecimalPoints), false);
 			cheque.WrapToSplit();
 			var infoBlock = cheque.WrapToSplit();
 			Log.Info(infoBlock.ToString());
