@@ -96,12 +96,12 @@ namespace DalroFen.Observers
 				{
 					if (_notProcessedOrders.TryRemove(orderId, out _))
 					{
-						var success = true;
+						var retry = true;
 						try
 						{
 							var completed = _multiFrOrderItemsBinding.TryAddParentId(orderId);
 
-							success = !completed;
+							retry = !completed;
 							if (completed)
 							{
 								Log.Info($"ProcessNewOrders completed for order {orderId}");
@@ -113,7 +113,7 @@ namespace DalroFen.Observers
 						}
 						finally
 						{
-							if (success)
+							if (retry)
 							{
 								_notProcessedOrders.TryAdd(orderId, 1);
 							}
@@ -162,13 +162,13 @@ namespace DalroFen.Observers
 				{
 					if (_dividedOrders.TryRemove(mainOrderId, out var suborders))
 					{
-						var success = true;
+						var retry = true;
 						try
 						{
 							try
 							{
 								SendDividedEventToServer(mainOrderId, suborders);
-								success = false;
+								retry = false;
 							}
 							catch (Exception e)
 							{
@@ -177,7 +177,7 @@ namespace DalroFen.Observers
 						}
 						finally
 						{
-							if (success)
+							if (retry)
 							{
 								_dividedOrders.TryAdd(mainOrderId, suborders);
 							}

@@ -75,26 +75,26 @@ namespace DalroFen.Observers
 			{
 				foreach (var key in _changedOrders.Keys)
 				{
-					var stepOk = true;
+					var retry = true;
 					if (_changedOrders.TryRemove(key, out _))
 					{
-						stepOk = true;
+						retry = true;
 						try
 						{
 							var order = _orderService.TryGetOrderById(key);
 							if (order != null)
 							{
-								stepOk = TrySendUpdateToServer(order, key);
+								retry = TrySendUpdateToServer(order, key);
 							}
 							else
 							{
-								stepOk = false;
+								retry = false;
 								_log.Info($"Order with Id {key} not found");
 							}
 						}
 						finally
 						{
-							if (stepOk)
+							if (retry)
 							{
 								_changedOrders.TryAdd(key, 1);
 							}
