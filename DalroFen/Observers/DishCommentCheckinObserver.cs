@@ -62,9 +62,9 @@ namespace DalroFen.Observers
 					var match = _rpkRegex.Match(item.Comment.Comment);
 					if (match.Success)
 					{
-						var rkp = match.Value;
-						Log.Info($"Чекин в заказ {order.Number} через коментарий. РПК: {rkp}.");
-						Task.Factory.StartNew(() => CheckinUserByRpk(order.Id, rkp)).IgnoreExceptions(Log);
+						var rpk = match.Value;
+						Log.Info($"Чекин в заказ {order.Number} через коментарий. РПК: {rpk}.");
+						Task.Factory.StartNew(() => CheckinUserByRpk(order.Id, rpk)).IgnoreExceptions(Log);
 						return;
 					}
 				}

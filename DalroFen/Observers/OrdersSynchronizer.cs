@@ -64,7 +64,7 @@ namespace DalroFen.Observers
 			_orderStatusObserver.ProceedChanges(order.Id, orderStatus);
 		}
 
-		private void SendOrders(object o)
+		private void SendOrders(object state)
 		{
 			if (!Monitor.TryEnter(_lockObj))
 			{
