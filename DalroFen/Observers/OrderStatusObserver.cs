@@ -98,8 +98,8 @@ namespace DalroFen.Observers
 							case OrderEventStatus.CancelledPrecheque:
 								{
 									var saveGuestCheckins = _orderService.IsChequeСanceledByPlugin(orderId);
-									var cancelPreches = new UpdateOrderPrechequeTime { PrechequeTime = null, SaveGuestCheckins = saveGuestCheckins };
-									_apiClient.SendPrechequeCancellation(orderId, cancelPreches);
+									var prechequeCancellation = new UpdateOrderPrechequeTime { PrechequeTime = null, SaveGuestCheckins = saveGuestCheckins };
+									_apiClient.SendPrechequeCancellation(orderId, prechequeCancellation);
 									_orderService.ResetChequeCancellationCache(orderId);
 									break;
 								}
