@@ -476,11 +476,11 @@ namespace DalroFen.Repositories
                     _log.Warn($"Can not delete order {order.Id}: expected status is New, bat was {order.Status}");
                     return;
                 default:
-                    foreach (var iOrderItem in order.Items)
+                    foreach (var orderItem in order.Items)
                     {
-                        if (iOrderItem.Deleted)    continue;
-                        if (iOrderItem.Status != OrderItemStatus.Added)  continue;
-                        operationService.DeleteOrderItem(order, iOrderItem, cred);
+                        if (orderItem.Deleted)    continue;
+                        if (orderItem.Status != OrderItemStatus.Added)  continue;
+                        operationService.DeleteOrderItem(order, orderItem, cred);
                     }
                     break;
             }
@@ -620,9 +620,9 @@ namespace DalroFen.Repositories
 
             try
             {
-                var es = operationService.CreateEditSession();
-                es.AddOrderExternalData(key, value, order);
-                SaveChanges(es);
+                var editSession = operationService.CreateEditSession();
+                editSession.AddOrderExternalData(key, value, order);
+                SaveChanges(editSession);
                 _log.Info($"For order {orderId} successfully added to ExternalData with key = {key}, value = {value}");
                 return true;
             }
@@ -765,8 +765,8 @@ namespace DalroFen.Repositories
             }
 
             var paymentItem = order.Payments.FirstOrDefault();
-            var legalEntityCode = paymentItem?.PointOfSale;
-            return legalEntityCode?.Id.ToString();
+            var pointOfSale = paymentItem?.PointOfSale;
+            return pointOfSale?.Id.ToString();
         }
 
         #endregion
