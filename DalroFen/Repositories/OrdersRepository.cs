@@ -491,23 +491,23 @@ namespace DalroFen.Repositories
 
         public Guid FindGuestWithMinimumItems(IOrder order)
         {
-            var minSum = order.Items.Count + 1;
+            var minItemsCount = order.Items.Count + 1;
             var minId = Guid.Empty;
             foreach (var guest in order.Guests)
             {
-                int currentSum = 0;
+                int itemsCount = 0;
                 foreach (var item in order.Items)
                 {
                     if (item.Guest.Id == guest.Id)
                     {
-                        currentSum++;
+                        itemsCount++;
                     }
                 }
 
-                if (currentSum == 0)    return guest.Id;
-                if (currentSum < minSum)
+                if (itemsCount == 0)    return guest.Id;
+                if (itemsCount < minItemsCount)
                 {
-                    minSum = currentSum;
+                    minItemsCount = itemsCount;
                     minId = guest.Id;
                 }
             }
