@@ -44,9 +44,9 @@ namespace DalroFen.BrarovoApi
             return value != null;
         }
 
-        public IPaymentType GetPaymentTypeById(Guid paymentPaymentId)
+        public IPaymentType GetPaymentTypeById(Guid paymentTypeId)
         {
-            return _brarovoApi.OperationService.GetPaymentTypeById(paymentPaymentId);
+            return _brarovoApi.OperationService.GetPaymentTypeById(paymentTypeId);
         }
 
         public void ProcessPayment(IOrder order, IPaymentItem paymentItem)
