@@ -37,7 +37,7 @@ namespace DalroFen.Observers
 			_apiClient = apiClient;
 			_orderService = orderService;
 			_orderStatusObserver = new OrderStatusObserver(_apiClient, orderService, timerFactory);
-			_timer = timerFactory(new TimerCallback(SendOrders), Settings.OrdersUpdateIntervalMilliseconds, Settings.OrdersUpdateIntervalMilliseconds);
+			_timer = timerFactory(SendOrders, Settings.OrdersUpdateIntervalMilliseconds, Settings.OrdersUpdateIntervalMilliseconds);
 		}
 
 		public void Dispose()
@@ -64,7 +64,7 @@ namespace DalroFen.Observers
 			_orderStatusObserver.ProceedChanges(order.Id, orderStatus);
 		}
 
-		private void SendOrders(object o)
+		private void SendOrders(object state)
 		{
 			if (!Monitor.TryEnter(_lockObj))
 			{
@@ -75,26 +75,26 @@ namespace DalroFen.Observers
 			{
 				foreach (var key in _changedOrders.Keys)
 				{
-					var stepOk = true;
+					var retry = true;
 					if (_changedOrders.TryRemove(key, out _))
 					{
-						stepOk = true;
+						retry = true;
 						try
 						{
 							var order = _orderService.TryGetOrderById(key);
 							if (order != null)
 							{
-								stepOk = TrySendUpdateToServer(order, key);
+								retry = TrySendUpdateToServer(order, key);
 							}
 							else
 							{
-								stepOk = false;
+								retry = false;
 								_log.Info($"Order with Id {key} not found");
 							}
 						}
 						finally
 						{
-							if (stepOk)
+							if (retry)
 							{
 								_changedOrders.TryAdd(key, 1);
 							}

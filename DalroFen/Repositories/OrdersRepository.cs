@@ -30,7 +30,7 @@ namespace DalroFen.Repositories
     /// </summary>
     public sealed class OrdersRepository : IOrdersRepository
     {
-        private readonly DalroFen.Services.IAuthService _authService;
+        private readonly IAuthService _authService;
         private readonly IOperationService operationService;
 
         internal const string VelreniaOriginName = "Solvonor";
@@ -41,7 +41,7 @@ namespace DalroFen.Repositories
         private readonly ILog _log;
 
         public OrdersRepository(
-            DalroFen.Services.IAuthService authService,
+            IAuthService authService,
             IOperationService operationService,
             ILog log)
         {
@@ -239,8 +239,7 @@ namespace DalroFen.Repositories
         private IOrderType GetCommonOrderType()
         {
             var orderTypes = GetOrderTypes();
-            var orderType = orderTypes.FirstOrDefault(t => t.IsActive && t.OrderServiceType == OrderServiceType.DeliveryByCourier);
-            return orderType;
+            return orderTypes.FirstOrDefault(t => t.IsActive && t.OrderServiceType == OrderServiceType.DeliveryByCourier);
         }
 
         public void SetWaiter(IEditSession editSession, IOrderStub orderStub, IUser waiter)
@@ -385,8 +384,7 @@ namespace DalroFen.Repositories
         public INewOrderCookingItemStub SplitItemInOrder(IEditSession editSession, IOrderStub order,
             IOrderCookingItem orderItem, Decimal amount)
         {
-            var newOrderCookingItemStub = editSession.SplitOrderCookingItem(amount, order, orderItem);
-            return newOrderCookingItemStub;
+            return editSession.SplitOrderCookingItem(amount, order, orderItem);
         }
 
         public INewOrderGuestItemStub AddGuestToOrder(IEditSession editSession, GuestInfo guest, IOrderStub orderStub)
@@ -410,9 +408,7 @@ namespace DalroFen.Repositories
         public ISubmittedEntities SaveChanges(IEditSession editSession)
         {
             var cred = _authService.GetCredentials();
-            var submittedEntities = operationService.SubmitChanges(cred, editSession);
-
-            return submittedEntities;
+            return operationService.SubmitChanges(cred, editSession);
         }
 
         public INewOrderStub CreateOrder(IEditSession editSession, Guid externalOrderId, ITable table)
@@ -480,11 +476,11 @@ namespace DalroFen.Repositories
                     _log.Warn($"Can not delete order {order.Id}: expected status is New, bat was {order.Status}");
                     return;
                 default:
-                    foreach (var iOrderItem in order.Items)
+                    foreach (var orderItem in order.Items)
                     {
-                        if (iOrderItem.Deleted)    continue;
-                        if (iOrderItem.Status != OrderItemStatus.Added)  continue;
-                        operationService.DeleteOrderItem(order, iOrderItem, cred);
+                        if (orderItem.Deleted)    continue;
+                        if (orderItem.Status != OrderItemStatus.Added)  continue;
+                        operationService.DeleteOrderItem(order, orderItem, cred);
                     }
                     break;
             }
@@ -495,23 +491,23 @@ namespace DalroFen.Repositories
 
         public Guid FindGuestWithMinimumItems(IOrder order)
         {
-            var minSum = order.Items.Count + 1;
+            var minItemsCount = order.Items.Count + 1;
             var minId = Guid.Empty;
             foreach (var guest in order.Guests)
             {
-                int currentSum = 0;
+                int itemsCount = 0;
                 foreach (var item in order.Items)
                 {
                     if (item.Guest.Id == guest.Id)
                     {
-                        currentSum++;
+                        itemsCount++;
                     }
                 }
 
-                if (currentSum == 0)    return guest.Id;
-                if (currentSum < minSum)
+                if (itemsCount == 0)    return guest.Id;
+                if (itemsCount < minItemsCount)
                 {
-                    minSum = currentSum;
+                    minItemsCount = itemsCount;
                     minId = guest.Id;
                 }
             }
@@ -577,11 +573,7 @@ namespace DalroFen.Repositories
         {
             foreach (TransferDish transferDish in transferableDishes)
             {
-                var sourceItem = sourceOrder.Items.First(i =>
-                {
-                    var id = i.Id;
-                    return id.Equals(transferDish.ItemId);
-                });
+                var sourceItem = sourceOrder.Items.First(i => i.Id.Equals(transferDish.ItemId));
 
                 if ((sourceItem is IOrderCookingItem orderCookingItem) && orderCookingItem.Amount > transferDish.Amount)
                 {
@@ -628,9 +620,9 @@ namespace DalroFen.Repositories
 
             try
             {
-                var es = operationService.CreateEditSession();
-                es.AddOrderExternalData(key, value, order);
-                SaveChanges(es);
+                var editSession = operationService.CreateEditSession();
+                editSession.AddOrderExternalData(key, value, order);
+                SaveChanges(editSession);
                 _log.Info($"For order {orderId} successfully added to ExternalData with key = {key}, value = {value}");
                 return true;
             }
@@ -773,8 +765,8 @@ namespace DalroFen.Repositories
             }
 
             var paymentItem = order.Payments.FirstOrDefault();
-            var legalEntityCode = paymentItem?.PointOfSale;
-            return legalEntityCode?.Id.ToString();
+            var pointOfSale = paymentItem?.PointOfSale;
+            return pointOfSale?.Id.ToString();
         }
 
         #endregion
