@@ -34,7 +34,7 @@ namespace DalroFen.Services
         {
             var metrics = new OrderMetricsData
             {
-                StartTimeUtc = _timeCorrector.GetSerterUtcTime(),
+                StartTimeUtc = _timeCorrector.GetServerUtcTime(),
                 OrderId = request.OrderId
             };
             var orderCreate = JsonHelper.TryDeserialize<OrderCreateData>(request.CommandData);
@@ -115,9 +115,9 @@ namespace DalroFen.Services
                     if (orderCreate.NeedConfirmation)
                     {
                         orderCreate.NeedConfirmation = false;
-                        metrics.ConfirmationDialogStartTimeUtc = _timeCorrector.GetSerterUtcTime();
+                        metrics.ConfirmationDialogStartTimeUtc = _timeCorrector.GetServerUtcTime();
                         var dialogResult = _uiService.ShowPreorderDialog(orderCreate);
-                        metrics.ConfirmationDialogEndTimeUtc = _timeCorrector.GetSerterUtcTime();
+                        metrics.ConfirmationDialogEndTimeUtc = _timeCorrector.GetServerUtcTime();
                         Log.Info($"[{request.Index}] ApprovementStatus: {dialogResult.ApprovementStatus}.");
 
                         if (CancelOrderRequestIfExpired(request, metrics, orderCreate.Timeout, true))
@@ -160,9 +160,9 @@ namespace DalroFen.Services
                             createdOrder = _orderService.TryBillOrder(createdOrder.Id);
                         }
 
-                        metrics.CreatedDialogStartTimeUtc = _timeCorrector.GetSerterUtcTime();
+                        metrics.CreatedDialogStartTimeUtc = _timeCorrector.GetServerUtcTime();
                         ShowPreorderCreatedDialog(request, createdOrder, orderCreate);
-                        metrics.CreatedDialogEndTimeUtc = _timeCorrector.GetSerterUtcTime();
+                        metrics.CreatedDialogEndTimeUtc = _timeCorrector.GetServerUtcTime();
                     }
                 }
                 catch (ConstraintViolationException ex)
@@ -294,7 +294,7 @@ namespace DalroFen.Services
         {
             if (result.Metrics != null)
             {
-                result.Metrics.EndTimeUtc = _timeCorrector.GetSerterUtcTime();
+                result.Metrics.EndTimeUtc = _timeCorrector.GetServerUtcTime();
             }
             _client.ConfirmOrderCreation(result);
         }

@@ -24,7 +24,7 @@ namespace DalroFen.Services
             return timeout1 > timeout;
         }
 
-        public DateTime GetSerterUtcTime()
+        public DateTime GetServerUtcTime()
         {
             return DateTime.UtcNow - _serverTimeDiff;
         }

@@ -229,7 +229,7 @@ namespace DalroFen.Tests
             corrector.SetServerTime(serverNow);
             Assert.True(corrector.IsTimeoutExpired(request, TimeSpan.FromSeconds(30)));
             Assert.False(corrector.IsTimeoutExpired(request, TimeSpan.FromSeconds(60)));
-            Assert.InRange(corrector.GetSerterUtcTime(), serverNow.UtcDateTime.AddSeconds(-5), serverNow.UtcDateTime.AddSeconds(5));
+            Assert.InRange(corrector.GetServerUtcTime(), serverNow.UtcDateTime.AddSeconds(-5), serverNow.UtcDateTime.AddSeconds(5));
         }
     }
 
