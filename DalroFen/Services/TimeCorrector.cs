@@ -17,11 +17,10 @@ namespace DalroFen.Services
         public bool IsTimeoutExpired(IRequest request, TimeSpan timeout)
         {
             var srcTime = request.TimeCreated.ToLocalTime();
-            var serverTimeDiff = _serverTimeDiff;
-            var dstTime = srcTime + serverTimeDiff;
+            var dstTime = srcTime + _serverTimeDiff;
 
-            var timeout1 = DateTime.Now - dstTime;
-            return timeout1 > timeout;
+            var elapsed = DateTime.Now - dstTime;
+            return elapsed > timeout;
         }
 
         public DateTime GetServerUtcTime()
