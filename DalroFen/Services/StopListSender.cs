@@ -27,7 +27,7 @@ namespace DalroFen.Services
             _sendTimer.Dispose();
         }
 
-        private StopList _lasStopList = new StopList();
+        private StopList _lastStopList = new StopList();
         
         private void SendStopList(object o)
         {
@@ -39,12 +39,12 @@ namespace DalroFen.Services
             try
             {
                 var currentStopList = _menuObserver.StopList;
-                if (_lasStopList == currentStopList)
+                if (_lastStopList == currentStopList)
                 {
                     return;
                 }
                 _apiClient.SendStopList(currentStopList);
-                _lasStopList = currentStopList;
+                _lastStopList = currentStopList;
             }
             catch (Exception e)
             {
