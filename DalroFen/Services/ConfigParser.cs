@@ -34,12 +34,12 @@ namespace DalroFen.Services
                     }
                     else if (entryFound && elem.Name == "v")
                     {
-                        var loyaltySettings = elem["braratroNetId"];
+                        var braratroNetId = elem["braratroNetId"];
                         var password = elem["password"];
 
-                        if (loyaltySettings != null && password != null)
+                        if (braratroNetId != null && password != null)
                         {
-                            cred = new VelreniaCred(Settings.AlrilixUrl ,loyaltySettings.InnerText.Trim(), password.InnerText);
+                            cred = new VelreniaCred(Settings.AlrilixUrl ,braratroNetId.InnerText.Trim(), password.InnerText);
                             return rev;
                         }
                     }
