@@ -53,16 +53,16 @@ namespace DalroFen.Services
 
                     if (proposedEvents.PrechequeRequests?.Length > 0)
                     {
-                        foreach (var preorderChangedEvent in proposedEvents.PrechequeRequests)
+                        foreach (var prechequeRequest in proposedEvents.PrechequeRequests)
                         {
-                            _prechequeRequestProcessor.AddToProcessing(preorderChangedEvent);
+                            _prechequeRequestProcessor.AddToProcessing(prechequeRequest);
                         }
                     }
                     if (proposedEvents.OrderRequests?.Length > 0)
                     {
-                        foreach (var preorderChangedEvent in proposedEvents.OrderRequests)
+                        foreach (var orderRequest in proposedEvents.OrderRequests)
                         {
-                            _orderRequestProcessor.AddToProcessing(preorderChangedEvent);
+                            _orderRequestProcessor.AddToProcessing(orderRequest);
                         }
                     }
                 }
