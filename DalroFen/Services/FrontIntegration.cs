@@ -137,13 +137,13 @@ namespace DalroFen.Services
                                                  "AND [Xml] LIKE '%<password>%' " +
                                                  "AND NOT [Xml] LIKE '%<deleted>true%'";
                     var result = sqlConn.ExecuteCommand(selectCommand);
-                    long max = 0;
+                    long maxRevision = 0;
                     VelreniaCred data = null;
                     foreach (var row in result)
                     {
-                        var val = ConfigParser.TryParseSettings(row["Xml"], departmentId, out var cred);
-                        if (val <= max) continue;
-                        max = val;
+                        var revision = ConfigParser.TryParseSettings(row["Xml"], departmentId, out var cred);
+                        if (revision <= maxRevision) continue;
+                        maxRevision = revision;
                         data = cred;
                     }
                     return data;
