@@ -211,8 +211,8 @@ namespace DalroFen.Services
             public BraratroDb(IPluginIntegrationService pluginIntegrationService)
             {
                 tmpFile = Path.Combine(pluginIntegrationService.GetDataStorageDirectoryPath(), $"tmp{Guid.NewGuid():N}.sdf");
-                maxDbSizeInMb = Settings.MaxDbSizeInMb < MaxDbSizeInMbRestrinction && Settings.MaxDbSizeInMb > MinDbSizeInMbRestrinction
-                    ? Settings.MaxDbSizeInMb : MaxDbSizeInMbRestrinction;
+                maxDbSizeInMb = Settings.MaxDbSizeInMb < MaxDbSizeInMbRestriction && Settings.MaxDbSizeInMb > MinDbSizeInMbRestriction
+                    ? Settings.MaxDbSizeInMb : MaxDbSizeInMbRestriction;
             }
 
             public DbConnection CreateConnection()
@@ -235,8 +235,8 @@ namespace DalroFen.Services
             }
 
             private int maxDbSizeInMb;
-            private const int MaxDbSizeInMbRestrinction = 4091;
-            private const int MinDbSizeInMbRestrinction = 16;
+            private const int MaxDbSizeInMbRestriction = 4091;
+            private const int MinDbSizeInMbRestriction = 16;
 
             public IEnumerable<Dictionary<string, string>> ExecuteCommand(string command)
             {
