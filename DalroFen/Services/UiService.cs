@@ -130,22 +130,22 @@ namespace DalroFen.Services
                     }
                     vm.Items.Add(viewModel);
                     var itemsForProduct = item.GetModifiersForBraratroProduct(product);
-                    foreach (var braratroProductId in itemsForProduct)
+                    foreach (var modifier in itemsForProduct)
                     {
-                        var braratroProduct = _ordersRepository.GetProductById(braratroProductId.ExternalId);
-                        viewModel.Modifiers.Add(ConvertToViewModel(braratroProduct, braratroProductId.Amount));
+                        var braratroProduct = _ordersRepository.GetProductById(modifier.ExternalId);
+                        viewModel.Modifiers.Add(ConvertToViewModel(braratroProduct, modifier.Amount));
                     }
                 }
                 else
                 {
-                    var pl = vm.Items.FirstOrDefault(x => x.ExternalId == viewModel.ExternalId);
-                    if (pl == null)
+                    var existingItem = vm.Items.FirstOrDefault(x => x.ExternalId == viewModel.ExternalId);
+                    if (existingItem == null)
                     {
                         vm.Items.Add(viewModel);
                     }
                     else
                     {
-                        pl.Count += viewModel.Count;
+                        existingItem.Count += viewModel.Count;
                     }
                 }
             }
