@@ -5,7 +5,7 @@ namespace DalroFen.Services
     public interface IUiService
     {
         PreorderDialogResult ShowPreorderDialog(OrderCreateData request);
-        bool ShowPreorderCreatedDialog(PreorderCreatedMessage viewModel);
+        bool ShowPreorderCreatedDialog(PreorderCreatedMessage message);
         void PlayNotificationSound();
     }
 }
