@@ -6,6 +6,6 @@ namespace DalroFen.Services
     {
         void Reset(Guid orderId);
 
-        void ShowOrderWarning(System.Guid orderId, string message);
+        void ShowOrderWarning(Guid orderId, string message);
     }
 }
