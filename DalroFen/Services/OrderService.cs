@@ -120,9 +120,9 @@ namespace DalroFen.Services
         public VelreniaOrder BillOrder(Guid orderId)
         {
             Log.Info($"BillOrder order {orderId} started.");
-            var closed = _ordersRepository.BillOrder(orderId);
+            var billed = _ordersRepository.BillOrder(orderId);
             Log.Info($"BillOrder order {orderId} completed");
-            return closed;
+            return billed;
         }
 
         public bool CancelBillOrder(Guid orderId)
