@@ -258,7 +258,6 @@ namespace DalroFen.Services
 
         public void ResetChequeCancellationCache(Guid orderId)
         {
-            byte _;
             _canceledChecks.TryRemove(orderId, out _);
         }
         
