@@ -95,8 +95,8 @@ namespace DalroFen.Services
 
         private static string TryParseUserId(string commandData)
         {
-            var cd = JObject.Parse(commandData);
-            var token = cd.SelectToken("guestInfo.id", false) ?? cd.SelectToken("GuestInfo.Id", false);
+            var json = JObject.Parse(commandData);
+            var token = json.SelectToken("guestInfo.id", false) ?? json.SelectToken("GuestInfo.Id", false);
             return token?.Value<string>();
         }
 
