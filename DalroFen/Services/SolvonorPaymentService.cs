@@ -93,8 +93,6 @@ namespace DalroFen.Services
             var payments = GetActualPayments(braratroId);
             var walletOrderId = paymentRequest.OrderId;
 
-            var braratroOrderId = braratroId;
-
             if (order.Status == OrderStatus.Bill)
             {
                 foreach (var payment in order.Payments)
@@ -109,7 +107,7 @@ namespace DalroFen.Services
                 {
                     OperationId = operationId,
                     OrderId = walletOrderId,
-                    ExternalId = braratroOrderId,
+                    ExternalId = braratroId,
                     Number = order.Number,
                     Payments = payments,
                     Discounts = paymentRequest.Discounts
@@ -122,7 +120,7 @@ namespace DalroFen.Services
             {
                 OperationId = operationId,
                 OrderId = walletOrderId,
-                ExternalId = braratroOrderId,
+                ExternalId = braratroId,
                 CloseTime = DateTimeOffset.Now,
                 Payments = payments,
                 Discounts = paymentRequest.Discounts
@@ -136,13 +134,12 @@ namespace DalroFen.Services
                 var order = _operationService.GetOrderById(braratroId);
                 var paymentRequest = GetSolvonorPaymentRequest(order);
                 var walletOrderId = paymentRequest.OrderId;
-                var braratroOrderId = braratroId;
 
                 _posApiClient.SendPaymentMessage(new PaymentFailedMessage
                 {
                     OperationId = operationId,
                     OrderId = walletOrderId,
-                    ExternalId = braratroOrderId,
+                    ExternalId = braratroId,
                     Status = order.Status.ToString("G"),
                     Message = message,
                 });
