@@ -97,7 +97,7 @@ namespace DalroFen.Observers
 						{
 							case OrderEventStatus.CancelledPrecheque:
 								{
-									var saveGuestCheckins = _orderService.IsChequeСanceledByPlugin(orderId);
+									var saveGuestCheckins = _orderService.IsChequeCanceledByPlugin(orderId);
 									var cancelPreches = new UpdateOrderPrechequeTime { PrechequeTime = null, SaveGuestCheckins = saveGuestCheckins };
 									_apiClient.SendPrechequeCancellation(orderId, cancelPreches);
 									_orderService.ResetChequeCancellationCache(orderId);

@@ -13,7 +13,7 @@ namespace DalroFen.Services
         VelreniaOrder BillOrder(Guid orderId);
         bool CancelBillOrder(Guid orderId);
         void DeleteOrder(Guid orderId);
-        bool IsChequeСanceledByPlugin(Guid orderId);
+        bool IsChequeCanceledByPlugin(Guid orderId);
         void ResetChequeCancellationCache(Guid orderId);
         bool CheckSynchronizationAllowed(Guid braratroOrderId, string originName);
         void ExcludeOrderFromSynchronization(Guid velreniaOrderId);

@@ -130,7 +130,7 @@ namespace DalroFen.Services
             Log.Info($"Precheque cancellation for order {orderId} started.");
             
             //Запоминаем, что именно мы отменили ПС, чтобы потом не объявить избыточный статус orderClosedUnexpectedly
-            _ordersCache.SetIsChequeСanceledByPlugin(orderId);
+            _ordersCache.SetIsChequeCanceledByPlugin(orderId);
             
             var canceled = _ordersRepository.CancelBillOrder(orderId);
 
@@ -146,9 +146,9 @@ namespace DalroFen.Services
             _ordersRepository.DeleteOrder(orderId);
         }
 
-        public bool IsChequeСanceledByPlugin(Guid orderId)
+        public bool IsChequeCanceledByPlugin(Guid orderId)
         {
-            return _ordersCache.IsChequeСanceledByPlugin(orderId);
+            return _ordersCache.IsChequeCanceledByPlugin(orderId);
         }
 
         public void ResetChequeCancellationCache(Guid orderId)
@@ -246,12 +246,12 @@ namespace DalroFen.Services
 
     public sealed class OrdersCache
     {
-        public void SetIsChequeСanceledByPlugin(Guid orderId)
+        public void SetIsChequeCanceledByPlugin(Guid orderId)
         {
             _canceledChecks[orderId] = 0;
         }
 
-        public bool IsChequeСanceledByPlugin(Guid orderId)
+        public bool IsChequeCanceledByPlugin(Guid orderId)
         {
             return _canceledChecks.ContainsKey(orderId);
         }

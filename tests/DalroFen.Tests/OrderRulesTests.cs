@@ -346,7 +346,7 @@ namespace DalroFen.Tests
 
             public void SendOrderDelete(Guid orderId) => Call($"delete {orderId}");
             public void SendOrderClose(Guid orderId) => Call($"close {orderId}");
-            public bool IsChequeСanceledByPlugin(Guid orderId) => CancelledByPlugin.Contains(orderId);
+            public bool IsChequeCanceledByPlugin(Guid orderId) => CancelledByPlugin.Contains(orderId);
             public void ResetChequeCancellationCache(Guid orderId) => Reset.Add(orderId);
         }
 
