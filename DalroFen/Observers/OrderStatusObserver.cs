@@ -97,7 +97,7 @@ namespace DalroFen.Observers
 						{
 							case OrderEventStatus.CancelledPrecheque:
 								{
-									var saveGuestCheckins = _orderService.IsChequeСanceledByPlugin(orderId);
+									var saveGuestCheckins = _orderService.IsChequeCanceledByPlugin(orderId);
 									var prechequeCancellation = new UpdateOrderPrechequeTime { PrechequeTime = null, SaveGuestCheckins = saveGuestCheckins };
 									_apiClient.SendPrechequeCancellation(orderId, prechequeCancellation);
 									_orderService.ResetChequeCancellationCache(orderId);

@@ -120,9 +120,9 @@ namespace DalroFen.Services
         public VelreniaOrder BillOrder(Guid orderId)
         {
             Log.Info($"BillOrder order {orderId} started.");
-            var closed = _ordersRepository.BillOrder(orderId);
+            var billed = _ordersRepository.BillOrder(orderId);
             Log.Info($"BillOrder order {orderId} completed");
-            return closed;
+            return billed;
         }
 
         public bool CancelBillOrder(Guid orderId)
@@ -130,7 +130,7 @@ namespace DalroFen.Services
             Log.Info($"Precheque cancellation for order {orderId} started.");
             
             //Запоминаем, что именно мы отменили ПС, чтобы потом не объявить избыточный статус orderClosedUnexpectedly
-            _ordersCache.SetIsChequeСanceledByPlugin(orderId);
+            _ordersCache.SetIsChequeCanceledByPlugin(orderId);
             
             var canceled = _ordersRepository.CancelBillOrder(orderId);
 
@@ -146,9 +146,9 @@ namespace DalroFen.Services
             _ordersRepository.DeleteOrder(orderId);
         }
 
-        public bool IsChequeСanceledByPlugin(Guid orderId)
+        public bool IsChequeCanceledByPlugin(Guid orderId)
         {
-            return _ordersCache.IsChequeСanceledByPlugin(orderId);
+            return _ordersCache.IsChequeCanceledByPlugin(orderId);
         }
 
         public void ResetChequeCancellationCache(Guid orderId)
@@ -246,19 +246,18 @@ namespace DalroFen.Services
 
     public sealed class OrdersCache
     {
-        public void SetIsChequeСanceledByPlugin(Guid orderId)
+        public void SetIsChequeCanceledByPlugin(Guid orderId)
         {
             _canceledChecks[orderId] = 0;
         }
 
-        public bool IsChequeСanceledByPlugin(Guid orderId)
+        public bool IsChequeCanceledByPlugin(Guid orderId)
         {
             return _canceledChecks.ContainsKey(orderId);
         }
 
         public void ResetChequeCancellationCache(Guid orderId)
         {
-            byte _;
             _canceledChecks.TryRemove(orderId, out _);
         }
         
