@@ -19,16 +19,16 @@ namespace RendaRa.UI
 	internal class WindowsParentContext
 	{
 		private readonly string parentTitlePattern;
-		readonly System.Windows.Window childWindow;
+		readonly Window childWindow;
 		string actualParentTitle;
 		string actualChildTitle;
 
 		nint parentPtr=IntPtr.Zero;
 		nint childPtr=IntPtr.Zero;
-		System.Exception callbackException;
+		Exception callbackException;
 		//---------------------------------------------------------------------
 
-		public WindowsParentContext(System.Windows.Window childWindow, string parentTitlePattern)
+		public WindowsParentContext(Window childWindow, string parentTitlePattern)
 		{
 			this.childWindow=childWindow;
 			this.parentTitlePattern=parentTitlePattern;
@@ -92,7 +92,7 @@ namespace RendaRa.UI
 				Set(windowTitle, hWnd, this.childWindow.Title,  ref this.childPtr,  ref this.actualChildTitle);
 				return true;
 			}
-			catch(System.Exception e)
+			catch(Exception e)
 			{
 				this.callbackException=e;
 				return false;
