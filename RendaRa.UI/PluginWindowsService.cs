@@ -70,8 +70,8 @@ namespace RendaRa.UI
 					10, 10,
 					parentRect.Width - parentRect.X - 20, parentRect.Height - parentRect.Y - 20, 0);
 
-				User32Native.DefWindowProc(this.childPtr, 0x0128, new IntPtr(0x04), IntPtr.Zero);
-				User32Native.DefWindowProc(this.parentPtr, 0x0128, new IntPtr(0x04), IntPtr.Zero);
+				User32Native.DefWindowProc(this.childPtr, User32Native.WM_UPDATEUISTATE, new IntPtr(0x04), IntPtr.Zero);
+				User32Native.DefWindowProc(this.parentPtr, User32Native.WM_UPDATEUISTATE, new IntPtr(0x04), IntPtr.Zero);
 			}
 		}
 
