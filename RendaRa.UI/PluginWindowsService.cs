@@ -101,7 +101,7 @@ namespace RendaRa.UI
 
 		//---------------------------------------------------------------------
 
-		private static void Set(string title, nint value, string pattern, ref nint windowHandle, ref string windowTitle)
+		private static void Set(string title, nint hWnd, string pattern, ref nint windowHandle, ref string windowTitle)
 		{
 			if(!title.Contains(pattern))
 			{
@@ -109,13 +109,13 @@ namespace RendaRa.UI
 			}
 			if(windowHandle==IntPtr.Zero)
 			{
-				windowHandle=value;
+				windowHandle=hWnd;
 				windowTitle=title;
 				return;
 			}
 			throw new System.Reflection.AmbiguousMatchException(
 				String.Format("There are several windows matching '{0}': {1} ({2}), {3} ({4}) ", 
-				pattern, windowTitle, (int)windowHandle, title, (int)value));
+				pattern, windowTitle, (int)windowHandle, title, (int)hWnd));
 		}
 	}
 }
