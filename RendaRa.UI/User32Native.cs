@@ -34,6 +34,6 @@ namespace RendaRa.UI
         public static extern bool GetWindowRect(System.IntPtr hwnd, ref Int32Rect rectangle);
 
         [DllImport("user32.dll", EntryPoint = "SetWindowPos")]
-        public static extern bool SetWindowPos(System.IntPtr hwnd, System.IntPtr type, int x, int y, int width, int height, uint flags);
+        public static extern bool SetWindowPos(System.IntPtr hwnd, System.IntPtr hWndInsertAfter, int x, int y, int width, int height, uint flags);
     }
 }
