@@ -19,16 +19,16 @@ namespace RendaRa.UI
 	internal class WindowsParentContext
 	{
 		private readonly string parentTitlePattern;
-		readonly System.Windows.Window childWindow;
+		readonly Window childWindow;
 		string actualParentTitle;
 		string actualChildTitle;
 
 		nint parentPtr=IntPtr.Zero;
 		nint childPtr=IntPtr.Zero;
-		System.Exception callbackException;
+		Exception callbackException;
 		//---------------------------------------------------------------------
 
-		public WindowsParentContext(System.Windows.Window childWindow, string parentTitlePattern)
+		public WindowsParentContext(Window childWindow, string parentTitlePattern)
 		{
 			this.childWindow=childWindow;
 			this.parentTitlePattern=parentTitlePattern;
@@ -70,8 +70,8 @@ namespace RendaRa.UI
 					10, 10,
 					parentRect.Width - parentRect.X - 20, parentRect.Height - parentRect.Y - 20, 0);
 
-				User32Native.DefWindowProc(this.childPtr, 0x0128, new IntPtr(0x04), IntPtr.Zero);
-				User32Native.DefWindowProc(this.parentPtr, 0x0128, new IntPtr(0x04), IntPtr.Zero);
+				User32Native.DefWindowProc(this.childPtr, User32Native.WM_UPDATEUISTATE, new IntPtr(0x04), IntPtr.Zero);
+				User32Native.DefWindowProc(this.parentPtr, User32Native.WM_UPDATEUISTATE, new IntPtr(0x04), IntPtr.Zero);
 			}
 		}
 
@@ -92,7 +92,7 @@ namespace RendaRa.UI
 				Set(windowTitle, hWnd, this.childWindow.Title,  ref this.childPtr,  ref this.actualChildTitle);
 				return true;
 			}
-			catch(System.Exception e)
+			catch(Exception e)
 			{
 				this.callbackException=e;
 				return false;
@@ -101,7 +101,7 @@ namespace RendaRa.UI
 
 		//---------------------------------------------------------------------
 
-		private static void Set(string title, nint value, string pattern, ref nint windowHandle, ref string windowTitle)
+		private static void Set(string title, nint hWnd, string pattern, ref nint windowHandle, ref string windowTitle)
 		{
 			if(!title.Contains(pattern))
 			{
@@ -109,13 +109,13 @@ namespace RendaRa.UI
 			}
 			if(windowHandle==IntPtr.Zero)
 			{
-				windowHandle=value;
+				windowHandle=hWnd;
 				windowTitle=title;
 				return;
 			}
 			throw new System.Reflection.AmbiguousMatchException(
 				String.Format("There are several windows matching '{0}': {1} ({2}), {3} ({4}) ", 
-				pattern, windowTitle, (int)windowHandle, title, (int)value));
+				pattern, windowTitle, (int)windowHandle, title, (int)hWnd));
 		}
 	}
 }
